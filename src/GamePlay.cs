@@ -2844,7 +2844,7 @@ public class Gameplay : MonoBehaviour
         OnGainBonus(BonusType.None);
     }
 
-    public void GainDiamon(int val, int groupId)
+    public void GainDiamon(int val, int groupId = -1)
     {
         m_goldCollected += val;
         m_goldCollectedText.text = string.Format("{0}", m_goldCollected);

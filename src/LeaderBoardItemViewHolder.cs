@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// Views holder for one leaderboard row. Child views are looked up once by name and then reused for
 /// whatever ItemIndex the adapter assigns.
 /// </summary>
-public class LeaderBoardItemViewHolder : ScrollRectItemsAdapter.BaseItemViewsHolder
+public class LeaderBoardItemViewHolder : frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter.BaseItemViewsHolder
 {
     TextMeshProUGUI playerName;
     TextMeshProUGUI playerScore;

@@ -77,7 +77,7 @@ public class UIHatCoinsShopScrollViewAdapter : GridAdapter<GridParams, HatSlotVi
         // An empty list adds no cells.
         if (coinHat.Count > 0)
         {
-            Data.LazyAddItems(coinHat.Count);
+            this.LazyAddItems(coinHat.Count);
         }
     }
 

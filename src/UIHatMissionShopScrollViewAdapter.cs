@@ -80,7 +80,7 @@ public class UIHatMissionShopScrollViewAdapter : GridAdapter<GridParams, HatSlot
         // both lists.
         if (missionsHat.Count > 0)
         {
-            Data.LazyAddItems(missionsHat.Count);
+            this.LazyAddItems(missionsHat.Count);
 
         }
     }

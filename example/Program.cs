@@ -1,0 +1,123 @@
+// The example host: it does the Unity player's part for the game. It builds each scene from the
+// game's own components (Scenes.cs), gives the Resources stand-in the game's prefabs, runs frames,
+// turns typed commands into input and prints what is on screen.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public const float FrameTime = 1f / 30f;
+
+    public static int Main(string[] args)
+    {
+        Scenes.Setup();
+        SceneManager.LoadScene(args.Length > 0 ? args[0] : Scenes.First);
+        Host.Step(FrameTime);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            if (words[0] == "quit") break;
+            try { Console.WriteLine(Run(words)); }
+            catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
+        }
+        return 0;
+    }
+
+    /// <summary>Runs one typed command and returns what it prints.</summary>
+    public static string Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "frames":
+                Frames(int.Parse(words[1]));
+                return "ran " + words[1] + " frames";
+            case "tap":
+                Press();
+                Release();
+                return "tapped";
+            case "press":
+                Press();
+                return "pressed";
+            case "release":
+                Release();
+                return "released";
+            case "click":
+                return Click(string.Join(" ", words.Skip(1)));
+            case "call":
+                return Call(words[1], words.Skip(2).ToArray());
+            case "show":
+                return Show();
+        }
+        return "unknown command: " + words[0];
+    }
+
+    public static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++) Host.Step(FrameTime);
+    }
+
+    static Vector2 Centre => new Vector2(Screen.width / 2f, Screen.height / 2f);
+
+    static void Press()
+    {
+        Host.Touch(Centre, TouchPhase.Began);
+        Host.MouseButton(0, true);
+        Host.AnyKeyDown();
+        Host.Step(FrameTime);
+    }
+
+    static void Release()
+    {
+        Host.Touch(Centre, TouchPhase.Ended);
+        Host.MouseButton(0, false);
+        Host.Step(FrameTime);
+    }
+
+    /// <summary>Invokes the Button on the active object of that name, as a player's tap would.</summary>
+    public static string Click(string name)
+    {
+        Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == name && b.gameObject.activeInHierarchy);
+        if (button == null) return "no active button " + name;
+        button.onClick.Invoke();
+        Host.Step(FrameTime);
+        return "clicked " + name;
+    }
+
+    /// <summary>What a button wired to that public method in the scene does.</summary>
+    public static string Call(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        Type type = typeof(Gameplay).Assembly.GetType(target.Substring(0, dot)) ?? throw new Exception("no type " + target.Substring(0, dot));
+        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+            .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
+            ?? throw new Exception("no method " + target);
+        object instance = method.IsStatic ? null : UnityEngine.Object.FindObjectOfType(type) ?? throw new Exception("no " + type.Name + " in the scene");
+        ParameterInfo[] ps = method.GetParameters();
+        object[] values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+        object result = method.Invoke(instance, values);
+        Host.Step(FrameTime);
+        return "called " + target + (result != null ? " -> " + result : "");
+    }
+
+    static object Convert(string text, Type type) =>
+        type.IsEnum ? Enum.Parse(type, text) : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+
+    /// <summary>The scene's name and the active objects' texts.</summary>
+    public static string Show()
+    {
+        var lines = new System.Collections.Generic.List<string> { "scene: " + SceneManager.GetActiveScene().name };
+        foreach (TMP_Text t in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
+            if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) lines.Add(t.gameObject.name + ": " + t.text);
+        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+            if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) lines.Add(t.gameObject.name + ": " + t.text);
+        return string.Join(Environment.NewLine, lines);
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for DigitalRuby's Fingers gestures (DigitalRubyShared): the namespace is only imported.
+namespace DigitalRubyShared
+{
+    internal static class NamespaceMarker { }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the SerializableDictionary asset (global namespace): a Dictionary with the asset's storage type parameter; the SerializableCollection namespace is only imported.
+using System.Collections.Generic;
+
+public static class SerializableDictionary
+{
+    public class Storage<T>
+    {
+        public T data;
+    }
+}
+
+public class SerializableDictionary<TKey, TValue, TValueStorage> : Dictionary<TKey, TValue> where TValueStorage : SerializableDictionary.Storage<TValue>, new()
+{
+}
+
+namespace SerializableCollection
+{
+    internal static class NamespaceMarker { }
+}

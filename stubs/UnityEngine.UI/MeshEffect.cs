@@ -1,0 +1,28 @@
+// Stand-in for UnityEngine.UI mesh effects: BaseMeshEffect, VertexHelper and UIVertex.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public struct UIVertex
+    {
+        public Vector3 position;
+        public Color32 color;
+        public Vector2 uv0;
+    }
+
+    public class VertexHelper
+    {
+        readonly List<UIVertex> verts = new List<UIVertex>();
+        public int currentVertCount => verts.Count;
+        public void AddVert(UIVertex v) { verts.Add(v); }
+        public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = verts[i]; }
+        public void SetUIVertex(UIVertex vertex, int i) { verts[i] = vertex; }
+    }
+
+    public abstract class BaseMeshEffect : UIBehaviour
+    {
+        protected Graphic graphic => GetComponent<Graphic>();
+        public abstract void ModifyMesh(VertexHelper vh);
+    }
+}

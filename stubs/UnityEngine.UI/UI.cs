@@ -1,0 +1,88 @@
+// Stand-in for UnityEngine.UI components: they hold their values; a Button clicks through onClick.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public RectTransform rectTransform => transform as RectTransform;
+
+        // Rebuilds the quad over the rect and lets every mesh effect on the object modify it.
+        public virtual void SetVerticesDirty()
+        {
+            var vh = new VertexHelper();
+            Rect r = rectTransform != null ? rectTransform.rect : new Rect(0, 0, 0, 0);
+            vh.AddVert(new UIVertex { position = new Vector3(r.xMin, r.yMax), color = color });
+            vh.AddVert(new UIVertex { position = new Vector3(r.xMax, r.yMax), color = color });
+            vh.AddVert(new UIVertex { position = new Vector3(r.xMax, r.yMin), color = color });
+            vh.AddVert(new UIVertex { position = new Vector3(r.xMin, r.yMin), color = color });
+            foreach (var effect in GetComponents<BaseMeshEffect>()) effect.ModifyMesh(vh);
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        float m_FillAmount = 1f;
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+
+        // Interactable, active and not switched off by an enclosing CanvasGroup.
+        public bool IsInteractable()
+        {
+            if (!interactable || !enabled || !gameObject.activeInHierarchy) return false;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                var g = t.GetComponent<CanvasGroup>();
+                if (g == null) continue;
+                if (!g.interactable || !g.blocksRaycasts) return false;
+                if (g.ignoreParentGroups) break;
+            }
+            return true;
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public void OnPointerClick(PointerEventData eventData) { if (IsInteractable()) onClick.Invoke(); }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class ScrollRect : UIBehaviour
+    {
+        public RectTransform content;
+        public RectTransform viewport;
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class LayoutGroup : UIBehaviour { }
+
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public Vector2 cellSize = new Vector2(100, 100);
+        public Vector2 spacing = Vector2.zero;
+    }
+
+    public class CanvasScaler : UIBehaviour
+    {
+        public Vector2 referenceResolution = new Vector2(800, 600);
+    }
+}

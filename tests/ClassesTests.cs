@@ -1,0 +1,181 @@
+// Tests for the game's own classes of issue 8 (pools, popup, ground strip, spinner, noise, helpers, ad singleton).
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("world")]
+    public class ClassesTests
+    {
+        public class PoolMarker : MonoBehaviour { }
+
+        static GameObject Prefab<T>(string name) where T : Component
+        {
+            return Host.Prefab(() => { var go = new GameObject(name); go.AddComponent<T>(); return go; });
+        }
+
+        static void Objects(params string[] keys)
+        {
+            Host.Reset();
+            var prefabs = new Dictionary<string, GameObject>();
+            foreach (string k in keys)
+                prefabs["prefabs/" + k] = k.StartsWith("Hole") ? Prefab<HoleObject>(k) : Prefab<BombObject>(k);
+            Host.PrefabProvider = p => prefabs.TryGetValue(p, out var go) ? go : null;
+            GameObjectPreloader.Fetch();
+        }
+
+        [Fact]
+        public void PreloaderSpawnsActiveObjectAndClearAllDeactivatesIt()
+        {
+            Objects("BombObject");
+            Assert.True(GameObjectPreloader.AllObjectsLoaded);
+            BaseObject bomb = GameObjectPreloader.SpawnGameObject("BombObject");
+            Assert.IsType<BombObject>(bomb);
+            Assert.True(bomb.gameObject.activeSelf);
+            GameObjectPreloader.ClearAll();
+            Assert.False(bomb.gameObject.activeSelf);
+            Assert.Same(bomb, GameObjectPreloader.SpawnGameObject("BombObject"));
+            Assert.Null(GameObjectPreloader.SpawnGameObject("GiantZObject"));
+        }
+
+        [Fact]
+        public void QueryActivatedReturnsOnlyActiveObjectsOfTheType()
+        {
+            Objects("HoleObject", "BombObject");
+            BaseObject h1 = GameObjectPreloader.SpawnGameObject("HoleObject");
+            BaseObject h2 = GameObjectPreloader.SpawnGameObject("HoleObject");
+            GameObjectPreloader.SpawnGameObject("BombObject");
+            h1.gameObject.SetActive(false);
+            var holes = new List<HoleObject>();
+            GameObjectPreloader.QueryActivated(ref holes);
+            Assert.Equal(new[] { (HoleObject)h2 }, holes);
+            var all = new List<BaseObject>();
+            GameObjectPreloader.QueryAllActivated(ref all);
+            Assert.Equal(2, all.Count);
+        }
+
+        [Fact]
+        public void PreloadLevelPoolsInactiveObjectsThatSpawnReuses()
+        {
+            Objects("HoleObject");
+            var level = new LevelConfig();
+            level.PlacementObjects = new List<PlacementObjectInfo> { new PlacementObjectInfo { ObjectType = ObjectType.Hole } };
+            GameObjectPreloader.PreloadLevel(level, 0);
+            Assert.True(GameObjectPreloader.AllObjectsLoaded);
+            var holes = new List<HoleObject>();
+            GameObjectPreloader.QueryActivated(ref holes);
+            Assert.Empty(holes);
+            Assert.True(GameObjectPreloader.SpawnGameObject("HoleObject").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void EditorPoolGivesActiveObjectsUnderHolderAndReusesThemAfterClearAll()
+        {
+            Host.Reset();
+            GameObject prefab = Prefab<PoolMarker>("Marker");
+            Host.PrefabProvider = p => p == "prefabs/" + typeof(PoolMarker).FullName ? prefab : null;
+            var pool = new GameObject("pool").AddComponent<GameObjectPool>();
+            var holder = new GameObject("holder").transform;
+            pool.SerDefaultHolder(holder);
+            PoolMarker m = pool.New<PoolMarker>();
+            Assert.True(m.gameObject.activeSelf);
+            Assert.Same(holder, m.transform.parent);
+            pool.ClearAll();
+            Assert.False(m.gameObject.activeSelf);
+            Assert.Same(m, pool.New<PoolMarker>());
+            Assert.True(m.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void CommonPopupShowsMessageAndClosesOnOk()
+        {
+            Host.Reset();
+            GameObject prefab = Host.Prefab(() =>
+            {
+                var p = new GameObject("CommonPopup").AddComponent<CommonPopup>();
+                p.title = new GameObject("title").AddComponent<TextMeshProUGUI>();
+                p.message = new GameObject("message").AddComponent<TextMeshProUGUI>();
+                p.okButton = new GameObject("ok").AddComponent<Button>();
+                foreach (Component c in new Component[] { p.title, p.message, p.okButton }) c.transform.SetParent(p.transform, false);
+                return p.gameObject;
+            });
+            Host.PrefabProvider = p => p == "prefabs/CommonPopup" ? prefab : null;
+            CommonPopup popup = UIHelper.Instance.New<CommonPopup>(new GameObject("canvas").transform);
+            popup.ShowOkPopup(string.Empty, "Not enough gold");
+            Assert.Equal("Not enough gold", popup.message.text);
+            Assert.True(popup.gameObject.activeInHierarchy);
+            popup.okButton.onClick.Invoke();
+            Host.Step(1 / 30f);
+            Assert.True(popup == null);
+        }
+
+        [Fact]
+        public void FirstGroundTilesStopScrollPutsTheStripBackAtItsStart()
+        {
+            Host.Reset();
+            var go = new GameObject("ground");
+            var rt = go.AddComponent<RectTransform>();
+            rt.anchoredPosition = new Vector2(50, 10);
+            var fgt = go.AddComponent<FirstGroundTiles>();
+            fgt.ResetScroll();
+            rt.anchoredPosition = new Vector2(-30, 10);
+            fgt.StopScroll();
+            Assert.Equal(new Vector2(50, 10), rt.anchoredPosition);
+        }
+
+        [Fact]
+        public void RotateSpinsOnlyWhileSet()
+        {
+            Host.Reset();
+            var r = new GameObject("spinner").AddComponent<Rotate>();
+            r.doRotate = true;
+            Host.Step(0.1f);
+            Host.Step(0.1f);
+            float z = r.transform.localEulerAngles.z;
+            Assert.NotEqual(0f, z);
+            r.doRotate = false;
+            Host.Step(0.1f);
+            Assert.Equal(z, r.transform.localEulerAngles.z);
+        }
+
+        [Fact]
+        public void NoiseIsSmoothAndWithinZeroToOne()
+        {
+            float prev = Util.Noise.GetNoise(0, 0.5, 0.25), min = 1, max = 0;
+            for (double a = 0.01; a < 20; a += 0.01)
+            {
+                float v = Util.Noise.GetNoise(a, 0.5, 0.25);
+                Assert.InRange(v, 0f, 1f);
+                Assert.True(System.Math.Abs(v - prev) < 0.05f);
+                prev = v; min = System.Math.Min(min, v); max = System.Math.Max(max, v);
+            }
+            Assert.True(max - min > 0.3f);
+        }
+
+        [Fact]
+        public void UtilsFindTheClosestSegmentPointAndShiftAPathSideways()
+        {
+            Assert.Equal(new Vector2(5, 0), ZombieTsunami.Utils.GetClosestPoint(new Vector2(0, 0), new Vector2(10, 0), new Vector2(5, 3)));
+            Assert.Equal(new Vector2(10, 0), ZombieTsunami.Utils.GetClosestPoint(new Vector2(0, 0), new Vector2(10, 0), new Vector2(14, -2)));
+            var line = new List<Vector3> { new Vector3(0, 0, 0), new Vector3(5, 0, 0), new Vector3(10, 0, 0) };
+            List<Vector3> left = ZombieTsunami.Utils.GenerateParallePathWithFar(line, 2), right = ZombieTsunami.Utils.GenerateParallePathWithFar(line, -2);
+            Assert.Equal(3, left.Count);
+            Assert.Equal(new Vector3(5, 2, 0), left[1]);
+            Assert.Equal(new Vector3(10, -2, 0), right[2]);
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "classes-" + System.Guid.NewGuid().ToString("N"), "levels/");
+            ZombieTsunami.Utils.CheckPath(dir);
+            Assert.True(System.IO.Directory.Exists(dir));
+        }
+
+        [Fact]
+        public void AdWrapperSingletonIsTheHandlersOwnInstance()
+        {
+            Host.Reset();
+            Assert.Same(IRONSOURCE_PACKER.IronSourceEventHandler.Instance,
+                IRONSOURCE_PACKER.Singleton_Template<IRONSOURCE_PACKER.IronSourceEventHandler>.Instance);
+        }
+    }
+}

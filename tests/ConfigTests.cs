@@ -1,0 +1,104 @@
+// The configuration tables: the shipped ones give what the game indexes, and the rules their parsing rests on.
+using System;
+using System.IO;
+using System.Linq;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("world")]
+    public class ConfigTests
+    {
+        /// <summary>A fresh DataConfigMrg read from a folder holding only these tables (name, text).</summary>
+        static DataConfigMrg LoadTables(params string[] nameAndText)
+        {
+            Host.Reset();
+            string dir = Directory.CreateTempSubdirectory("config-test").FullName, old = Host.ResourcesPath;
+            for (int i = 0; i < nameAndText.Length; i += 2)
+                File.WriteAllText(Path.Combine(dir, nameAndText[i] + ".csv"), nameAndText[i + 1]);
+            Host.ResourcesPath = dir;
+            try { return DataConfigMrg.Instance; }
+            finally { Host.ResourcesPath = old; }
+        }
+
+        [Fact]
+        public void GameLoadsItsConfiguration()
+        {
+            Host.Reset();
+            var cfg = DataConfigMrg.Instance;
+            Assert.Equal(6, cfg.zoneParams.Count);
+            Assert.All(Enum.GetValues<idQuest>(), id => Assert.NotNull(cfg.FindQuestById((int)id)));
+            Assert.True(cfg.questConfigs.Count(q => q.PotionRequire <= 0 && q.IdGroup == 0) >= 3);
+            Assert.True(cfg.marketUpgradeInfos.Count > 44 && cfg.marketUpgradeInfos.Count >= (int)BonusType.MAX * 4);
+            Assert.Equal(22, cfg.birdInfos.Count);
+            Assert.All(cfg.birdInfos, b => Assert.Equal(3, b.MaxLevel));
+            Assert.Equal(cfg.birdInfos.Select(b => b.Kind).OrderBy(k => k), cfg.birdInfos.Select(b => b.Kind));
+            Assert.True((int)TypeBird.HealStar_bird < cfg.birdInfos.Count);
+            Assert.Equal(MarketObjectType.Ticket, cfg.marketObjectInfos[0].ObjectType);
+            for (int slot = 0; slot < 5; slot++)
+                Assert.NotNull(cfg.GetMarketConsumeObject(slot));
+            Assert.NotEmpty(cfg.marketCoinInfos);
+            Assert.Contains(cfg.lotteInfos, l => l.PrizeType == LottePrizeType.Coin && l.Ratio > 0);
+            Assert.Same(cfg.tunnelParams.Last(), cfg.GetTunnelParam(99));
+            Assert.All(cfg.tunnelParams, t => Assert.InRange(t.MaxVehicleSize, t.MinVehicleSize, (int)VehicleType.TANK));
+        }
+
+        [Fact]
+        public void BlankTunnelCellInheritsTheRowBefore()
+        {
+            var t = LoadTables("config_tunnels", "Tunnel,CoinGroup,NumVehicles\n0,3,1\n1,,2\n2,5,\n").tunnelParams;
+            Assert.Equal(new[] { 3, 3, 5 }, t.Select(p => p.CoinGroup));
+            Assert.Equal(new[] { 1, 2, 2 }, t.Select(p => p.NumVehicles));
+        }
+
+        [Fact]
+        public void QuestWithStatusZeroOrBlankIsDropped()
+        {
+            var q = LoadTables("config_quests", "Id,Status\nMISSION_1,1\nMISSION_2,0\nMISSION_3,\nOTHER_4,1\n").questConfigs;
+            Assert.Equal(new[] { 1 }, q.Select(i => i.Id));
+        }
+
+        [Fact]
+        public void ConsecutiveBirdRowsBecomeLevels()
+        {
+            var b = LoadTables("config_birds", "Name,Id,Kind,LevelDesc\nA,0,Super,a1\nA,0,,a2\nB,1,,b1\nA,0,,a3\n").birdInfos;
+            Assert.Equal(new[] { 2, 1, 1 }, b.Select(i => i.MaxLevel));
+            Assert.Equal(new[] { "a1", "a2", null }, b[0].LevelDesc);
+            Assert.Equal(BirdKind.Super, b[0].Kind);
+            Assert.Equal(BirdKind.Classic, b[1].Kind);
+        }
+
+        [Fact]
+        public void UnknownMarketObjectTypeBecomesSkipMission()
+        {
+            var o = LoadTables("config_market_objects", "Id,ObjectType\n0,Ticket\n1,Consume\n2,Other\n").marketObjectInfos;
+            Assert.Equal(new[] { MarketObjectType.Ticket, MarketObjectType.Consume, MarketObjectType.SkipMission }, o.Select(i => i.ObjectType));
+        }
+
+        [Fact]
+        public void LevelConfigWrittenAndReadBackIsEqual()
+        {
+            var level = new LevelConfig { ZoneIdx = 2, TunnelIdx = 3, Version = 'c' };
+            level.SetHeightMap(new List<int> { 0, 1, -1, -1, 3 });
+            level.PlacementObjects.Add(new PlacementObjectInfo { ObjectType = ObjectType.Vehicle, SizeX = 2, SizeY = 1, MapX = 4, MapY = 1, Count = 2 });
+            string json = JsonConvert.SerializeObject(level);
+            Host.Reset();
+            string dir = Directory.CreateTempSubdirectory("level-test").FullName, old = Host.ResourcesPath;
+            Directory.CreateDirectory(Path.Combine(dir, "levels"));
+            File.WriteAllText(Path.Combine(dir, "levels", "city_3_c.json"), json);
+            Host.ResourcesPath = dir;
+            LevelConfig back;
+            try { back = DataConfigMrg.Instance.LoadRawLevelConfig(GameDefines.LEVEL_WORKING_DIR + "city_3_c"); }
+            finally { Host.ResourcesPath = old; }
+            Assert.Equal(json, JsonConvert.SerializeObject(back));
+            Assert.Equal(new[] { 0, 1, -1, -1, 3 }, back.GetHeightMap());
+            var copy = new LevelConfig();
+            copy.CopyFrom(back);
+            Assert.Equal(json, JsonConvert.SerializeObject(copy));
+            Assert.NotSame(back.PlacementObjects[0], copy.PlacementObjects[0]);
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The engine stand-in keeps one world per process, so tests that run frames share a collection.</summary>
+    [CollectionDefinition("world", DisableParallelization = true)]
+    public class WorldCollection { }
+
+    public static class World
+    {
+        /// <summary>A fresh world with the example's scenes and prefabs and an empty save folder.</summary>
+        public static void Fresh()
+        {
+            Host.Reset();
+            Host.DataPath = Directory.CreateTempSubdirectory("game-test").FullName;
+            Scenes.Setup();
+        }
+    }
+
+    [Collection("world")]
+    public class StartTests
+    {
+        [Fact]
+        public void TapOnInitScreenLoadsMainMenuAndRemovesTheLoadingLayer()
+        {
+            World.Fresh();
+            SceneManager.LoadScene("InitScreen");
+            Program.Frames(2);
+            Program.Run(new[] { "tap" });
+            Program.Frames(60);
+            Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+            Assert.Null(Object.FindObjectOfType<LoadingLayer>());
+            Assert.Null(Object.FindObjectOfType<InitScreen>());
+        }
+
+        [Fact]
+        public void NewPlacesThePrefabUnderTheParentAtItsOrigin()
+        {
+            World.Fresh();
+            GameObject parent = new GameObject("parent");
+            parent.transform.position = new Vector3(5, 5, 0);
+            LoadingLayer layer = UIHelper.Instance.New<LoadingLayer>(parent.transform);
+            Assert.Same(parent.transform, layer.transform.parent);
+            Assert.True(layer.gameObject.activeInHierarchy);
+            Assert.Equal(Vector3.zero, layer.transform.localPosition);
+            Assert.Equal(Vector3.one, layer.transform.localScale);
+        }
+
+        [Fact]
+        public void ResizeListEntriesShowsExactlySizeEntriesAndReusesHiddenOnes()
+        {
+            World.Fresh();
+            GameObject holder = new GameObject("holder");
+            LoadingLayer sample = new GameObject("sample").AddComponent<LoadingLayer>();
+            var entries = new List<LoadingLayer>();
+            UIHelper.Instance.ResizeListEntries(entries, sample, holder.transform, 3);
+            Assert.Equal(3, entries.Count);
+            UIHelper.Instance.ResizeListEntries(entries, sample, holder.transform, 1);
+            Assert.Equal(3, entries.Count);
+            Assert.True(entries[0].gameObject.activeSelf);
+            Assert.False(entries[2].gameObject.activeSelf);
+            LoadingLayer reused = entries[2];
+            UIHelper.Instance.ResizeListEntries(entries, 3);
+            Assert.Equal(3, entries.Count);
+            Assert.Same(reused, entries[2]);
+            Assert.True(reused.gameObject.activeSelf);
+            Assert.Equal(holder.transform, entries[1].transform.parent);
+        }
+    }
+}
