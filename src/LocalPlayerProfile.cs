@@ -53,7 +53,6 @@ public class LocalPlayerProfile : MonoBehaviour
         Fit(ref c.equippedHats, hats, false);
         Fit(ref c.watchAdsTimeOfHat, hats, 0);
         Fit(ref c.ownedThemes, Math.Max(6, groups.Find(g => g.name == "THEMESHOP")?.items.Count ?? 0), false);
-        Fit(ref c.selectThemes, c.ownedThemes.Length, false);
         c.ownedThemes[0] = true;
         Fit(ref c.ownedEggs, cfg.birdInfos.Count, 0);
         Fit(ref c.currentMission, 3, -1);

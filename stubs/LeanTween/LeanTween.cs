@@ -25,35 +25,20 @@ public class LTDescr
     Action<object> onCompleteParam;
     object onCompleteParamValue;
     internal Func<float, Vector3> vec;
-
     public LTDescr setOnUpdate(Action<float> onUpdate) { this.onUpdate = onUpdate; return this; }
     public LTDescr setOnUpdate(Action<Vector3> onUpdate) { onUpdateV3 = onUpdate; return this; }
     public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
     public LTDescr setOnComplete(Action<object> onComplete, object param) { onCompleteParam = onComplete; onCompleteParamValue = param; return this; }
-    public LTDescr setOnCompleteParam(object param) { onCompleteParamValue = param; return this; }
     public LTDescr setDelay(float delay) { this.delay = delay; return this; }
-    public LTDescr setTime(float time) { this.time = time; return this; }
     public LTDescr setSpeed(float speed) { if (speed > 0) time = Math.Abs(to - from) / speed; return this; }
     public LTDescr setIgnoreTimeScale(bool useUnScaledTime) { ignoreTimeScale = useUnScaledTime; return this; }
     public LTDescr setLoopPingPong() => setLoopPingPong(-1);
     public LTDescr setLoopPingPong(int loops) { pingPong = true; this.loops = loops == -1 ? -1 : loops * 2; return this; }
     public LTDescr setLoopCount(int loopCount) { loops = loopCount; return this; }
-    public LTDescr setLoopClamp() { pingPong = false; loops = -1; return this; }
-    public LTDescr setLoopOnce() { loops = 0; return this; }
-    public LTDescr setRepeat(int repeat) => setLoopCount(repeat);
     public LTDescr setEase(LeanTweenType easeType) => this;
     public LTDescr setEase(AnimationCurve easeCurve) => this;
-    public LTDescr setEaseLinear() => this;
     public LTDescr setEaseOutCirc() => this;
-    public LTDescr setEaseInOutQuad() => this;
-    public LTDescr setEaseOutQuad() => this;
-    public LTDescr setEaseInQuad() => this;
-    public LTDescr setEaseOutBack() => this;
-    public LTDescr setEaseInBack() => this;
-    public LTDescr setEaseOutBounce() => this;
     public LTDescr pause() { toggle = false; return this; }
-    public LTDescr resume() { toggle = true; return this; }
-
     internal void Tick(float dt)
     {
         if (!toggle) return;
@@ -107,7 +92,6 @@ public static class LeanTween
         d.apply = v => set(Vector3.LerpUnclamped(a, b, v));
         return d;
     }
-
     public static LTDescr value(GameObject gameObject, float from, float to, float time) => Add(gameObject, from, to, time, null);
     public static LTDescr value(GameObject gameObject, Action<float> callOnUpdate, float from, float to, float time) => Add(gameObject, from, to, time, null).setOnUpdate(callOnUpdate);
     public static LTDescr value(GameObject gameObject, Vector3 from, Vector3 to, float time) => Vec(gameObject, from, to, time, v => { });
@@ -143,9 +127,8 @@ public static class LeanTween
     public static void cancel(GameObject gameObject, bool callOnComplete) { foreach (var d in tweens) if (ReferenceEquals(d.gameObject, gameObject)) d.done = true; }
     public static void cancel(int uniqueId) { foreach (var d in tweens) if (d.id == uniqueId) d.done = true; }
     public static void cancel(GameObject gameObject, int uniqueId) => cancel(uniqueId);
-    public static void cancelAll() { foreach (var d in tweens) d.done = true; }
     public static bool isTweening(GameObject gameObject) => tweens.Any(d => !d.done && ReferenceEquals(d.gameObject, gameObject));
     public static bool isTweening(int uniqueId) => tweens.Any(d => !d.done && d.id == uniqueId);
     public static void pause(GameObject gameObject) { foreach (var d in tweens) if (ReferenceEquals(d.gameObject, gameObject)) d.pause(); }
-    public static void resume(GameObject gameObject) { foreach (var d in tweens) if (ReferenceEquals(d.gameObject, gameObject)) d.resume(); }
+
 }

@@ -17,23 +17,14 @@ namespace UnityEngine
         public static string lastOpenedUrl;
         public static bool quitRequested;
         public static string persistentDataPath => Host.DataPath;
-        public static string temporaryCachePath => Host.DataPath;
         public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Host.ResourcesPath;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static bool isPlaying => true;
-        public static bool isFocused => true;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string version { get; set; } = "1.0";
         public static string productName { get; set; } = Assembly.GetEntryAssembly()?.GetName().Name ?? "Product";
-        public static string companyName { get; set; } = "Company";
         public static string identifier { get; set; } = "com.company.product";
-        public static string unityVersion => "2019.4.0f1";
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static void OpenURL(string url) => lastOpenedUrl = url;
         public static void Quit() { quitRequested = true; Host.Quit(); }
         public static void Quit(int exitCode) => Quit();
@@ -43,12 +34,10 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static int vSyncCount { get; set; }
-        public static int antiAliasing { get; set; }
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         static void Write(string kind, object m) => Console.Error.WriteLine(kind + (m == null ? "Null" : m.ToString()));
         public static void Log(object message) => Write("", message);
         public static void Log(object message, Object context) => Write("", message);
@@ -61,13 +50,7 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
-        public static void Assert(bool condition) { if (!condition) Write("Assertion failed", ""); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed: ", message); }
         public static void Break() { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0, bool depthTest = true) { }
     }
 
     public static class Time
@@ -76,16 +59,11 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float time => (float)timeD;
         public static float unscaledTime => (float)unscaledD;
-        public static float timeSinceLevelLoad => (float)(timeD - levelLoad);
         public static float realtimeSinceStartup => (float)realtimeD;
         public static float fixedTime => (float)timeD;
-        public static float fixedUnscaledTime => (float)unscaledD;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
         internal static double levelLoad;
         internal static void Advance(float dt)
@@ -112,6 +90,5 @@ namespace UnityEngine
         public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
         public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, settings);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, settings);
     }
 }

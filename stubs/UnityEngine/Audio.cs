@@ -6,9 +6,7 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; set; } = 1;
-        public int samples => (int)(length * frequency);
         public int frequency { get; set; } = 44100;
-        public int channels => 2;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, length = (float)lengthSamples / frequency, frequency = frequency };
     }
     public class AudioSource : Behaviour
@@ -21,14 +19,9 @@ namespace UnityEngine
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
         public void Play() { isPlaying = true; time = 0; }
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = true;
         public void PlayOneShot(AudioClip c) => oneShots.Add(c);
         public void PlayOneShot(AudioClip c, float volumeScale) => oneShots.Add(c);
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
     public sealed class AudioListener : Behaviour
     {

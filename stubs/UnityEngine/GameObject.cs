@@ -13,7 +13,6 @@ namespace UnityEngine
         public Transform transform { get; internal set; }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
         public GameObject(string name, params Type[] components)
@@ -30,12 +29,9 @@ namespace UnityEngine
             }
             finally { Host.EndDefer(); }
         }
-
         public GameObject gameObject => this;
-        public Scene scene => SceneManager.GetActiveScene();
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => !destroyed && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
         public void SetActive(bool value)
         {
             if (activeSelfField == value || destroyed) return;
@@ -43,9 +39,7 @@ namespace UnityEngine
             Host.Refresh(this);
         }
         public bool CompareTag(string t) => tag == t;
-
         internal void Attach(Component c) { c.go = this; comps.Add(c); if (c is Transform t) transform = t; }
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
@@ -60,7 +54,6 @@ namespace UnityEngine
             Host.Refresh(this);
             return c;
         }
-
         RectTransform ToRect()
         {
             if (transform is RectTransform rt) return rt;
@@ -71,12 +64,10 @@ namespace UnityEngine
             rt.go = this; comps[comps.IndexOf(old)] = rt; transform = rt; old.destroyed = true;
             return rt;
         }
-
         static bool Match<T>(Component c) => c is T && !c.destroyed;
         public T GetComponent<T>() { foreach (var c in comps) if (Match<T>(c)) return (T)(object)c; return default; }
         public Component GetComponent(Type type) => comps.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         public Component GetComponent(string type) => comps.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => comps.Where(Match<T>).Cast<T>().ToArray();
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
@@ -100,11 +91,6 @@ namespace UnityEngine
                 if (includeInactive || t.gameObject.activeInHierarchy) r.AddRange(t.gameObject.GetComponents<T>());
             return r.ToArray();
         }
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value) { foreach (var c in comps.ToArray()) if (c is MonoBehaviour mb) Host.CallMessage(mb, methodName, value); }
-        public void BroadcastMessage(string methodName, object value = null) { foreach (var mb in GetComponentsInChildren<MonoBehaviour>()) Host.CallMessage(mb, methodName, value); }
-
         public static GameObject Find(string name)
         {
             foreach (var go in Host.Scene())
@@ -121,9 +107,7 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Scene().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
     }
 
     public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
@@ -139,7 +123,6 @@ namespace UnityEngine
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public Component GetComponent(string type) => go.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public void GetComponents<T>(List<T> results) => go.GetComponents(results);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
@@ -150,8 +133,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         public T GetComponentInParent<T>(bool includeInactive) => go.GetComponentInParent<T>(includeInactive);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
-        public void BroadcastMessage(string methodName, object value = null) => go.BroadcastMessage(methodName, value);
     }
 
     public class Behaviour : Component

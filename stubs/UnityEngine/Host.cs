@@ -18,7 +18,6 @@ namespace UnityEngine
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static event Action<float> OnFrame;
         public static event Action OnReset;
-
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
@@ -29,16 +28,12 @@ namespace UnityEngine
         internal static int assetMode, defer;
         internal static bool inStep;
         internal static Action endOfFrame;
-
         internal class Invocation { public MonoBehaviour owner; public string method; public double due; public float rate; public bool cancelled; }
-
         public static void RegisterScene(string name, Action build) => SceneManager.Register(name, build);
-
         public static void Touch(Vector2 pos, TouchPhase phase) => Input.AddTouch(pos, phase);
         public static void MouseButton(int b, bool down) => Input.SetMouse(b, down);
         public static void AnyKeyDown() => Input.next.anyDown = true;
         public static void Key(KeyCode k) => Input.PressKey(k);
-
         // Builds a prefab: objects made inside are assets (no life cycle, not found in the scene).
         public static GameObject Prefab(Func<GameObject> build)
         {
@@ -56,11 +51,9 @@ namespace UnityEngine
                 foreach (var mb in t.go.comps.OfType<MonoBehaviour>()) if (asset) { behaviours.Remove(mb); startQueue.Remove(mb); } else behaviours.Add(mb);
             }
         }
-
         public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); Broadcast("OnApplicationFocus", !paused); }
         public static void Quit() { Broadcast("OnApplicationQuit", null); PlayerPrefs.Save(); }
         static void Broadcast(string msg, object arg) { foreach (var mb in behaviours.ToList()) if (!mb.destroyed && mb.go.activeInHierarchy) CallMessage(mb, msg, arg); }
-
         public static void Reset()
         {
             foreach (var go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
@@ -70,7 +63,6 @@ namespace UnityEngine
             OnReset?.Invoke();
             Exceptions.Clear();
         }
-
         public static void Step(float dt)
         {
             inStep = true;
@@ -106,13 +98,11 @@ namespace UnityEngine
             }
             finally { inStep = false; Input.EndFrame(); }
         }
-
         static void Each(string msg)
         {
             foreach (var mb in behaviours.ToList())
                 if (mb.isOn && mb.started && !mb.destroyed) Call(mb, msg);
         }
-
         // Registry and life cycle.
         internal static IEnumerable<GameObject> Scene() => objects.Where(g => !g.destroyed).ToList();
         internal static void Register(GameObject go) { if (!go.asset) objects.Add(go); }
@@ -145,7 +135,6 @@ namespace UnityEngine
                 Call(mb, "OnDisable");
             }
         }
-
         internal static void QueueDestroy(Object obj, float t) => destroyQueue.Add((obj, Time.timeD + t));
         internal static void DestroyNow(Object obj)
         {
@@ -175,7 +164,6 @@ namespace UnityEngine
             behaviours.Remove(mb); startQueue.Remove(mb);
             foreach (var c in routines) if (c.owner == mb) c.done = true;
         }
-
         // Reflection calls of the game's messages.
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static MethodInfo FindMethod(Type t, string name, int args)
@@ -201,7 +189,6 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
         }
         internal static void Report(Exception e) { Exceptions.Add(e); Debug.LogException(e); }
-
         // Coroutines.
         internal static Coroutine StartRoutine(MonoBehaviour mb, IEnumerator it, string method)
         {

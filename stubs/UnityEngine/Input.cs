@@ -10,7 +10,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
@@ -38,7 +37,6 @@ namespace UnityEngine
         static readonly bool[] mouseHeld = new bool[3], nextHeld = new bool[3];
         static readonly HashSet<KeyCode> releaseNext = new HashSet<KeyCode>();
         static Vector3 mouse, nextMouse;
-
         internal static void AddTouch(Vector2 pos, TouchPhase phase)
         {
             var id = next.touches.Count;
@@ -65,16 +63,9 @@ namespace UnityEngine
         }
         internal static void EndFrame() { for (int i = 0; i < 3; i++) if (cur.mouseUp[i]) mouseHeld[i] = false; cur = new State(); }
         internal static void Reset() { next = new State(); cur = new State(); releaseNext.Clear(); mouse = nextMouse = Vector3.zero; for (int i = 0; i < 3; i++) mouseHeld[i] = nextHeld[i] = false; }
-
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static bool touchSupported => true;
-        public static bool mousePresent => false;
         public static Vector3 mousePosition => mouse;
         public static int touchCount => cur.touches.Count;
         public static Touch GetTouch(int index) => cur.touches[index];
-        public static Touch[] touches => cur.touches.ToArray();
-        public static bool anyKey => cur.anyDown || cur.held.Count > 0 || mouseHeld.Any(b => b);
         public static bool anyKeyDown => cur.anyDown;
         public static bool GetMouseButton(int button) => mouseHeld[button] || cur.mouseDown[button];
         public static bool GetMouseButtonDown(int button) => cur.mouseDown[button];
@@ -82,10 +73,5 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => cur.held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => cur.down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => cur.up.Contains(key);
-        public static float GetAxis(string axisName) => 0;
-        public static float GetAxisRaw(string axisName) => 0;
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
     }
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started, isOn;
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartRoutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
@@ -25,14 +23,12 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
         public void StopCoroutine(string methodName) { foreach (var c in Host.routines) if (c.owner == this && c.method == methodName) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in Host.routines) if (c.owner == this) c.done = true; }
-
         public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.timeD + time, rate = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.timeD + time, rate = repeatRate });
         public void CancelInvoke() { foreach (var i in Host.invokes) if (i.owner == this) i.cancelled = true; }
         public void CancelInvoke(string methodName) { foreach (var i in Host.invokes) if (i.owner == this && i.method == methodName) i.cancelled = true; }
         public bool IsInvoking() => Host.invokes.Any(i => i.owner == this && !i.cancelled);
         public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == this && i.method == methodName && !i.cancelled);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -59,8 +55,8 @@ namespace UnityEngine
     }
     public sealed class WaitForSecondsRealtime : CustomYieldInstruction
     {
-        double end; public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; end = Time.realtimeD + time; }
+        readonly double end;
+        public WaitForSecondsRealtime(float time) { end = Time.realtimeD + time; }
         public override bool keepWaiting => Time.realtimeD < end - 1e-6;
     }
     public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> f; public WaitUntil(Func<bool> predicate) { f = predicate; } public override bool keepWaiting => !f(); }
@@ -72,7 +68,6 @@ namespace UnityEngine
         public bool isDone => done;
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Finish() { progress = 1; done = true; completed?.Invoke(this); }
     }

@@ -15,8 +15,6 @@ namespace UnityEngine
         internal bool destroyed;
         string _name = "";
         public virtual string name { get => _name; set => _name = value; }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => id;
         public override int GetHashCode() => id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         internal static bool Alive(Object o) => !(o is null) && !o.destroyed;
@@ -24,7 +22,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => Alive(o);
         public override string ToString() => name + " (" + GetType().FullName + ")";
-
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null);
         public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null);
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null);
@@ -35,7 +32,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, true, (position, rotation));
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, true, (position, rotation));
-
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (Alive(obj)) Host.QueueDestroy(obj, t); }
         public static void DestroyObject(Object obj) => Destroy(obj, 0f);
@@ -47,7 +43,6 @@ namespace UnityEngine
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.keep = true;
         }
-
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
@@ -108,7 +103,6 @@ namespace UnityEngine
             finally { Host.EndDefer(); }
             return original is GameObject ? root : map[original];
         }
-
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
             var go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
@@ -130,7 +124,6 @@ namespace UnityEngine
             }
             return go;
         }
-
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new();
         static FieldInfo[] Fields(Type t)
         {
@@ -147,7 +140,6 @@ namespace UnityEngine
                 }
             return fieldCache[t] = list.ToArray();
         }
-
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
             foreach (var f in Fields(src.GetType()))
@@ -160,7 +152,6 @@ namespace UnityEngine
         // Unity's serializer never leaves a serialized string, array or list null.
         static object Empty(Type t) => t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
             : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(t) : null;
-
         static bool TryCopy(object v, Type ft, Dictionary<Object, Object> map, int depth, out object r)
         {
             r = v;
@@ -192,7 +183,6 @@ namespace UnityEngine
             CopyInto(v, n, map, depth);
             r = n; return true;
         }
-
         static void CopyInto(object src, object dst, Dictionary<Object, Object> map, int depth)
         {
             for (var k = src.GetType(); k != null && k != typeof(object) && k != typeof(ValueType); k = k.BaseType)
@@ -203,7 +193,6 @@ namespace UnityEngine
                     if (TryCopy(f.GetValue(src), f.FieldType, map, depth + 1, out var x)) f.SetValue(dst, x);
                 }
         }
-
         static object CloneShallow(object o) => typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
             for (i = 8; i < 32; i++) if (names[i] == null) { names[i] = layerName; return i; }
             return -1;
         }
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { var l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
 
@@ -48,13 +47,7 @@ namespace UnityEngine
         public float rotation { get => transform.eulerAngles.z; set => transform.eulerAngles = new Vector3(0, 0, value); }
         public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
         public void AddForce(Vector2 f, ForceMode2D mode) { if (mode == ForceMode2D.Impulse) velocity += f / Math.Max(mass, 1e-4f); else force += f; }
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) { }
         public void MovePosition(Vector2 p) => moveTo = p;
-        public void MoveRotation(float angle) => rotation = angle;
-        public bool IsSleeping() => false;
-        public bool IsAwake() => true;
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 
     public class PhysicsMaterial2D : Object { public float friction = 0.4f, bounciness; }
@@ -76,10 +69,6 @@ namespace UnityEngine
             h = new Vector2(Math.Abs(h.x * s.x), Math.Abs(h.y * s.y));
             min = c - h; max = c + h;
         }
-        public Bounds bounds { get { Box(out var a, out var b); var bd = new Bounds(); bd.SetMinMax(new Vector3(a.x, a.y, transform.position.z), new Vector3(b.x, b.y, transform.position.z)); return bd; } }
-        public bool OverlapPoint(Vector2 p) { Box(out var a, out var b); return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y; }
-        public bool IsTouching(Collider2D other) => Physics2D.contacts.Any(c => (c.a == this && c.b == other) || (c.a == other && c.b == this));
-        public bool IsTouchingLayers(int layerMask = -1) => Physics2D.contacts.Any(c => (c.a == this && (layerMask & (1 << c.b.go.layer)) != 0) || (c.b == this && (layerMask & (1 << c.a.go.layer)) != 0));
     }
     public class BoxCollider2D : Collider2D
     {
@@ -105,8 +94,6 @@ namespace UnityEngine
         Vector2[] pts = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
         public float edgeRadius;
         public Vector2[] points { get => (Vector2[])pts.Clone(); set => pts = (Vector2[])value.Clone(); }
-        public int pointCount => pts.Length;
-        public int edgeCount => Math.Max(0, pts.Length - 1);
         Vector2 Min => pts.Aggregate(pts[0], Vector2.Min);
         Vector2 Max => pts.Aggregate(pts[0], Vector2.Max);
         internal override Vector2 LocalHalf => (Max - Min) * 0.5f + Vector2.one * edgeRadius;
@@ -124,11 +111,9 @@ namespace UnityEngine
     {
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
-        public float separation { get; internal set; }
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider?.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider?.attachedRigidbody;
     }
 
     public class Collision2D
@@ -136,13 +121,10 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider.attachedRigidbody;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => gameObject.transform;
         public Vector2 relativeVelocity { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
-        public int contactCount => contacts.Length;
-        public ContactPoint2D GetContact(int index) => contacts[index];
         public bool enabled => true;
     }
 
@@ -163,8 +145,6 @@ namespace UnityEngine
     {
         public bool useTriggers, useLayerMask;
         public LayerMask layerMask;
-        public ContactFilter2D NoFilter() => new ContactFilter2D { useTriggers = true };
-        public void SetLayerMask(LayerMask m) { layerMask = m; useLayerMask = true; }
     }
 
     public static class Physics2D
@@ -175,18 +155,13 @@ namespace UnityEngine
         static readonly bool[,] ignored = new bool[32, 32];
         internal class Contact { public Collider2D a, b; public bool trigger; }
         internal static List<Contact> contacts = new List<Contact>();
-
         internal static void Reset() { autoSimulation = true; contacts.Clear(); }
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
-
         static List<Collider2D> Colliders() => Host.Scene().Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<Collider2D>()).Where(c => c.Live).ToList();
         static bool Dynamic(Rigidbody2D rb) => !(rb is null) && rb.simulated && rb.bodyType == RigidbodyType2D.Dynamic;
-
         struct Box2 { public Vector2 min, max; }
         static Vector2 Overlap(Box2 a, Box2 b) => new Vector2(Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x), Math.Min(a.max.y, b.max.y) - Math.Max(a.min.y, b.min.y));
         static Box2 BoxOf(Collider2D c) { c.Box(out var a, out var b); return new Box2 { min = a, max = b }; }
-
         public static bool Simulate(float step)
         {
             var bodies = Host.Scene().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(rb => rb != null && rb.simulated).ToList();
@@ -258,7 +233,6 @@ namespace UnityEngine
             foreach (var o in old) if (!newKeys.Contains(Key(o))) Send(o, "Exit");
             return true;
         }
-
         static void Send(Contact c, string phase)
         {
             if (c.trigger) { Message(c.a, "OnTrigger" + phase + "2D", c.b); Message(c.b, "OnTrigger" + phase + "2D", c.a); return; }
@@ -281,7 +255,6 @@ namespace UnityEngine
             if (rb != null && rb.go != target.go) gos.Add(rb.go);
             foreach (var g in gos) foreach (var mb in g.comps.OfType<MonoBehaviour>().ToList()) if (!mb.destroyed && g.activeInHierarchy) Host.CallMessage(mb, msg, arg);
         }
-
         // Queries test the same boxes.
         static IEnumerable<Collider2D> Query(int mask) => Colliders().Where(c => (mask & (1 << c.go.layer)) != 0 && (queriesHitTriggers || !c.isTrigger));
         static bool RayBox(Vector2 o, Vector2 d, Vector2 mn, Vector2 mx, out float t, out Vector2 n)
@@ -320,14 +293,8 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => Cast(origin, Vector2.zero, direction, distance, layerMask).FirstOrDefault();
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Cast(origin, Vector2.zero, direction, distance, layerMask);
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) => Raycast(start, end - start, (end - start).magnitude, layerMask);
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Cast(origin, size * 0.5f, direction, distance, layerMask).FirstOrDefault();
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Cast(origin, size * 0.5f, direction, distance, layerMask);
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Cast(origin, Vector2.one * radius, direction, distance, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) => Query(layerMask).Where(c => { c.Box(out var a, out var b); return a.x <= point.x + size.x / 2 && b.x >= point.x - size.x / 2 && a.y <= point.y + size.y / 2 && b.y >= point.y - size.y / 2; }).ToArray();
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) => OverlapBoxAll(point, size, angle, layerMask).FirstOrDefault();
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => Query(layerMask).Where(c => { c.Box(out var a, out var b); var q = new Vector2(Mathf.Clamp(point.x, a.x, b.x), Mathf.Clamp(point.y, a.y, b.y)); return (q - point).sqrMagnitude <= radius * radius; }).ToArray();
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => Query(layerMask).FirstOrDefault(c => c.OverlapPoint(point));
     }
 }

@@ -8,30 +8,18 @@ namespace UnityEngine
     public class Shader : Object
     {
         public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name) => name.GetHashCode();
     }
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader;
-        public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
-        public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public int renderQueue { get; set; } = 2000;
         public void SetColor(string n, Color c) => props[n] = c;
         public Color GetColor(string n) => props.TryGetValue(n, out var v) ? (Color)v : Color.white;
         public void SetFloat(string n, float f) => props[n] = f;
         public float GetFloat(string n) => props.TryGetValue(n, out var v) ? (float)v : 0;
         public void SetInt(string n, int i) => props[n] = (float)i;
         public int GetInt(string n) => (int)GetFloat(n);
-        public void SetTexture(string n, Texture t) => props[n] = t;
-        public Texture GetTexture(string n) => props.TryGetValue(n, out var v) ? (Texture)v : null;
-        public void SetVector(string n, Vector4 v) => props[n] = v;
-        public Vector4 GetVector(string n) => props.TryGetValue(n, out var v) ? (Vector4)v : default;
-        public bool HasProperty(string n) => props.ContainsKey(n);
-        public void EnableKeyword(string k) { }
-        public void DisableKeyword(string k) { }
     }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
@@ -41,8 +29,6 @@ namespace UnityEngine
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
     public class Texture2D : Texture
     {
@@ -50,31 +36,19 @@ namespace UnityEngine
         public TextureFormat format { get; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { base.width = Math.Max(1, width); base.height = Math.Max(1, height); format = textureFormat; px = new Color[base.width * base.height]; }
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Enumerable.Repeat(Color.white, 16).ToArray()); return t; } }
         public Color GetPixel(int x, int y) => px[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) px[y * width + x] = c; }
-        public Color[] GetPixels() => (Color[])px.Clone();
-        public Color[] GetPixels(int x, int y, int w, int h) { var r = new Color[w * h]; for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j); return r; }
-        public void SetPixels(Color[] colors) => Array.Copy(colors, px, Math.Min(colors.Length, px.Length));
-        public void SetPixels(int x, int y, int w, int h, Color[] colors) { for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]); }
-        public Color32[] GetPixels32() => px.Select(c => (Color32)c).ToArray();
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < Math.Min(colors.Length, px.Length); i++) px[i] = colors[i]; }
         public void Apply() { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-        public bool Resize(int w, int h) { width = w; height = h; px = new Color[w * h]; return true; }
-        public bool LoadImage(byte[] data) => data != null && data.Length > 0;
-        public byte[] EncodeToPNG() => new byte[0];
     }
     public enum SpriteMeshType { FullRect, Tight }
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100;
         public Vector4 border { get; private set; }
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType = SpriteMeshType.Tight, Vector4 border = default) => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, border = border, name = texture?.name ?? "" };
@@ -87,14 +61,8 @@ namespace UnityEngine
         public int[] triangles = new int[0];
         public Color[] colors = new Color[0];
         public Bounds bounds;
-        public int vertexCount => vertices.Length;
         public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; }
         public void RecalculateNormals() => normals = vertices.Select(v => Vector3.back).ToArray();
-        public void RecalculateBounds() { if (vertices.Length == 0) { bounds = default; return; } var b = new Bounds(vertices[0], Vector3.zero); foreach (var v in vertices) b.Encapsulate(v); bounds = b; }
-        public void MarkDynamic() { }
-        public void SetVertices(List<Vector3> v) => vertices = v.ToArray();
-        public void SetTriangles(int[] t, int submesh) => triangles = t;
-        public void SetUVs(int channel, List<Vector2> u) => uv = u.ToArray();
     }
     public class MeshFilter : Component { public Mesh mesh = new Mesh(); public Mesh sharedMesh { get => mesh; set => mesh = value; } }
 
@@ -104,11 +72,6 @@ namespace UnityEngine
         public int sortingOrder, sortingLayerID;
         public string sortingLayerName = "Default";
         public Material sharedMaterial;
-        public Material material { get => sharedMaterial ?? (sharedMaterial = new Material((Shader)null)); set => sharedMaterial = value; }
-        public Material[] materials { get => new[] { material }; set => sharedMaterial = value.FirstOrDefault(); }
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
-        public bool isVisible => enabled && go.activeInHierarchy;
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
     public class MeshRenderer : Renderer { }
     public enum SpriteDrawMode { Simple, Sliced, Tiled }
@@ -133,11 +96,6 @@ namespace UnityEngine
         public int numCornerVertices, numCapVertices;
         public int positionCount { get => pts.Length; set => Array.Resize(ref pts, value); }
         public void SetPosition(int index, Vector3 p) => pts[index] = p;
-        public Vector3 GetPosition(int index) => pts[index];
-        public void SetPositions(Vector3[] positions) { pts = (Vector3[])positions.Clone(); }
-        public int GetPositions(Vector3[] positions) { Array.Copy(pts, positions, Math.Min(pts.Length, positions.Length)); return pts.Length; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetVertexCount(int count) => positionCount = count;
     }
     public class TrailRenderer : Renderer
     {
@@ -156,7 +114,6 @@ namespace UnityEngine
         public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
         public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
         public GradientMode mode;
-        public void SetKeys(GradientColorKey[] c, GradientAlphaKey[] a) { colorKeys = c; alphaKeys = a; }
         public Color Evaluate(float t)
         {
             Color c = Color.white; float al = 1;
@@ -171,31 +128,20 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
-        public bool isStopped => !isPlaying && !isPaused;
-        public bool isEmitting => isPlaying;
-        public int particleCount => 0;
         public float time { get; set; }
         IEnumerable<ParticleSystem> All(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
         public void Play() => Play(true);
         public void Play(bool withChildren) { foreach (var p in All(withChildren)) { p.isPlaying = true; p.isPaused = false; } }
         public void Stop() => Stop(true);
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { foreach (var p in All(withChildren)) { p.isPlaying = false; p.isPaused = false; } }
-        public void Pause(bool withChildren = true) { foreach (var p in All(withChildren)) { p.isPlaying = false; p.isPaused = true; } }
         public void Clear(bool withChildren = true) { }
         public void Simulate(float t, bool withChildren = true, bool restart = true) { }
-        public void Emit(int count) { }
-        public bool IsAlive(bool withChildren = true) => isPlaying;
     }
 
     public struct AnimatorStateInfo
     {
         internal string state;
         public float length => 1;
-        public float normalizedTime { get; internal set; }
-        public float speed => 1;
-        public int shortNameHash => Animator.StringToHash(state ?? "");
-        public int fullPathHash => shortNameHash;
-        public bool IsName(string name) => state == name || (state != null && state.EndsWith("." + name));
     }
     public class RuntimeAnimatorController : Object { }
     public class Animator : Behaviour
@@ -206,22 +152,14 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1;
         public bool applyRootMotion;
-        public static int StringToHash(string name) => name.GetHashCode();
         public void Play(string stateName) => Play(stateName, -1, 0);
         public void Play(string stateName, int layer, float normalizedTime = 0) => currentState = stateName;
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0) { }
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = 0) => currentState = stateName;
         public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
         public void SetBool(string name, bool v) => parameters[name] = v;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
-        public void SetInteger(string name, int v) => parameters[name] = v;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
         public void SetFloat(string name, float v) => parameters[name] = v;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = currentState };
-        public void Rebind() { currentState = null; parameters.Clear(); triggers.Clear(); }
-        public void Update(float deltaTime) { }
     }
 
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
@@ -235,18 +173,10 @@ namespace UnityEngine
         public int cullingMask = -1;
         public Rect rect = new Rect(0, 0, 1, 1);
         public static Camera main => Host.Scene().Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
-        public static Camera current => main;
-        public static Camera[] allCameras => Object.FindObjectsOfType<Camera>();
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
         public float aspect { get => (float)Screen.width / Screen.height; set { } }
         float Scale => Screen.height / (2 * orthographicSize);
         public Vector3 WorldToScreenPoint(Vector3 p) { var c = transform.position; return new Vector3((p.x - c.x) * Scale + Screen.width / 2f, (p.y - c.y) * Scale + Screen.height / 2f, p.z - c.z); }
         public Vector3 ScreenToWorldPoint(Vector3 p) { var c = transform.position; return new Vector3((p.x - Screen.width / 2f) / Scale + c.x, (p.y - Screen.height / 2f) / Scale + c.y, c.z + p.z); }
-        public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * Screen.width, p.y * Screen.height, p.z);
     }
 
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
@@ -256,14 +186,7 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get; set; } = 420;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
         public static bool autorotateToPortrait = true, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft, autorotateToLandscapeRight;
-        public static Rect safeArea => new Rect(0, 0, width, height);
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
     public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
@@ -276,9 +199,6 @@ namespace UnityEngine
         public string sortingLayerName = "Default";
         public bool overrideSorting, pixelPerfect;
         public Camera worldCamera;
-        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
-        public Canvas rootCanvas { get { var c = this; for (var t = transform.parent; t != null; t = t.parent) { var p = t.GetComponent<Canvas>(); if (p != null) c = p; } return c; } }
-        public static void ForceUpdateCanvases() { }
     }
     public sealed class CanvasGroup : Behaviour
     {
@@ -291,8 +211,6 @@ namespace UnityEngine
         public bool cull;
         public void SetColor(Color c) => color = c;
         public Color GetColor() => color;
-        public void SetAlpha(float a) => color.a = a;
-        public float GetAlpha() => color.a;
     }
 
     public class Font : Object { }
@@ -306,8 +224,6 @@ namespace UnityEngine
         public FontStyle fontStyle;
         public bool wordWrap, richText = true;
         public GUIStyleState normal = new GUIStyleState();
-        public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { alignment = other.alignment; fontSize = other.fontSize; fontStyle = other.fontStyle; normal = other.normal; }
     }
     public class GUIContent { public string text; public GUIContent(string text) { this.text = text; } }
     public class GUILayoutOption { }
@@ -316,36 +232,18 @@ namespace UnityEngine
         public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
-        public static bool Button(Rect position, string text) => false;
-        public static void Box(Rect position, string text) { }
     }
     public static class GUILayout
     {
         public static void Label(string text, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) => false;
         public static string TextArea(string text, params GUILayoutOption[] options) => text;
-        public static string TextField(string text, params GUILayoutOption[] options) => text;
-        public static void BeginArea(Rect screenRect) { }
-        public static void EndArea() { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
-        public static GUILayoutOption Width(float width) => new GUILayoutOption();
-        public static GUILayoutOption Height(float height) => new GUILayoutOption();
     }
     public static class GUILayoutUtility
     {
-        public static Rect GetLastRect() => new Rect();
-        public static Rect GetRect(float width, float height) => new Rect(0, 0, width, height);
     }
     public static class Gizmos
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 }

@@ -10,12 +10,9 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text => Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
         public byte[] bytes => data;
-        public long dataSize => data.Length;
         public override string ToString() => text;
     }
 
@@ -28,7 +25,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
         internal static void Reset() => cache.Clear();
-
         static string FindFile(string path)
         {
             var full = Path.Combine(Host.ResourcesPath, path);
@@ -51,7 +47,6 @@ namespace UnityEngine
             o.name = Path.GetFileName(path);
             return o;
         }
-
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance)
@@ -91,7 +86,5 @@ namespace UnityEngine
         public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
         public static ResourceRequest LoadAsync(string path, Type type) { var r = new ResourceRequest { asset = Load(path, type) }; r.Finish(); return r; }
-        public static AsyncOperation UnloadUnusedAssets() { var r = new AsyncOperation(); r.Finish(); return r; }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

@@ -12,10 +12,6 @@ namespace UnityEngine.SceneManagement
         internal int index;
         public string name => index >= 0 && index < SceneManager.names.Count ? SceneManager.names[index] : null;
         public int buildIndex => index;
-        public bool isLoaded => index == SceneManager.active;
-        public bool IsValid() => index >= 0;
-        public GameObject[] GetRootGameObjects() => Host.Scene().Where(g => g.transform.parent == null).ToArray();
-        public int rootCount => GetRootGameObjects().Length;
         public static bool operator ==(Scene a, Scene b) => a.index == b.index;
         public static bool operator !=(Scene a, Scene b) => a.index != b.index;
         public override bool Equals(object o) => o is Scene s && s.index == index;
@@ -27,21 +23,13 @@ namespace UnityEngine.SceneManagement
         internal static readonly List<string> names = new List<string>();
         static readonly List<Action> builders = new List<Action>();
         internal static int active = -1;
-
         internal static void Register(string name, Action build)
         {
             int i = names.IndexOf(name);
             if (i >= 0) builders[i] = build; else { names.Add(name); builders.Add(build); }
         }
         internal static void Reset() { names.Clear(); builders.Clear(); loads.Clear(); active = -1; }
-        public static int sceneCount => active >= 0 ? 1 : 0;
-        public static int sceneCountInBuildSettings => names.Count;
         public static Scene GetActiveScene() => new Scene { index = active };
-        public static Scene GetSceneByName(string name) => new Scene { index = names.IndexOf(name) };
-        public static Scene GetSceneAt(int index) => GetActiveScene();
-        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene { index = buildIndex < names.Count ? buildIndex : -1 };
-        public static bool SetActiveScene(Scene scene) => scene.isLoaded;
-
         static int Index(string name)
         {
             int i = names.IndexOf(name);
@@ -79,7 +67,6 @@ namespace UnityEngine.SceneManagement
                 Host.endOfFrame += () => { Load(l.index); l.op.Finish(); };
             }
         }
-
         static void Load(int index)
         {
             foreach (var go in Host.Scene().Where(g => g.transform.parent == null && !g.keep).ToList()) Host.DestroyNow(go);

@@ -39,7 +39,6 @@ namespace UnityEngine
         public byte[] bytes => isDone ? task.Result.body : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
         public float progress => isDone ? 1 : 0;
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
         public void Dispose() { }
     }
 }
@@ -49,7 +48,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler : IDisposable
     {
         internal byte[] bytes_ = new byte[0];
-        public byte[] data => bytes_;
         public string text => Encoding.UTF8.GetString(bytes_);
         public bool isDone { get; internal set; }
         public void Dispose() { }
@@ -65,7 +63,6 @@ namespace UnityEngine.Networking
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
         public string url { get; set; }
         public string method { get; set; } = "GET";
-        public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; } = new DownloadHandlerBuffer();
         public UploadHandler uploadHandler { get; set; }
         public long responseCode { get; private set; }
@@ -74,14 +71,11 @@ namespace UnityEngine.Networking
         public Result result { get; private set; }
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
-        public float downloadProgress => isDone ? 1 : 0;
         readonly System.Collections.Generic.Dictionary<string, string> headers = new System.Collections.Generic.Dictionary<string, string>();
         public UnityWebRequest() { }
         public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET");
-        public static UnityWebRequest Post(string uri, string postData) => new UnityWebRequest(uri, "POST") { uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")) };
-        public void SetRequestHeader(string name, string value) => headers[name] = value;
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
@@ -95,8 +89,6 @@ namespace UnityEngine.Networking
             });
             return op;
         }
-        public AsyncOperation Send() => SendWebRequest();
-        public void Abort() { }
         public void Dispose() { }
     }
 }
