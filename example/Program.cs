@@ -16,6 +16,7 @@ public static class Program
 
     public static int Main(string[] args)
     {
+        Host.DataPath = Environment.GetEnvironmentVariable("GAME_DATA") ?? System.IO.Path.Combine(Environment.CurrentDirectory, "rundata");
         Scenes.Setup();
         SceneManager.LoadScene(args.Length > 0 ? args[0] : Scenes.First);
         Host.Step(FrameTime);
