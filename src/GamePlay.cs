@@ -3265,8 +3265,9 @@ public class Gameplay : MonoBehaviour
         {
             for (int i = val; i < battle_ownThemes.Length; i++)
             {
-                if (battle_ownThemes[val])
+                if (battle_ownThemes[i])
                 {
+                    val = i;
                     checksum = true;
                     break;
                 }
@@ -3284,8 +3285,8 @@ public class Gameplay : MonoBehaviour
     {
         m_transtionTheme.transform.SetParent(null);
 
-        m_transtionTheme.transform.GetComponentInChildren<TriggerChangeTheme>().ResetTrigger();
-        m_transtionTheme.transform.GetComponentInChildren<TriggerChangeSpeed>().ResetTrigger();
+        m_transtionTheme.transform.GetComponentInChildren<TriggerChangeTheme>(true).ResetTrigger();
+        m_transtionTheme.transform.GetComponentInChildren<TriggerChangeSpeed>(true).ResetTrigger();
         m_transtionTheme.gameObject.SetActive(false);
     }
 
@@ -3340,8 +3341,9 @@ public class Gameplay : MonoBehaviour
             {
                 for (int i = val; i < battle_ownThemes.Length; i++)
                 {
-                    if (battle_ownThemes[val])
+                    if (battle_ownThemes[i])
                     {
+                        val = i;
                         checksum = true;
                         break;
                     }

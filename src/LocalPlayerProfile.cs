@@ -98,7 +98,7 @@ public class LocalPlayerProfile : MonoBehaviour
 
     /// <summary>
     /// Fills each empty quest slot with a quest from the table that the player's potions unlock and
-    /// that is not already active, at a random level below its MaxLevel, then saves the quests.
+    /// that is not already active (daily mission rows, IdGroup -1, are not quests), at a random level below its MaxLevel, then saves the quests.
     /// </summary>
     public void GenerateQuest()
     {
@@ -106,7 +106,7 @@ public class LocalPlayerProfile : MonoBehaviour
         for (int i = 0; i < quests.Length; i++)
         {
             if (quests[i] != null) continue;
-            var pool = DataConfigMrg.Instance.questConfigs.FindAll(q => q.PotionRequire <= gameData.potion && Array.FindIndex(quests, a => a != null && a.id == q.Id) < 0);
+            var pool = DataConfigMrg.Instance.questConfigs.FindAll(q => q.IdGroup >= 0 && q.PotionRequire <= gameData.potion && Array.FindIndex(quests, a => a != null && a.id == q.Id) < 0);
             if (pool.Count == 0) break;
             QuestInfo info = pool[UnityEngine.Random.Range(0, pool.Count)];
             quests[i] = QuestMgr.Instance.GenerateDetailQuest(info, UnityEngine.Random.Range(0, info.MaxLevel));

@@ -222,7 +222,7 @@ public class MapEditor : MonoBehaviour
             if (!f.StartsWith(filePrefix))
                 continue;
 
-            LevelConfig config = DataConfigMrg.Instance.LoadRawLevelConfig(f);
+            LevelConfig config = DataConfigMrg.Instance.LoadRawLevelConfig(Path.ChangeExtension(f, null));
             if (config != null)
                 m_zoneLevels.Add(config);
         }
@@ -336,6 +336,7 @@ public class MapEditor : MonoBehaviour
 
         m_workingLevel.PlacementObjects.RemoveAt(idx);
         OnFillLevelObjects();
+        OnSelectLevelObject(m_selectingObject == idx ? -1 : m_selectingObject - (m_selectingObject > idx ? 1 : 0));
     }
 
     public void NewLevelObject(int objectType)

@@ -131,7 +131,7 @@ public class MarketUpgradePanel : BaseMarketPanel
         }
         if (LocalPlayerProfile.Instance.gameData.gold < focusingUpgradeInfo.Price)
         {
-            MainMenu.Instance.ShowNotEnoughGemPopup();
+            MainMenu.Instance.ShowNotEnoughGoldPopup();
             return;
         }
 

@@ -219,8 +219,19 @@ public class MissionScreen : Singleton_Template<MissionScreen>
         return questsInGroup;
     }
 
-    // Update is called once per frame
+    // Once a claim's delay has passed, the done quests' exp fills the next potion (100 make one) and they are replaced.
     void Update()
     {
+        if (m_claimDelay > 0 && (m_claimDelay -= Time.deltaTime) <= 0)
+        {
+            UserData data = LocalPlayerProfile.Instance.gameData;
+            data.nextPotionPercent += m_pendingExp;
+            data.potion += data.nextPotionPercent / 100;
+            data.nextPotionPercent %= 100;
+            NewQuests();
+            LocalPlayerProfile.Instance.SaveCommonData();
+            m_collectButton.gameObject.SetActive(true);
+            Show();
+        }
     }
 }

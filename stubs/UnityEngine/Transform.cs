@@ -69,6 +69,7 @@ namespace UnityEngine
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
         public void SetSiblingIndex(int i) { if (_parent == null) return; var l = _parent.children; l.Remove(this); l.Insert(Math.Max(0, Math.Min(i, l.Count)), this); }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
