@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DoozyUI;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The loading screen, the main scene and a run, played through the example's scene.</summary>
+    [Collection("world")]
+    public class RunTests
+    {
+        static bool Visible(string name) => UIManager.GetUiElements(name, "MontersRun")[0].isVisible;
+
+        /// <summary>A returning player (no first-play auto start) in the main scene's menu; seeded levels.</summary>
+        static Gameplay Menu(bool tutorialDone = true)
+        {
+            World.Fresh();
+            UnityEngine.Random.InitState(7);
+            LocalPlayerProfile.Instance.gameData.HasDoneTutorial = tutorialDone;
+            LocalPlayerProfile.Instance.SaveCommonData();
+            LocalStatisticsTracker.Instance.Load();
+            LocalStatisticsTracker.Instance.Save();
+            SceneManager.LoadScene("MainGame_AfterLoad");
+            Program.Frames(2);
+            return Gameplay.Instance;
+        }
+
+        static Gameplay Play(bool tutorialDone = true)
+        {
+            Gameplay gp = Menu(tutorialDone);
+            Program.Run(new[] { "call", "Gameplay.CheckBuffAndEnterGame" });
+            return gp;
+        }
+
+        /// <summary>Runs frames until done, tapping as a player would when a car, hole or bomb is just ahead.</summary>
+        static bool Until(Func<bool> done, int frames = 3000, bool jump = true)
+        {
+            for (int i = 0; i < frames && !done(); i++)
+            {
+                var ahead = new List<BaseObject>();
+                GameObjectPreloader.QueryAllActivated(ref ahead);
+                bool tap = jump && Gameplay.Instance.GetHeadZombie() is BasePlayerObject head && !head.isJumping
+                    && ahead.Any(o => (o is VehicleObject || o is HoleObject || o is BombObject) && o.mapPos.x > 0.7f && o.mapPos.x < 1.3f);
+                Program.Run(new[] { tap ? "tap" : "frames", "1" });
+            }
+            return done();
+        }
+
+        [Fact]
+        public void LoadingReachesHundredPercentAndOpensTheMainSceneInItsMenu()
+        {
+            World.Fresh();
+            LocalStatisticsTracker.Instance.Load();
+            LocalStatisticsTracker.Instance.Save();
+            SceneManager.LoadScene("Loading");
+            Program.Frames(3);
+            Assert.Contains("portrail_ProgressText: 100%", Program.Show());
+            Program.Frames(30);
+            Assert.Equal("MainGame_AfterLoad", SceneManager.GetActiveScene().name);
+            Assert.False(Gameplay.Instance.IsPlaying);
+            Assert.True(Visible("MainMenu"));
+            Assert.Contains("m_txtHighScore: 0", Program.Show());
+            Assert.Equal(1, Gameplay.Instance.CountZombie());
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ARunEatsLosesItsHordeOffersTheSecondChanceAndKeepsTheResult()
+        {
+            Gameplay gp = Play();
+            Assert.True(gp.IsPlaying);
+            int most = 0;
+            Assert.True(Until(() => { most = Math.Max(most, gp.CountZombie()); return Visible("Second_Chance"); }));
+            Assert.True(most > 1);
+            Assert.Equal(0, gp.CountZombie());
+            Program.Frames(2);
+            Assert.Equal("clicked btnSkip", Program.Click("btnSkip"));
+            var result = LocalPlayerProfile.Instance.gameResultData;
+            Assert.True(result.HaveData);
+            Assert.True(result.BrainCollected >= most);
+            Assert.Equal(result.BrainCollected, LocalPlayerProfile.Instance.gameData.LastHighestBrain);
+            Assert.True(Visible("Result"));
+            Assert.False(Visible("InGame"));
+            Assert.False(gp.IsPlaying);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ABonusPickUpChangesTheControllerAndEndsOnTime()
+        {
+            Gameplay gp = Play();
+            Program.Frames(10);
+            BonusObject bonus = gp.SpawnGameObject<BonusObject>();
+            bonus.SetDropBonus(BonusType.Ninja);
+            bonus.SetMapPos(gp.GetHeadZombie().mapPos);
+            Program.Frames(2);
+            Assert.Equal(BonusType.Ninja, gp.currentBonusType);
+            Assert.True(GameObject.Find("NinjaController") != null && GameObject.Find("ZombieController") == null);
+            Assert.IsType<NinjaObject>(gp.GetHeadZombie());
+            float start = Time.time;
+            Assert.True(Until(() => gp.currentBonusType == BonusType.None, 30 * 20));
+            Assert.InRange(Time.time - start, 16.5f, 17.5f);
+            Assert.IsType<ZombieObject>(gp.GetHeadZombie());
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ABombInFrontKillsAZombie()
+        {
+            Gameplay gp = Play();
+            Program.Frames(10);
+            int before = gp.CountZombie();
+            BombObject bomb = gp.SpawnGameObject<BombObject>();
+            bomb.Setup();
+            bomb.SetMapPos(gp.GetHeadZombie().mapPos + new Vector2(0.5f, 0));
+            Program.Frames(45);
+            Assert.Equal(before - 1, gp.CountZombie());
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheFirstRunPlaysTheTutorialToItsEndAndSavesIt()
+        {
+            Gameplay gp = Play(false);
+            Assert.True(Until(() => LocalPlayerProfile.Instance.gameData.HasDoneTutorial, 30 * 180));
+            Assert.Contains("\"hasDoneTutorial\":true", System.IO.File.ReadAllText(System.IO.Directory.GetFiles(Host.DataPath, "*", System.IO.SearchOption.AllDirectories).First(f => System.IO.File.ReadAllText(f).Contains("hasDoneTutorial"))));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheSecondChanceRevivesOnceThenTheRunEnds()
+        {
+            Gameplay gp = Play();
+            Assert.True(Until(() => Visible("Second_Chance"), 3000, false));
+            Program.Frames(2);
+            Program.Click("btnContinue");
+            Assert.True(Until(() => gp.CountZombie() > 0, 300, false));
+            Assert.False(Visible("Second_Chance"));
+            Assert.True(Until(() => Visible("Result"), 3000, false));
+            Assert.False(Visible("Second_Chance"));
+            Assert.True(LocalPlayerProfile.Instance.gameResultData.HaveData);
+            Assert.Empty(Host.Exceptions);
+        }
+    }
+}
