@@ -16,7 +16,7 @@ public static class MainScene
     {
         ("MainMenu", null), ("MainMenu_status", null), ("InGame", null), ("Buff", typeof(UIBuff)), ("Second_Chance", typeof(UISecondChance)),
         ("Result", typeof(UIResult)), ("Transform", null), ("IGM", null), ("Shop", typeof(UIShop)), ("Shop_panel_info", null),
-        ("Reward", typeof(UITokenReward)), ("Leaderboard", typeof(UILeaderBoardScrollViewAdapter)), ("PopUp", null), ("Chest", null), ("Trigger_ADS", null),
+        ("Reward", typeof(UITokenReward)), ("Leaderboard", typeof(UILeaderBoardScrollViewAdapter)), ("PopUp", typeof(UIPopup)), ("Chest", null), ("Trigger_ADS", null),
         ("Trigger_Token", null), ("Rating", null),
     };
 
@@ -104,6 +104,8 @@ public static class MainScene
     static void Build()
     {
         new GameObject("icon_notify");
+        // The project's layer collision matrix: the horde's members pass through each other.
+        Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Player"), LayerMask.NameToLayer("Player"));
         new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
         foreach (Type t in Managers)
             if (UnityEngine.Object.FindObjectOfType(t) == null) Root(t, t.Name, c =>

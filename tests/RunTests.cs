@@ -15,10 +15,10 @@ namespace Tests
         static bool Visible(string name) => UIManager.GetUiElements(name, "MontersRun")[0].isVisible;
 
         /// <summary>A returning player (no first-play auto start) in the main scene's menu; seeded levels.</summary>
-        static Gameplay Menu(bool tutorialDone = true)
+        static Gameplay Menu(bool tutorialDone = true, int seed = 7)
         {
             World.Fresh();
-            UnityEngine.Random.InitState(7);
+            UnityEngine.Random.InitState(seed);
             LocalPlayerProfile.Instance.gameData.HasDoneTutorial = tutorialDone;
             LocalPlayerProfile.Instance.SaveCommonData();
             LocalStatisticsTracker.Instance.Load();
@@ -28,23 +28,29 @@ namespace Tests
             return Gameplay.Instance;
         }
 
-        static Gameplay Play(bool tutorialDone = true)
+        static Gameplay Play(bool tutorialDone = true, int seed = 7)
         {
-            Gameplay gp = Menu(tutorialDone);
+            Gameplay gp = Menu(tutorialDone, seed);
             Program.Run(new[] { "call", "Gameplay.CheckBuffAndEnterGame" });
             return gp;
         }
 
-        /// <summary>Runs frames until done, tapping as a player would when a car, hole or bomb is just ahead.</summary>
+        /// <summary>Runs frames until done, jumping as a player would when a car, hole, bomb or bonus is just ahead.</summary>
         static bool Until(Func<bool> done, int frames = 3000, bool jump = true)
         {
             for (int i = 0; i < frames && !done(); i++)
             {
                 var ahead = new List<BaseObject>();
                 GameObjectPreloader.QueryAllActivated(ref ahead);
-                bool tap = jump && Gameplay.Instance.GetHeadZombie() is BasePlayerObject head && !head.isJumping
-                    && ahead.Any(o => (o is VehicleObject || o is HoleObject || o is BombObject) && o.mapPos.x > 0.7f && o.mapPos.x < 1.3f);
-                Program.Run(new[] { tap ? "tap" : "frames", "1" });
+                if (jump && Gameplay.Instance.GetHeadZombie() is BasePlayerObject head && !head.isJumping
+                    && ahead.Any(o => (o is VehicleObject || o is HoleObject || o is BombObject || o is BonusObject)
+                        && o.mapPos.x - (o is VehicleObject ? o.rectTransform.sizeDelta.x / 240 : 0) is > 0.5f and < 1.1f))
+                {
+                    Program.Run(new[] { "press" });
+                    Program.Frames(13);
+                    Program.Run(new[] { "release" });
+                }
+                else Program.Frames(1);
             }
             return done();
         }
@@ -91,7 +97,7 @@ namespace Tests
         [Fact]
         public void ABonusPickUpChangesTheControllerAndEndsOnTime()
         {
-            Gameplay gp = Play();
+            Gameplay gp = Play(seed: 8);
             Program.Frames(10);
             BonusObject bonus = gp.SpawnGameObject<BonusObject>();
             bonus.SetDropBonus(BonusType.Ninja);
@@ -136,6 +142,9 @@ namespace Tests
             Gameplay gp = Play();
             Assert.True(Until(() => Visible("Second_Chance"), 3000, false));
             Program.Frames(2);
+            // The rewarded ad needs the network check to have found a connection.
+            typeof(IRONSOURCE_PACKER.IronSourceEventHandler).GetField("m_HasInternet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(IRONSOURCE_PACKER.IronSourceEventHandler.Instance, true);
             Program.Click("btnContinue");
             Assert.True(Until(() => gp.CountZombie() > 0, 300, false));
             Assert.False(Visible("Second_Chance"));

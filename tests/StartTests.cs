@@ -12,10 +12,11 @@ namespace Tests
 
     public static class World
     {
-        /// <summary>A fresh world with the example's scenes and prefabs and an empty save folder.</summary>
+        /// <summary>A fresh world with the example's scenes and prefabs, an empty save folder and a fixed random seed.</summary>
         public static void Fresh()
         {
             Host.Reset();
+            UnityEngine.Random.InitState(1);
             Host.DataPath = Directory.CreateTempSubdirectory("game-test").FullName;
             Scenes.Setup();
         }

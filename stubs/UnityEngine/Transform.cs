@@ -67,9 +67,9 @@ namespace UnityEngine
             return t;
         }
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
+        public int GetSiblingIndex() => _parent?.children.IndexOf(this) ?? Host.Scene().Where(g => g.transform._parent == null).ToList().IndexOf(go);
         public void SetSiblingIndex(int i) { if (_parent == null) return; var l = _parent.children; l.Remove(this); l.Insert(Math.Max(0, Math.Min(i, l.Count)), this); }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
