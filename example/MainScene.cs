@@ -1,6 +1,8 @@
 // The example host's builder for the loading scene and the main game scene (issue: start the game and play a run).
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using DoozyUI;
 using Spine.Unity;
@@ -57,8 +59,18 @@ public static class MainScene
         ("HoleObject", typeof(HoleObject), "Hole", "Default", Unit, Unit, 0, 1, Col.None, false, null),
     };
 
+    /// <summary>Further wiring by the shop's and the other menus' builders (ShopParts.cs, MenuParts.cs): for each UI
+    /// element before it is activated (its name, its game component or null), and for the built scene.</summary>
+    public static readonly List<Action<string, UIElement, Component>> ElementParts = new List<Action<string, UIElement, Component>>();
+    public static readonly List<Action<Gameplay, Dictionary<string, GameObject>>> SceneParts = new List<Action<Gameplay, Dictionary<string, GameObject>>>();
+    /// <summary>UI elements that those builders add to the scene, as in Elements.</summary>
+    public static readonly List<(string name, Type type)> ExtraElements = new List<(string name, Type type)>();
+
     public static void Register()
     {
+        ElementParts.Clear();
+        SceneParts.Clear();
+        ExtraElements.Clear();
         Host.RegisterScene("Loading", () => Kit.Root<UILoading>("Loading"));
         Host.RegisterScene("MainGame_AfterLoad", Build);
         Host.RegisterScene("Gameplay", Build);
@@ -119,8 +131,8 @@ public static class MainScene
                 Many(c, "boostUI", 2, g => Kit.Child("time", g.transform).AddComponent<TMPro.TextMeshProUGUI>());
             });
         foreach (Type t in Controllers) Root(t, t.Name);
-        var shown = new System.Collections.Generic.Dictionary<string, GameObject>();
-        foreach (var (name, type) in Elements)
+        var shown = new Dictionary<string, GameObject>();
+        foreach (var (name, type) in Elements.Concat(ExtraElements))
         {
             var e = (UIElement)Root(typeof(UIElement), name, x =>
             {
@@ -132,6 +144,7 @@ public static class MainScene
                 if (c is UIBuff) Many(c, "layoutList", 5);
                 if (c is UILeaderBoardScrollViewAdapter lb) foreach (GameObject d in new[] { lb.displayTop1, lb.displayTop2, lb.displayTop3, lb.displayTopOther }) Kit.Child("rank", d.transform).AddComponent<TMPro.TextMeshProUGUI>();
                 if (name == "Transform") foreach (string n in new[] { "landscape", "portrait" }) Kit.Child(n, el.transform).AddComponent<Animator>();
+                foreach (var part in ElementParts) part(name, el, c);
             });
             shown[name] = e.gameObject;
         }
@@ -191,10 +204,11 @@ public static class MainScene
             foreach (string f in new[] { "m_zombieCountText", "m_zoneNameText", "m_brainCollectedText", "m_goldCollectedText", "m_timeText", "btnPause" })
                 (Get(gp, f) is GameObject o ? o.transform : ((Component)Get(gp, f)).transform).SetParent(shown["InGame"].transform, false);
         }, gp => { Set(gp, "uiShop", shown["Shop"].GetComponent<UIShop>()); Set(gp, "scvLeaderBoard", shown["Leaderboard"].GetComponent<UILeaderBoardScrollViewAdapter>()); });
+        foreach (var part in SceneParts) part(UnityEngine.Object.FindObjectOfType<Gameplay>(), shown);
     }
 
     /// <summary>As Kit.Root, with pre run before the references are filled; serialized collections left null are made empty, as Unity's are.</summary>
-    static Component Root(Type t, string name, Action<Component> build = null, Action<Component> pre = null)
+    internal static Component Root(Type t, string name, Action<Component> build = null, Action<Component> pre = null)
     {
         var go = new GameObject(name);
         go.SetActive(false);
@@ -207,7 +221,7 @@ public static class MainScene
         return c;
     }
 
-    static void Empty(GameObject root)
+    internal static void Empty(GameObject root)
     {
         foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
             for (Type t = mb.GetType(); t != null && t.Assembly == typeof(Gameplay).Assembly; t = t.BaseType)
@@ -217,7 +231,7 @@ public static class MainScene
     }
 
     /// <summary>Gives the array or list field of c n blank children of its element type, each passed to build.</summary>
-    static Component[] Many(Component c, string field, int n, Action<GameObject> build = null)
+    internal static Component[] Many(Component c, string field, int n, Action<GameObject> build = null)
     {
         FieldInfo f = Field(c.GetType(), field);
         Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
@@ -235,7 +249,7 @@ public static class MainScene
         return comps;
     }
 
-    static FieldInfo Field(Type t, string name)
+    internal static FieldInfo Field(Type t, string name)
     {
         for (; t != null; t = t.BaseType)
         {
@@ -245,6 +259,6 @@ public static class MainScene
         throw new MissingFieldException(name);
     }
 
-    static object Get(object o, string field) => Field(o.GetType(), field).GetValue(o);
-    static void Set(object o, string field, object value) => Field(o.GetType(), field).SetValue(o, value);
+    internal static object Get(object o, string field) => Field(o.GetType(), field).GetValue(o);
+    internal static void Set(object o, string field, object value) => Field(o.GetType(), field).SetValue(o, value);
 }
