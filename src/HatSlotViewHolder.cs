@@ -159,6 +159,7 @@ public class HatSlotViewHolder : CellViewsHolder {
         var missionNo = Data.currency.amount;
         var sprite = Data.hatSprite;
         if (done) {
+            LocalPlayerProfile.Instance.gameData.ownedHats[hatIndex] = true;
             btnEquip.gameObject.SetActive(true);
         }
         else {
@@ -282,6 +283,7 @@ public class HatSlotViewHolder : CellViewsHolder {
         TryHat();
         LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.SHOP_EQUIP_HAT);
         Gameplay.Instance.AddHatFromShop(Data.hatID);
+        LocalPlayerProfile.Instance.SaveCommonData(false);
     }
     /// <summary>
     /// Unequipping does not change the preview. It only clears the equipped flag and removes the
@@ -295,6 +297,7 @@ public class HatSlotViewHolder : CellViewsHolder {
         btnUnequip.gameObject.SetActive(false);
         LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.SHOP_UNEQUIP_HAT);
         Gameplay.Instance.RemoveHatFromShop(Data.hatID);
+        LocalPlayerProfile.Instance.SaveCommonData(false);
     }
 
 

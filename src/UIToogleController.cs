@@ -63,15 +63,14 @@ public class UIToogleController : MonoBehaviour
 
         if (isActive)
         {
-            // Start only records the saved state; the cursor and sprites are placed by the first
-            // Update, because prevWidth is first set here and any later size change triggers
-            // SetToggle.
+            // Start shows the saved state; a later size change re-places the cursor in Update.
             currentDirect = 1;
         }
         else
         {
             currentDirect = 0;
         }
+        SetToggle(isActive);
     }
 
     // Update is called once per frame
