@@ -13,19 +13,14 @@ namespace Tests
     [Collection("world")]
     public class MenuPartsTests
     {
-        static UserData Data => LocalPlayerProfile.Instance.gameData;
-        static bool Visible(string name) => UIManager.GetUiElements(name, "MontersRun")[0].isVisible;
+        static UserData Data => World.Data;
+        static bool Visible(string name) => World.Visible(name);
         static string Click(string name) => Program.Click(name);
 
         /// <summary>A returning player (no first-play auto start) in the main scene's menu, with the profile set up first.</summary>
         static Gameplay Menu(Action<UserData> setup = null)
         {
-            World.Fresh();
-            Data.HasDoneTutorial = true;
-            setup?.Invoke(Data);
-            LocalPlayerProfile.Instance.SaveCommonData();
-            LocalStatisticsTracker.Instance.Load();
-            LocalStatisticsTracker.Instance.Save();
+            World.ReturningPlayer(setup);
             return Load();
         }
 

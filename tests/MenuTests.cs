@@ -12,7 +12,7 @@ namespace Tests
     [Collection("world")]
     public class MenuTests
     {
-        static UserData Data => LocalPlayerProfile.Instance.gameData;
+        static UserData Data => World.Data;
 
         /// <summary>A fresh world in the MainMenu scene, the profile set by setup, the market open on tab (or not, -1).</summary>
         static void Menu(int tab = -1, System.Action<UserData> setup = null)

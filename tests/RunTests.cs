@@ -12,17 +12,12 @@ namespace Tests
     [Collection("world")]
     public class RunTests
     {
-        static bool Visible(string name) => UIManager.GetUiElements(name, "MontersRun")[0].isVisible;
+        static bool Visible(string name) => World.Visible(name);
 
         /// <summary>A returning player (no first-play auto start) in the main scene's menu; seeded levels.</summary>
         static Gameplay Menu(bool tutorialDone = true, int seed = 7)
         {
-            World.Fresh();
-            UnityEngine.Random.InitState(seed);
-            LocalPlayerProfile.Instance.gameData.HasDoneTutorial = tutorialDone;
-            LocalPlayerProfile.Instance.SaveCommonData();
-            LocalStatisticsTracker.Instance.Load();
-            LocalStatisticsTracker.Instance.Save();
+            World.ReturningPlayer(d => d.HasDoneTutorial = tutorialDone, seed);
             SceneManager.LoadScene("MainGame_AfterLoad");
             Program.Frames(2);
             return Gameplay.Instance;

@@ -12,17 +12,13 @@ namespace Tests
     [Collection("world")]
     public class ShopTests
     {
-        static UserData Data => LocalPlayerProfile.Instance.gameData;
-        static bool Visible(string name) => UIManager.GetUiElements(name, "MontersRun")[0].isVisible;
+        static UserData Data => World.Data;
+        static bool Visible(string name) => World.Visible(name);
 
         /// <summary>A returning player with this wallet, the shop opened from the main scene's menu.</summary>
         static Gameplay Shop(int gold = 5000, int gem = 50)
         {
-            World.Fresh();
-            Data.HasDoneTutorial = true; Data.gold = gold; Data.gem = gem;
-            LocalPlayerProfile.Instance.SaveCommonData();
-            LocalStatisticsTracker.Instance.Load();
-            LocalStatisticsTracker.Instance.Save();
+            World.ReturningPlayer(d => { d.gold = gold; d.gem = gem; });
             Load();
             Assert.Equal("clicked btnShop", Program.Click("btnShop"));
             Program.Frames(2);

@@ -20,6 +20,21 @@ namespace Tests
             Host.DataPath = Directory.CreateTempSubdirectory("game-test").FullName;
             Scenes.Setup();
         }
+
+        /// <summary>A returning player (tutorial done, no first-play start), the profile set up and saved before the main scene loads.</summary>
+        public static void ReturningPlayer(System.Action<UserData> setup = null, int seed = 1)
+        {
+            Fresh();
+            UnityEngine.Random.InitState(seed);
+            Data.HasDoneTutorial = true;
+            setup?.Invoke(Data);
+            LocalPlayerProfile.Instance.SaveCommonData();
+            LocalStatisticsTracker.Instance.Load();
+            LocalStatisticsTracker.Instance.Save();
+        }
+
+        public static UserData Data => LocalPlayerProfile.Instance.gameData;
+        public static bool Visible(string name) => DoozyUI.UIManager.GetUiElements(name, "MontersRun")[0].isVisible;
     }
 
     [Collection("world")]
