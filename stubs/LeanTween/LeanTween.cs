@@ -130,5 +130,4 @@ public static class LeanTween
     public static bool isTweening(GameObject gameObject) => tweens.Any(d => !d.done && ReferenceEquals(d.gameObject, gameObject));
     public static bool isTweening(int uniqueId) => tweens.Any(d => !d.done && d.id == uniqueId);
     public static void pause(GameObject gameObject) { foreach (var d in tweens) if (ReferenceEquals(d.gameObject, gameObject)) d.pause(); }
-
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1, pitch = 1, time, spatialBlend, panStereo;
         public bool loop, mute, playOnAwake = true, ignoreListenerPause, ignoreListenerVolume;
-        public int priority = 128;
         public bool isPlaying { get; private set; }
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
         public void Play() { isPlaying = true; time = 0; }

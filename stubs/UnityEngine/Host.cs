@@ -28,12 +28,15 @@ namespace UnityEngine
         internal static int assetMode, defer;
         internal static bool inStep;
         internal static Action endOfFrame;
+
         internal class Invocation { public MonoBehaviour owner; public string method; public double due; public float rate; public bool cancelled; }
+
         public static void RegisterScene(string name, Action build) => SceneManager.Register(name, build);
         public static void Touch(Vector2 pos, TouchPhase phase) => Input.AddTouch(pos, phase);
         public static void MouseButton(int b, bool down) => Input.SetMouse(b, down);
         public static void AnyKeyDown() => Input.next.anyDown = true;
         public static void Key(KeyCode k) => Input.PressKey(k);
+
         // Builds a prefab: objects made inside are assets (no life cycle, not found in the scene).
         public static GameObject Prefab(Func<GameObject> build)
         {
@@ -51,18 +54,21 @@ namespace UnityEngine
                 foreach (var mb in t.go.comps.OfType<MonoBehaviour>()) if (asset) { behaviours.Remove(mb); startQueue.Remove(mb); } else behaviours.Add(mb);
             }
         }
+
         public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); Broadcast("OnApplicationFocus", !paused); }
         public static void Quit() { Broadcast("OnApplicationQuit", null); PlayerPrefs.Save(); }
         static void Broadcast(string msg, object arg) { foreach (var mb in behaviours.ToList()) if (!mb.destroyed && mb.go.activeInHierarchy) CallMessage(mb, msg, arg); }
+
         public static void Reset()
         {
             foreach (var go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); startQueue.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear(); deferred.Clear();
             assetMode = defer = 0; inStep = false; endOfFrame = null;
-            Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); SceneManager.Reset(); Resources.Reset(); Physics2D.Reset(); Application.Reset();
+            Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); SceneManager.Reset(); Resources.Reset(); Physics2D.Reset(); Application.Reset(); AudioListener.pause = false;
             OnReset?.Invoke();
             Exceptions.Clear();
         }
+
         public static void Step(float dt)
         {
             inStep = true;
@@ -98,6 +104,7 @@ namespace UnityEngine
             }
             finally { inStep = false; Input.EndFrame(); }
         }
+
         static void Each(string msg)
         {
             foreach (var mb in behaviours.ToList())

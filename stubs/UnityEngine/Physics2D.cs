@@ -26,9 +26,6 @@ namespace UnityEngine
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
     public enum ForceMode2D { Force, Impulse }
     [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
-    public enum CollisionDetectionMode2D { Discrete, Continuous }
-    public enum RigidbodySleepMode2D { NeverSleep, StartAwake, StartAsleep }
-    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
 
     public sealed class Rigidbody2D : Component
     {
@@ -38,9 +35,6 @@ namespace UnityEngine
         public float angularVelocity, gravityScale = 1, mass = 1, drag, angularDrag = 0.05f, inertia;
         public bool simulated = true, freezeRotation, useFullKinematicContacts, useAutoMass;
         public RigidbodyConstraints2D constraints;
-        public CollisionDetectionMode2D collisionDetectionMode;
-        public RigidbodySleepMode2D sleepMode;
-        public RigidbodyInterpolation2D interpolation;
         public RigidbodyType2D bodyType { get => type; set => type = value; }
         public bool isKinematic { get => type == RigidbodyType2D.Kinematic; set => type = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
@@ -50,14 +44,10 @@ namespace UnityEngine
         public void MovePosition(Vector2 p) => moveTo = p;
     }
 
-    public class PhysicsMaterial2D : Object { public float friction = 0.4f, bounciness; }
-
     public class Collider2D : Behaviour
     {
         public bool isTrigger, usedByEffector, usedByComposite;
         public Vector2 offset;
-        public PhysicsMaterial2D sharedMaterial;
-        public float density = 1;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>(true);
         internal virtual Vector2 LocalHalf => Vector2.zero;
         internal virtual Vector2 LocalCenter => offset;
@@ -74,20 +64,12 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
         public float edgeRadius;
-        public bool autoTiling;
         internal override Vector2 LocalHalf => size * 0.5f + Vector2.one * edgeRadius;
     }
     public class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
         internal override Vector2 LocalHalf => Vector2.one * radius;
-    }
-    public enum CapsuleDirection2D { Vertical, Horizontal }
-    public class CapsuleCollider2D : Collider2D
-    {
-        public Vector2 size = new Vector2(0.5f, 1);
-        public CapsuleDirection2D direction;
-        internal override Vector2 LocalHalf => size * 0.5f;
     }
     public class EdgeCollider2D : Collider2D
     {
@@ -98,13 +80,6 @@ namespace UnityEngine
         Vector2 Max => pts.Aggregate(pts[0], Vector2.Max);
         internal override Vector2 LocalHalf => (Max - Min) * 0.5f + Vector2.one * edgeRadius;
         internal override Vector2 LocalCenter => offset + (Max + Min) * 0.5f;
-    }
-    public class PolygonCollider2D : Collider2D
-    {
-        Vector2[] pts = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-        public Vector2[] points { get => (Vector2[])pts.Clone(); set => pts = (Vector2[])value.Clone(); }
-        internal override Vector2 LocalHalf => (pts.Aggregate(pts[0], Vector2.Max) - pts.Aggregate(pts[0], Vector2.Min)) * 0.5f;
-        internal override Vector2 LocalCenter => offset + (pts.Aggregate(pts[0], Vector2.Max) + pts.Aggregate(pts[0], Vector2.Min)) * 0.5f;
     }
 
     public struct ContactPoint2D
@@ -139,12 +114,6 @@ namespace UnityEngine
         public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
-    }
-
-    public struct ContactFilter2D
-    {
-        public bool useTriggers, useLayerMask;
-        public LayerMask layerMask;
     }
 
     public static class Physics2D

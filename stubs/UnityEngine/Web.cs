@@ -54,7 +54,6 @@ namespace UnityEngine.Networking
     }
     public class DownloadHandlerBuffer : DownloadHandler { }
     public class UploadHandler : IDisposable { internal byte[] payload; public void Dispose() { } }
-    public class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { payload = data; } public string contentType { get; set; } }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { public UnityWebRequest webRequest { get; internal set; } }
 
