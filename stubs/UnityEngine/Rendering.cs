@@ -19,7 +19,7 @@ namespace UnityEngine
         Color[] px;
         public TextureFormat format { get; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { base.width = Math.Max(1, width); base.height = Math.Max(1, height); format = textureFormat; px = new Color[base.width * base.height]; }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { base.width = Math.Max(1, width); base.height = Math.Max(1, height); format = textureFormat; px = new Color[base.width * base.height]; Array.Fill(px, new Color(0.804f, 0.804f, 0.804f, 0.804f)); } // a new texture is grey (205 a channel), as Unity's
         public Color GetPixel(int x, int y) => px[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) px[y * width + x] = c; }
         public void Apply() { }

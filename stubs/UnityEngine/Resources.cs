@@ -1,4 +1,4 @@
-// Plain stand-in for part of the Unity engine: Resources (text assets from the host's Resources folder, prefabs from the host, blank art).
+// Plain stand-in for part of the Unity engine: Resources (text assets from the host's Resources folder, prefabs from the host, blank art, one per file for LoadAll).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -68,12 +68,12 @@ namespace UnityEngine
         {
             var r = new List<Object>();
             var pre = path.TrimEnd('/') + "/";
-            if (systemTypeInstance == typeof(TextAsset) || systemTypeInstance == typeof(Object))
+            if (systemTypeInstance != typeof(GameObject) && !typeof(Component).IsAssignableFrom(systemTypeInstance))
             {
                 var dir = Path.Combine(Host.ResourcesPath, path);
                 if (Directory.Exists(dir))
                     foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal))
-                        r.Add(Load(Path.ChangeExtension(Path.GetRelativePath(Host.ResourcesPath, f), null).Replace('\\', '/'), typeof(TextAsset)));
+                        r.Add(Load(Path.ChangeExtension(Path.GetRelativePath(Host.ResourcesPath, f), null).Replace('\\', '/'), systemTypeInstance == typeof(Object) ? typeof(TextAsset) : systemTypeInstance));
             }
             if (systemTypeInstance == typeof(TextAsset)) return r.ToArray();
             foreach (var p in Host.PrefabPaths.Where(p => p.StartsWith(pre) || p == path))
