@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using DoozyUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,11 +16,14 @@ namespace Tests
         static bool Visible(string name) => World.Visible(name);
         static string Click(string name) => Program.Click(name);
 
-        /// <summary>A returning player (no first-play auto start) in the main scene's menu, with the profile set up first.</summary>
-        static Gameplay Menu(Action<UserData> setup = null)
+        /// <summary>A returning player (no first-play auto start) in the main scene's menu, with the profile set up first; online: the network checks find a connection.</summary>
+        static Gameplay Menu(Action<UserData> setup = null, bool online = false)
         {
             World.ReturningPlayer(setup);
-            return Load();
+            World.Online = online;
+            Gameplay gp = Load();
+            if (online) World.Checked();
+            return gp;
         }
 
         /// <summary>Loads the main scene (again) and runs its first two seconds; the daily gift screen is closed.</summary>
@@ -43,21 +45,12 @@ namespace Tests
             return Load();
         }
 
-        /// <summary>Waits for the ad wrapper's network check, then lets it find a connection (the check fails offline).</summary>
-        static void Online()
-        {
-            var ads = IRONSOURCE_PACKER.IronSourceEventHandler.Instance;
-            FieldInfo F(string n) => ads.GetType().GetField(n, BindingFlags.NonPublic | BindingFlags.Instance);
-            for (int i = 0; i < 500 && !(bool)F("m_HasCheckNetworkDone").GetValue(ads); i++) { System.Threading.Thread.Sleep(10); Program.Frames(1); }
-            F("m_HasInternet").SetValue(ads, true);
-        }
-
         static void BackKey() => Click("btnDeviceBack");
 
         [Fact]
         public void ATimedOutSecondChanceShowsTheResultBanksTheGoldAndSendsTheNewBest()
         {
-            Gameplay gp = Menu(d => d.gold = 0);
+            Gameplay gp = Menu(d => d.gold = 0, online: true);
             GoogleLeaderboard.Instance.Init();
             Program.Run(new[] { "call", "Gameplay.CheckBuffAndEnterGame" });
             for (int i = 0; i < 3000 && !Visible("Second_Chance"); i++) Program.Frames(1);
@@ -78,7 +71,6 @@ namespace Tests
             GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_ID", 0, 1, 0, 0, s => best = s.PlayerScore.value);
             Assert.Equal(score, best);
             // The +25 gold ad, paid through the reward screen.
-            Online();
             Click("btnAds_Portrail");
             Program.Frames(4);
             Assert.True(Visible("Reward"));
@@ -172,15 +164,17 @@ namespace Tests
         {
             Menu();
             Click("btnLeaderBoard");
-            for (int i = 0; i < 500 && !Visible("PopUp"); i++) { System.Threading.Thread.Sleep(10); Program.Frames(1); }
+            World.Until(() => Visible("PopUp"));
             Assert.Contains("txtContent: There is no internet connection!", Program.Show());
             Assert.False(Visible("Leaderboard"));
             Click("btnOK");
             Assert.False(Visible("PopUp"));
-            // Online, the board is shown and its adapter signs in and loads the scores.
+            // Signed in with a score kept; online, the game's check finds the connection and the board loads and lists the scores.
             GoogleLeaderboard.Instance.Init();
             GoogleLeaderboard.Instance.UpdateScore("YOUR_LEADERBOARD_ID", 1234);
-            UIManager.ShowUiElement("Leaderboard", "MontersRun");
+            World.Online = true;
+            Click("btnLeaderBoard");
+            Assert.True(World.Until(() => Visible("Leaderboard")));
             Program.Frames(2);
             string shown = Program.Show();
             Assert.Contains("lblName: Player", shown);
@@ -194,8 +188,7 @@ namespace Tests
         [Fact]
         public void TheDailyGiftIsClaimedWithAnAdPaidAndTheNextGiftIsSaved()
         {
-            Menu(d => d.gold = 0);
-            Online();
+            Menu(d => d.gold = 0, online: true);
             Click("btnDailyGift");
             Assert.Contains("btnClaimGift: Gift 1: 100 gold", Program.Show());
             Click("btnClaimGift");

@@ -15,17 +15,19 @@ namespace Tests
         static bool Visible(string name) => World.Visible(name);
 
         /// <summary>A returning player (no first-play auto start) in the main scene's menu; seeded levels.</summary>
-        static Gameplay Menu(bool tutorialDone = true, int seed = 7)
+        static Gameplay Menu(bool tutorialDone = true, int seed = 7, bool online = false)
         {
             World.ReturningPlayer(d => d.HasDoneTutorial = tutorialDone, seed);
+            World.Online = online;
             SceneManager.LoadScene("MainGame_AfterLoad");
             Program.Frames(2);
+            if (online) World.Checked();
             return Gameplay.Instance;
         }
 
-        static Gameplay Play(bool tutorialDone = true, int seed = 7)
+        static Gameplay Play(bool tutorialDone = true, int seed = 7, bool online = false)
         {
-            Gameplay gp = Menu(tutorialDone, seed);
+            Gameplay gp = Menu(tutorialDone, seed, online);
             Program.Run(new[] { "call", "Gameplay.CheckBuffAndEnterGame" });
             return gp;
         }
@@ -134,12 +136,10 @@ namespace Tests
         [Fact]
         public void TheSecondChanceRevivesOnceThenTheRunEnds()
         {
-            Gameplay gp = Play();
+            // The rewarded ad needs the network check to have found a connection.
+            Gameplay gp = Play(online: true);
             Assert.True(Until(() => Visible("Second_Chance"), 3000, false));
             Program.Frames(2);
-            // The rewarded ad needs the network check to have found a connection.
-            typeof(IRONSOURCE_PACKER.IronSourceEventHandler).GetField("m_HasInternet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(IRONSOURCE_PACKER.IronSourceEventHandler.Instance, true);
             Program.Click("btnContinue");
             Assert.True(Until(() => gp.CountZombie() > 0, 300, false));
             Assert.False(Visible("Second_Chance"));

@@ -1,6 +1,5 @@
 using System.Linq;
 using DoozyUI;
-using IRONSOURCE_PACKER;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -15,11 +14,13 @@ namespace Tests
         static UserData Data => World.Data;
         static bool Visible(string name) => World.Visible(name);
 
-        /// <summary>A returning player with this wallet, the shop opened from the main scene's menu.</summary>
-        static Gameplay Shop(int gold = 5000, int gem = 50)
+        /// <summary>A returning player with this wallet, the shop opened from the main scene's menu; online: the ad wrapper's network check finds a connection.</summary>
+        static Gameplay Shop(int gold = 5000, int gem = 50, bool online = false)
         {
             World.ReturningPlayer(d => { d.gold = gold; d.gem = gem; });
+            World.Online = online;
             Load();
+            if (online) World.Checked();
             Assert.Equal("clicked btnShop", Program.Click("btnShop"));
             Program.Frames(2);
             return Gameplay.Instance;
@@ -39,13 +40,6 @@ namespace Tests
             Host.DataPath = data;
             Scenes.Setup();
             Load();
-        }
-
-        /// <summary>The ad wrapper's connectivity check stopped and its flag set (this machine is offline).</summary>
-        static void Online()
-        {
-            IronSourceEventHandler.Instance.StopAllCoroutines();
-            typeof(IronSourceEventHandler).GetField("m_HasInternet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(IronSourceEventHandler.Instance, true);
         }
 
         /// <summary>The view at that path in the i-th cell of the grid T.</summary>
@@ -106,8 +100,7 @@ namespace Tests
         [Fact]
         public void AnAdsHatUnlocksAfterItsThirdRewardedAd()
         {
-            Shop();
-            Online();
+            Shop(online: true);
             Transform watch = Cell<UIHatVideoShopScrollViewAdapter>(0, "Views/btn_unlock_ads");
             Tap(watch, 5); Tap(watch, 5);
             Assert.False(Data.ownedHats[7]);
@@ -221,8 +214,7 @@ namespace Tests
         [Fact]
         public void TheAdRewardsArePaidAndSaved()
         {
-            Shop();
-            Online();
+            Shop(online: true);
             Program.Click("btnBuy_coin_ads");
             Program.Frames(5);
             Assert.True(Visible("Reward"));
@@ -247,9 +239,8 @@ namespace Tests
         [Fact]
         public void TheCoinBoostRunsAfterItsAdAndIsRestoredAfterARestart()
         {
-            Shop();
+            Shop(online: true);
             Program.Click("btnBack");
-            Online();
             Program.Frames(20);
             Assert.Equal("clicked boostBtn_0", Program.Click("boostBtn_0"));
             Program.Frames(5);

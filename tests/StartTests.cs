@@ -1,5 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -12,10 +17,50 @@ namespace Tests
 
     public static class World
     {
+        /// <summary>What the tests' own HTTP responder answers: 200 while online, else 503. Fresh sets it off.</summary>
+        public static volatile bool Online;
+        /// <summary>Requests the responder has answered online (200) since Fresh.</summary>
+        public static int Answered;
+
+        /// <summary>The default proxy is the tests' responder on 127.0.0.1, set before any request, so the game's connectivity checks contact nothing else.</summary>
+        static World()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            new Thread(() => { while (true) { TcpClient c = listener.AcceptTcpClient(); new Thread(() => Answer(c)) { IsBackground = true }.Start(); } }) { IsBackground = true }.Start();
+        }
+
+        static void Answer(TcpClient client)
+        {
+            using (client)
+            {
+                NetworkStream s = client.GetStream();
+                var head = new StreamReader(s, Encoding.ASCII);
+                while (!string.IsNullOrEmpty(head.ReadLine())) { }
+                bool on = Online;
+                string body = on ? "online" : "offline";
+                s.Write(Encoding.ASCII.GetBytes((on ? "HTTP/1.1 200 OK" : "HTTP/1.1 503 Service Unavailable") + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body));
+                if (on) Interlocked.Increment(ref Answered);
+            }
+        }
+
+        /// <summary>Waits for an online connectivity check: until the responder has answered one, then frames for the game to take the answer.</summary>
+        public static void Checked() { Until(() => Answered > 0); Thread.Sleep(50); Program.Frames(2); }
+
+        /// <summary>Runs frames, with short sleeps for the requests' threads, until done or about five seconds have passed.</summary>
+        public static bool Until(System.Func<bool> done)
+        {
+            for (int i = 0; i < 500 && !done(); i++) { Thread.Sleep(10); Program.Frames(1); }
+            return done();
+        }
+
         /// <summary>A fresh world with the example's scenes and prefabs, an empty save folder and a fixed random seed.</summary>
         public static void Fresh()
         {
             Host.Reset();
+            Online = false;
+            Answered = 0;
             UnityEngine.Random.InitState(1);
             Host.DataPath = Directory.CreateTempSubdirectory("game-test").FullName;
             Scenes.Setup();
