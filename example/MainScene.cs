@@ -59,6 +59,25 @@ public static class MainScene
         ("HoleObject", typeof(HoleObject), "Hole", "Default", Unit, Unit, 0, 1, Col.None, false, null),
     };
 
+    // The bonus characters' ability objects (the game's trigger scripts on trigger boxes): owner, the field that names the
+    // object (null: none does; a field's rows fill its array in order), script, box size and centre in px from the feet.
+    static readonly (Type owner, string field, Type script, float w, float h, float x, float y)[] Abilities =
+    {
+        (typeof(NinjaObject), "radarObject", typeof(Ninja_Lv1_Trigger), 360, 240, 240, 120),
+        (typeof(GoldZObject), "lvl1Radar", typeof(Goldz_Lv0_Trigger), 360, 240, 180, 120),
+        (typeof(RiderZObject), "lvl1Radar", typeof(Absorb_Diamond_Trigger), 480, 480, 0, 50),
+        (typeof(BalloonObject), "lvl2Radar", typeof(Absorb_Diamond_Trigger), 480, 480, 0, 50),
+        (typeof(QuarterbackObject), "lvl2Radar", typeof(Absorb_Diamond_Trigger), 480, 480, 0, 50),
+        (typeof(DragonObject), null, typeof(Ghost_Normal_Trigger), 100, 120, 20, 60),
+        (typeof(DragonObject), null, typeof(Ghost_Radar_Trigger), 480, 360, 240, 120),
+        (typeof(DragonObject), "ghostFlame_Trigger", typeof(Ghost_LV24_Blow), 240, 240, 150, 120),
+        (typeof(GiantZObject), "m_flameBoundingBox", typeof(GiantZ_Lv1_Flame), 240, 120, 240, 60),
+        (typeof(GiantZObject), "m_flameBoundingBox", typeof(GiantZ_Lv1_Flame), 240, 120, 240, 180),
+        (typeof(GiantZObject), "m_flameBoundingBox", typeof(GiantZ_Lv1_Flame), 240, 120, 480, 60),
+        (typeof(GiantZObject), "m_flameBoundingBox", typeof(GiantZ_Lv1_Flame), 240, 120, 480, 180),
+        (typeof(GiantZObject), "m_flameBoundingBox", typeof(GiantZ_Lv1_Flame), 480, 120, 360, 300),
+    };
+
     /// <summary>Further wiring by the shop's and the other menus' builders (ShopParts.cs, MenuParts.cs): for each UI
     /// element before it is activated (its name, its game component or null), and for the built scene.</summary>
     public static readonly List<Action<string, UIElement, Component>> ElementParts = new List<Action<string, UIElement, Component>>();
@@ -105,11 +124,27 @@ public static class MainScene
         var bo = (BaseObject)go.AddComponent(type);
         bo.spineAvatar = avatar;
         if (bo is MovingCar) Many(bo, "carAvatarList", 9, a => { Kit.Child("carTop", a.transform).AddComponent<SkeletonAnimation>(); Kit.Child("carUnder", a.transform).AddComponent<SkeletonAnimation>(); });
-        if (bo is GiantZObject) { Many(bo, "m_lazes", 3); Many(bo, "m_flameBoundingBox", 5); }
+        if (bo is GiantZObject) Many(bo, "m_lazes", 3);
+        foreach (var g in Abilities.Where(a => a.owner == type).GroupBy(a => a.field ?? a.script.Name))
+        {
+            GameObject[] kids = g.Select((a, i) => Trigger(g.Key + "_" + i, go.transform, a.script, new Vector2(a.w, a.h), new Vector2(a.x, a.y))).ToArray();
+            FieldInfo f = g.First().field == null ? null : Field(type, g.Key);
+            f?.SetValue(bo, f.FieldType.IsArray ? kids : f.FieldType == typeof(GameObject) ? kids[0] : kids[0].GetComponent(f.FieldType));
+        }
         Kit.Fill(bo);
         Empty(go);
         foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.AddComponent<RectTransform>();
         return go;
+    }
+
+    /// <summary>An object with a trigger box and the game's script (the ninja's shuriken prototype too); a root when parent is null.</summary>
+    static GameObject Trigger(string name, Transform parent, Type script, Vector2 size, Vector2 centre)
+    {
+        GameObject k = parent == null ? new GameObject(name, typeof(RectTransform)) : Kit.Child(name, parent);
+        var box = k.AddComponent<BoxCollider2D>();
+        box.isTrigger = true; box.size = size; box.offset = centre;
+        if (k.AddComponent(script) is Ninja_Lv1_Trigger n) n.shurikenPrototype = Trigger("Shuriken", null, typeof(Shuriken_Trigger), new Vector2(40, 40), Vector2.zero);
+        return k;
     }
 
     /// <summary>The main game scene: Gameplay with its fields, the controllers, managers and UI elements.</summary>
@@ -162,7 +197,9 @@ public static class MainScene
                 for (int t = 0; t < 6; t++) zd.tunnelConfig[t.ToString()] = new[] { "a" };
                 zones.Add(zd);
             }
-            Many(gp, "Diamond_Group", 2, g => { for (int i = 0; i < 5; i++) Kit.Child("coin" + i, g.transform).transform.localPosition = new Vector3(i * 60, 0); });
+            // Coin groups by index, group k of k coins: the turn-into-gold drops pick theirs by amount (up to 19).
+            int k = 0;
+            Many(gp, "Diamond_Group", 20, g => { for (int i = 0; i < k; i++) Kit.Child("coin" + i, g.transform).transform.localPosition = new Vector3(i % 5 * 60, i / 5 * 60); k++; });
             foreach (string f in new[] { "m_tutorialLandscape", "m_tutorialPortrait" })
                 for (int i = 0; i < 8; i++) Kit.Child("tut_" + i, ((GameObject)Get(gp, f)).transform).AddComponent<Animator>();
             // The world: objects scroll in the holder, the first ground tiles under the horde, the transition strip and the UFO.
