@@ -52,6 +52,14 @@ public static class Program
                 return "released";
             case "click":
                 return Click(string.Join(" ", words.Skip(1)));
+            case "type":
+                return Type(words[1], string.Join(" ", words.Skip(2)));
+            case "pick":
+                return Pick(words[1], int.Parse(words[2]));
+            case "key":
+                Host.Key(Enum.Parse<KeyCode>(words[1]));
+                Host.Step(FrameTime);
+                return "pressed key " + words[1];
             case "call":
                 return Call(words[1], words.Skip(2).ToArray());
             case "show":
@@ -92,6 +100,32 @@ public static class Program
         return "clicked " + name;
     }
 
+    /// <summary>The active component T on the object of that name, or beside a text that reads so (its label).</summary>
+    static T Active<T>(string name) where T : Component =>
+        UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && (c.gameObject.name == name
+            || c.transform.parent != null && c.transform.parent.GetComponentsInChildren<TMP_Text>().Any(t => t.text == name)));
+
+    /// <summary>Types text into an input field and ends the edit, as a player would.</summary>
+    public static string Type(string name, string text)
+    {
+        TMP_InputField field = Active<TMP_InputField>(name);
+        if (field == null) return "no active input field " + name;
+        field.text = text;
+        field.onEndEdit.Invoke(text);
+        Host.Step(FrameTime);
+        return "typed " + text + " into " + name;
+    }
+
+    /// <summary>Picks the entry of that index in a dropdown.</summary>
+    public static string Pick(string name, int index)
+    {
+        TMP_Dropdown dropdown = Active<TMP_Dropdown>(name);
+        if (dropdown == null) return "no active dropdown " + name;
+        dropdown.value = index;
+        Host.Step(FrameTime);
+        return "picked " + index + " in " + name;
+    }
+
     /// <summary>What a button wired to that public method in the scene does.</summary>
     public static string Call(string target, string[] args)
     {
@@ -116,6 +150,8 @@ public static class Program
     {
         var lines = new System.Collections.Generic.List<string> { "scene: " + SceneManager.GetActiveScene().name };
         foreach (TMP_Text t in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
+            if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) lines.Add(t.gameObject.name + ": " + t.text);
+        foreach (TMP_InputField t in UnityEngine.Object.FindObjectsOfType<TMP_InputField>())
             if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) lines.Add(t.gameObject.name + ": " + t.text);
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
             if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) lines.Add(t.gameObject.name + ": " + t.text);
