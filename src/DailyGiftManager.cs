@@ -160,6 +160,7 @@ public class DailyGiftManager : MonoBehaviour
 
     void HandleGetGift()
     {
+        tokenReward.callback -= HandleGetGift;
         // The index advances only once the reward callback fires, not when the ad completes.
         LocalPlayerProfile.Instance.gameData.IndexDailyGift += 1;
         LocalPlayerProfile.Instance.SaveCommonData(false);

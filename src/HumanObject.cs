@@ -322,7 +322,7 @@ public class HumanObject : BaseObject
 		
 		// A ninja attacker records a Ninja bonus in addition to the plain kill recorded just
 		// below.
-		var isNinja = typeof(NinjaObject).IsInstanceOfType(attacker);
+		var isNinja = attacker != null && attacker.GetComponent<NinjaObject>() != null;
 		if (isNinja)
 		{
 			LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_EAT_HUMAN, null,

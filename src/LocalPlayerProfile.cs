@@ -90,6 +90,10 @@ public class LocalPlayerProfile : MonoBehaviour
         if (withCommon) Write("CommonData", gameData.commonData);
     }
 
+    /// <summary>The menus' purchases that no caller saves are kept when the game is left.</summary>
+    void OnApplicationPause(bool paused) { if (paused) SaveCommonData(); }
+    void OnApplicationQuit() { SaveCommonData(); }
+
     static void Write(string part, object data)
     {
         Directory.CreateDirectory(Application.persistentDataPath);

@@ -160,13 +160,13 @@ public class SlotMission : MonoBehaviour
             }
         }
 
-        for (int i = coinHat.Count; i < tokenHat.Count; ++i) {
+        for (int i = coinHat.Count; i < coinHat.Count + tokenHat.Count; ++i) {
             if (LocalPlayerProfile.Instance.gameData.ownedHats[i]) {
                 countOwnTokenHat += 1;
             }
         }
 
-        for (int i = tokenHat.Count; i < videoHat.Count; ++i) {
+        for (int i = coinHat.Count + tokenHat.Count; i < coinHat.Count + tokenHat.Count + videoHat.Count; ++i) {
             if (LocalPlayerProfile.Instance.gameData.ownedHats[i]) {
                 countOwnVideoHat += 1;
             }
@@ -344,6 +344,7 @@ public class SlotMission : MonoBehaviour
     /// checks see the claim.
     /// </summary>
     private void HandleClaimRewardMission() {
+        uITokenReward.callback -= HandleClaimRewardMission;
         LocalPlayerProfile.Instance.gameData.ClaimMission[slot] = true;
         LocalPlayerProfile.Instance.SaveCommonData(false);
         MissionManager.instance.CheckFinishAllMission();

@@ -578,6 +578,7 @@ public class ZombieObject : BasePlayerObject
                 this.PlayAnim("Die_Bomb_" + m_zoombieID, false, OnDieDone);
                 break;
             case DeathReason.MovingVehicle:
+            case DeathReason.Helicopter:
                 this.PlayAnim("Die_Car_" + m_zoombieID, false, OnDieDone);
                 break;
         }

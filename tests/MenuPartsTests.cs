@@ -201,6 +201,16 @@ namespace Tests
             Assert.Contains("received: Gift 1: 100 gold received", shown);
             Assert.Contains("btnClaimGift: Gift 2: 150 gold", shown);
             Assert.Contains("\"indexDailyGift\":1", File.ReadAllText(Path.Combine(Host.DataPath, "CommonData.json")));
+            // A later reward through the same popup (a spin's prize) does not move the gifts on again.
+            if (Visible("Daily_gift")) Click("btnCloseGift");
+            UnityEngine.Random.InitState(3);
+            Click("btnFortune");
+            Program.Frames(2);
+            Click("btnSpin");
+            Program.Frames(30 * 5);
+            Assert.True(Visible("Reward"));
+            Click("btnGet");
+            Assert.Equal(1, Data.IndexDailyGift);
             Assert.Empty(Host.Exceptions);
         }
 

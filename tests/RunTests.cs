@@ -125,6 +125,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AHelicopterOnTheHordeKillsAZombie()
+        {
+            Gameplay gp = Play();
+            Program.Frames(10);
+            int before = gp.CountZombie();
+            MovingCar helicopter = gp.SpawnGameObject<MovingCar>();
+            helicopter.SetMoveArea(gp.GetHeadZombie().mapPos + new Vector2(1, 0), new Vector2(2, 1), true);
+            Assert.True(Until(() => gp.CountZombie() < before, 150, false));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void TheFirstRunPlaysTheTutorialToItsEndAndSavesIt()
         {
             Gameplay gp = Play(false);
