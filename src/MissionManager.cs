@@ -202,9 +202,8 @@ public class MissionManager : MonoBehaviour {
             // Seconds since midnight; at 23:59:59 this is 86399, leaving 1 to go.
             int curTime = (DateTime.Now.Hour * 3600) + (DateTime.Now.Minute * 60) + DateTime.Now.Second;
             int timeCount = 86400 - curTime;
-            // Reset fires only on the tick where exactly one second remains; if a tick is skipped,
-            // the day change is caught only by IsChangeDay elsewhere.
-            if (timeCount == 1) {
+            // Reset fires on the first tick of a new day.
+            if (IsChangeDay) {
                 ResetDay();
             }
             string countDown = FormatTime(timeCount);

@@ -306,6 +306,12 @@ namespace Tests
             Assert.All(Data.CurrentProcess, p => Assert.Equal(0, p));
             Click("btnMission");
             Assert.Equal(3, Program.Show().Split('\n').Count(l => l.StartsWith("curProgressLbl: 0 / ")));
+            // A day that turns while the game runs resets them too.
+            Data.ClaimMission[0] = true;
+            Data.CurDayMission = DateTime.Now.AddDays(-1).Day;
+            Program.Frames(45);
+            Assert.Equal(DateTime.Now.Day, Data.CurDayMission);
+            Assert.False(Data.ClaimMission[0]);
             Assert.Empty(Host.Exceptions);
         }
 
