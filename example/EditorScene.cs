@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
+using static Kit;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -79,8 +80,4 @@ public static class EditorScene
         }
         return list;
     }
-
-    static FieldInfo Field(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-    static T Get<T>(object o, string name) => (T)Field(o, name).GetValue(o);
-    static void Set(object o, string name, object value) => Field(o, name).SetValue(o, value);
 }

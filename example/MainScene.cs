@@ -7,6 +7,7 @@ using System.Reflection;
 using DoozyUI;
 using Spine.Unity;
 using UnityEngine;
+using static Kit;
 
 public static class MainScene
 {
@@ -285,17 +286,4 @@ public static class MainScene
         else { var list = (IList)Activator.CreateInstance(f.FieldType); foreach (object o in items) list.Add(o); f.SetValue(c, list); }
         return comps;
     }
-
-    internal static FieldInfo Field(Type t, string name)
-    {
-        for (; t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-        }
-        throw new MissingFieldException(name);
-    }
-
-    internal static object Get(object o, string field) => Field(o.GetType(), field).GetValue(o);
-    internal static void Set(object o, string field, object value) => Field(o.GetType(), field).SetValue(o, value);
 }

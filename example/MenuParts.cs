@@ -9,6 +9,7 @@ using DoozyUI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using static Kit;
 using static MainScene;
 
 public static class MenuParts

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using DoozyUI;
 using UnityEngine;
+using static Kit;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -156,10 +157,6 @@ public static class MenuScene
         (w.target, w.method, w.arg, w.numbered) = (target, method, arg, numbered);
         return w;
     }
-
-    static FieldInfo Field(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-    static object Get(object o, string name) => Field(o, name).GetValue(o);
-    static void Set(object o, string name, object value) => Field(o, name).SetValue(o, value);
 }
 
 /// <summary>

@@ -78,7 +78,7 @@ public static class ShopParts
                 }).ToList();
                 break;
             case "PopUp":
-                foreach (string f in new[] { "btnYes", "btnNo" }) ((Button)MainScene.Get(c, f)).onClick.AddListener(() => UIManager.HideUiElement("PopUp", Cat));
+                foreach (string f in new[] { "btnYes", "btnNo" }) ((Button)Kit.Get(c, f)).onClick.AddListener(() => UIManager.HideUiElement("PopUp", Cat));
                 break;
             case "Trigger_ADS":
                 Kit.Fill(el.gameObject.AddComponent<UITrigger_Ads>());
@@ -94,15 +94,15 @@ public static class ShopParts
     static void Shop(UIShop shop)
     {
         Transform t = shop.transform;
-        foreach (string f in new[] { "btnBack", "panelUpgrade_landscape" }) ((GameObject)MainScene.Get(shop, f)).AddComponent<RectTransform>();
-        ((GameObject)MainScene.Get(shop, "btnBack")).AddComponent<Button>().onClick.AddListener(() => Gameplay.Instance.BackFromShop());
+        foreach (string f in new[] { "btnBack", "panelUpgrade_landscape" }) ((GameObject)Kit.Get(shop, f)).AddComponent<RectTransform>();
+        ((GameObject)Kit.Get(shop, "btnBack")).AddComponent<Button>().onClick.AddListener(() => Gameplay.Instance.BackFromShop());
         Btn(t, "btnWatchAds25", shop.ShowAdsAndGet25Coins);
         Node(t, "ZombieGraphic", typeof(SkeletonGraphic), typeof(UIZombieHatAvatar));
         foreach (var cur in new[] { UIUserMoneyWatcher.Currency.GOLD, UIUserMoneyWatcher.Currency.TOKEN })
         {
             var w = Node<UIUserMoneyWatcher>(t, "money_" + cur);
             w.watchForCurrency = cur;
-            MainScene.Set(w, "lblMoney", Node<TextMeshProUGUI>(w.transform, cur == UIUserMoneyWatcher.Currency.GOLD ? "lblGold" : "lblToken"));
+            Kit.Set(w, "lblMoney", Node<TextMeshProUGUI>(w.transform, cur == UIUserMoneyWatcher.Currency.GOLD ? "lblGold" : "lblToken"));
         }
         RectTransform hatCell = Prefab("HatSlot", root =>
         {
@@ -112,8 +112,8 @@ public static class ShopParts
             foreach (string n in new[] { "countAds", "countMission" }) Node<TextMeshProUGUI>(Node(v, n).transform, "count");
             foreach (string n in HatButtons) Btn(v, n, null, "price");
         });
-        foreach (Type g in HatGrids) ((GridParams)MainScene.Get(Node(t, g.Name, typeof(ScrollRect), g).GetComponent(g), "_Params")).cellPrefab = hatCell;
-        ((GridParams)MainScene.Get(Node<UIUpgradeShopScrollViewAdapter>(t, "UpgradeShop"), "_Params")).cellPrefab = Prefab("UpgradeSlot", root =>
+        foreach (Type g in HatGrids) ((GridParams)Kit.Get(Node(t, g.Name, typeof(ScrollRect), g).GetComponent(g), "_Params")).cellPrefab = hatCell;
+        ((GridParams)Kit.Get(Node<UIUpgradeShopScrollViewAdapter>(t, "UpgradeShop"), "_Params")).cellPrefab = Prefab("UpgradeSlot", root =>
         {
             root.gameObject.AddComponent<Button>();
             Transform v = Node(root, "Views").transform;
@@ -121,7 +121,7 @@ public static class ShopParts
             Node<Image>(v, "icon");
             Node<TextMeshProUGUI>(v, "lblName");
         });
-        ((ThemeParams)MainScene.Get(Node<UIThemeShopSrollViewAdapter>(t, "ThemeShop"), "_Params")).itemPrefab = Prefab("ThemeSlot", root =>
+        ((ThemeParams)Kit.Get(Node<UIThemeShopSrollViewAdapter>(t, "ThemeShop"), "_Params")).itemPrefab = Prefab("ThemeSlot", root =>
         {
             Node<Image>(root, "icon");
             Btn(root, "SelectBtn");
@@ -162,14 +162,14 @@ public static class ShopParts
         };
         shown["Shop"].GetComponentInChildren<UIIAP>().InitIAP();
         var boost = UnityEngine.Object.FindObjectOfType<BoostControl>();
-        var items = (BoostItem[])MainScene.Get(boost, "boostItems");
-        var buttons = (Button[])MainScene.Get(boost, "boostBtn");
+        var items = (BoostItem[])Kit.Get(boost, "boostItems");
+        var buttons = (Button[])Kit.Get(boost, "boostBtn");
         for (int i = 0; i < items.Length; i++)
         {
             BoostItem item = items[i];
             item.timeMax = BoostSeconds[item.boost];
             buttons[i].onClick.AddListener(() => boost.ClickBoostCoin(item.boost));
-            ((Component)MainScene.Get(item, "timeMainMenu")).transform.SetParent(Node(shown["MainMenu_status"].transform, "boost_" + item.boost).transform, false);
+            ((Component)Kit.Get(item, "timeMainMenu")).transform.SetParent(Node(shown["MainMenu_status"].transform, "boost_" + item.boost).transform, false);
         }
     }
 }
