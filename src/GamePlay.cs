@@ -948,6 +948,12 @@ public class Gameplay : MonoBehaviour
         QuestMgr.Instance.SignalAction("game_coin", m_goldCollected);
         QuestMgr.Instance.SignalAction("tunnel_dustbin", m_gameStatisticData.m_tunnelDustbin);
         QuestMgr.Instance.SignalAction("game_dustbin", m_gameStatisticData.m_totalDustbin);
+        // Once a run: the Exit that ResetGame makes comes after the statistics are cleared.
+        if (m_gameStatisticData.m_lastDeathReason != DeathReason.Unknown)
+        {
+            QuestMgr.Instance.SignalAction("end_game", (int)m_mapWeight, m_brainCollected, Array.IndexOf(m_markStarterItems, true) >= 0);
+            QuestMgr.Instance.SignalAction("game_brain", m_brainCollected);
+        }
         LocalPlayerProfile.Instance.gameResultData.HaveData = true;
         LocalPlayerProfile.Instance.gameResultData.BrainCollected = m_brainCollected;
         LocalPlayerProfile.Instance.gameResultData.GoldCollected = m_goldCollected;

@@ -283,7 +283,6 @@ public class HatSlotViewHolder : CellViewsHolder {
         TryHat();
         LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.SHOP_EQUIP_HAT);
         Gameplay.Instance.AddHatFromShop(Data.hatID);
-        LocalPlayerProfile.Instance.SaveCommonData(false);
     }
     /// <summary>
     /// Unequipping does not change the preview. It only clears the equipped flag and removes the
@@ -297,7 +296,6 @@ public class HatSlotViewHolder : CellViewsHolder {
         btnUnequip.gameObject.SetActive(false);
         LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.SHOP_UNEQUIP_HAT);
         Gameplay.Instance.RemoveHatFromShop(Data.hatID);
-        LocalPlayerProfile.Instance.SaveCommonData(false);
     }
 
 

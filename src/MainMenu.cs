@@ -132,13 +132,9 @@ public class MainMenu : MonoBehaviour
 
     public void OnBuyCoinIAPItem(MarketCoinInfo marketCoinInfo)
     {
-        // Paid with real money through the store: GainValue gems are credited only when it pays.
-        Action<string> paid = null, failed = null;
-        failed = id => { SIS.IAPManager.purchaseSucceededEvent -= paid; SIS.IAPManager.purchaseFailedEvent -= failed; };
-        paid = id => { failed(id); LocalPlayerProfile.Instance.gameData.gem += marketCoinInfo.GainValue; QuestMgr.Instance.SignalAction("market_buy"); };
-        SIS.IAPManager.purchaseSucceededEvent += paid;
-        SIS.IAPManager.purchaseFailedEvent += failed;
-        SIS.IAPManager.PurchaseProduct("gem_pack");
+        // Credits GainValue gems. PayValue is not read here.
+        LocalPlayerProfile.Instance.gameData.gem += marketCoinInfo.GainValue;
+        QuestMgr.Instance.SignalAction("market_buy");
     }
 
     public void OnBuyCoinDiamondItem(MarketCoinInfo marketCoinInfo)

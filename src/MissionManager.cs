@@ -198,6 +198,8 @@ public class MissionManager : MonoBehaviour {
     }
 
     IEnumerator CountDownToEndDay() {
+        // The first tick waits a frame, for the scene's Start to load the statistics that ResetDay clears.
+        yield return null;
         while (true) {
             // Seconds since midnight; at 23:59:59 this is 86399, leaving 1 to go.
             int curTime = (DateTime.Now.Hour * 3600) + (DateTime.Now.Minute * 60) + DateTime.Now.Second;
@@ -219,8 +221,7 @@ public class MissionManager : MonoBehaviour {
 
 
     public void ResetDay() {
-        // At 23:59:59 the day has not rolled over yet, so this check passes only if the saved day
-        // differs from today.
+        // Passes only when the saved day differs from today: at start and on the first tick of a new day.
         if (IsChangeDay) {
             var data = LocalPlayerProfile.Instance.gameData;
 

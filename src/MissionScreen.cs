@@ -229,7 +229,6 @@ public class MissionScreen : Singleton_Template<MissionScreen>
             data.potion += data.nextPotionPercent / 100;
             data.nextPotionPercent %= 100;
             NewQuests();
-            LocalPlayerProfile.Instance.SaveCommonData();
             m_collectButton.gameObject.SetActive(true);
             Show();
         }

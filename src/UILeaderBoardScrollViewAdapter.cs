@@ -73,7 +73,6 @@ public class UILeaderBoardScrollViewAdapter : SRIA<LeaderBoardParams, LeaderBoar
     }
 
     public void GetLeaderBoardFromServer(int newCount) {
-        if (_Params.NewModelCreator == null) return; // not started yet: Start loads the board on the first show
         GoogleLeaderboard.Instance.LoadUserAndDisplay("YOUR_LEADERBOARD_ID", newCount, OnReceivedGooglePlayServiceLeaderBoard);
         GetLocalUserDataFromServer();
     }

@@ -308,7 +308,6 @@ public class UpgradeSlotViewHolder :  CellViewsHolder
         // The bought flag is set before ShowUpgradeInfo so the refreshed panel shows the item as
         // owned.
         LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[Data.itemIndex] = true;
-        LocalPlayerProfile.Instance.SaveCommonData(false);
         QuestMgr.Instance.SignalAction("market_buy");
         ShowUpgradeInfo();
         if(m_adapter != null)

@@ -520,7 +520,7 @@ public class ZoneSpawnHelper
 
 		// bonus
 		objType[numObjects] = ObjectType.Bonus;
-		objCount[numObjects] = -1;
+		objCount[numObjects] = tunnelParam.BonusRate;
 		objSize[numObjects] = new Vector2(1, 2);
 		numObjects++;
 

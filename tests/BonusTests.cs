@@ -14,7 +14,7 @@ namespace Tests
         /// <summary>A run with the bonus group's upgrades bought up to level (the shop's saved flags), then the bonus picked up.</summary>
         static Gameplay Bonus(BonusType type, int level)
         {
-            World.ReturningPlayer(d => { for (int j = 0; j <= level; j++) d.boughtSkillUpgrades[(int)type * 4 + j] = true; }, 8);
+            World.ReturningPlayer(d => { for (int j = 0; j <= level; j++) d.boughtSkillUpgrades[(int)type * 4 + j] = true; }, 11);
             SceneManager.LoadScene("MainGame_AfterLoad");
             Program.Frames(2);
             Program.Run(new[] { "call", "Gameplay.CheckBuffAndEnterGame" });

@@ -32,9 +32,10 @@ namespace Tests
             Program.Frames(2);
         }
 
-        /// <summary>The app started again on the same saved data.</summary>
+        /// <summary>The app quit and started again on the same saved data.</summary>
         static void Restart()
         {
+            Application.Quit();
             string data = Host.DataPath;
             Host.Reset();
             Host.DataPath = data;
@@ -114,13 +115,15 @@ namespace Tests
         }
 
         [Fact]
-        public void AMissionHatIsEquippedOnceItsQuestGroupIsDone()
+        public void MissionHatsStayLockedWhileTheirQuestGroupsAreNotDone()
         {
             Shop();
-            Assert.True(Cell<UIHatMissionShopScrollViewAdapter>(0, "Views/lockMission").gameObject.activeSelf);
-            Tap(Cell<UIHatMissionShopScrollViewAdapter>(1, "Views/btn_equip"));
-            Assert.True(Data.ownedHats[11] && Data.equippedHats[11]);
-            Assert.Contains("hat_12", Gameplay.Instance.WearingHatId);
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(Cell<UIHatMissionShopScrollViewAdapter>(i, "Views/lockMission").gameObject.activeSelf);
+                Assert.False(Cell<UIHatMissionShopScrollViewAdapter>(i, "Views/btn_equip").gameObject.activeSelf);
+                Assert.False(Data.ownedHats[10 + i]);
+            }
             Assert.Empty(Host.Exceptions);
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Google Play Games (GooglePlayGames, GooglePlayGames.BasicApi): activation is a no-op and LoadScores reads the scores kept by the UnityEngine.Social stand-in.
+// Stand-in for Google Play Games (GooglePlayGames, GooglePlayGames.BasicApi): activation is a no-op and LoadScores reads the scores kept by the UnityEngine.Social stand-in, answering on a later frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,9 +18,12 @@ namespace GooglePlayGames
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
         {
-            List<IScore> all = Social.Scores(leaderboardId);
-            IScore mine = all.Find(s => s.userID == Social.localUser.id) ?? new Score(leaderboardId, Social.localUser.id, 0, 0);
-            callback?.Invoke(new LeaderboardScoreData(leaderboardId, all.Take(rowCount).ToArray(), mine, (ulong)all.Count));
+            Social.Later(() =>
+            {
+                List<IScore> all = Social.Scores(leaderboardId);
+                IScore mine = all.Find(s => s.userID == Social.localUser.id) ?? new Score(leaderboardId, Social.localUser.id, 0, 0);
+                callback?.Invoke(new LeaderboardScoreData(leaderboardId, all.Take(rowCount).ToArray(), mine, (ulong)all.Count));
+            });
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Social API (UnityEngine.Social and UnityEngine.SocialPlatforms): one local user whose sign-in succeeds; reported scores are kept in memory (best per user and leaderboard) and read back best first with ranks.
+// Stand-in for Unity's Social API (UnityEngine.Social and UnityEngine.SocialPlatforms): one local user whose sign-in succeeds on a later frame, as the service answers; reported scores are kept in memory (best per user and leaderboard) and read back best first with ranks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,8 +11,17 @@ namespace UnityEngine
         static readonly LocalUser user = new LocalUser();
         static readonly Dictionary<string, Dictionary<string, long>> boards = new Dictionary<string, Dictionary<string, long>>();
 
-        // A host reset is a new app start: signed out, and the kept scores are dropped.
-        static Social() { Host.OnReset += () => { user.authenticated = false; boards.Clear(); }; }
+        static readonly List<(int frame, Action answer)> answers = new List<(int, Action)>();
+
+        // A host reset is a new app start: signed out, and the kept scores and pending answers are dropped.
+        static Social()
+        {
+            Host.OnReset += () => { user.authenticated = false; boards.Clear(); answers.Clear(); };
+            Host.OnFrame += dt => { var due = answers.FindAll(a => a.frame < Time.frameCount); answers.RemoveAll(due.Contains); due.ForEach(a => a.answer()); };
+        }
+
+        // The service's answer, given on a later frame than the request.
+        internal static void Later(Action answer) { answers.Add((Time.frameCount, answer)); }
 
         public static ILocalUser localUser { get { return user; } }
 
@@ -71,7 +80,7 @@ namespace UnityEngine.SocialPlatforms
         public string id { get { return "local"; } }
         public Texture2D image { get { return null; } }
         public bool authenticated { get; set; }
-        public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
+        public void Authenticate(Action<bool> callback) { Social.Later(() => { authenticated = true; callback?.Invoke(true); }); }
     }
 
     class Score : IScore

@@ -110,11 +110,11 @@ public static class LeanTween
         var t = gameObject.transform; var start = t.localRotation;
         return Add(gameObject, 0, add, time, a => t.localRotation = start * Quaternion.AngleAxis(a, axis));
     }
-    // Fades the components of the object that have a settable Color property named color.
+    // Fades the components of the object that hold a Color field named color (Graphic, SpriteRenderer).
     public static LTDescr alpha(RectTransform rectTrans, float to, float time) => alpha(rectTrans.gameObject, to, time);
     public static LTDescr alpha(GameObject gameObject, float to, float time)
     {
-        var targets = gameObject.GetComponents<Component>().Select(c => (c, p: c.GetType().GetProperty("color", typeof(Color)))).Where(x => x.p != null && x.p.CanWrite).ToList();
+        var targets = gameObject.GetComponents<Component>().Select(c => (c, p: c.GetType().GetField("color"))).Where(x => x.p != null && x.p.FieldType == typeof(Color)).ToList();
         var cg = gameObject.GetComponent<CanvasGroup>();
         float from = cg != null ? cg.alpha : targets.Count > 0 ? ((Color)targets[0].p.GetValue(targets[0].c)).a : 1;
         return Add(gameObject, from, to, time, a =>
