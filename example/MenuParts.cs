@@ -8,6 +8,7 @@ using System.Reflection;
 using DoozyUI;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static Kit;
 using static MainScene;
@@ -46,6 +47,7 @@ public static class MenuParts
         switch (name)
         {
             case "MainMenu":
+                Btn(t, "btnPlay", () => Gameplay.Instance.CheckBuffAndEnterGame(), "Play");
                 Btn(t, "btnSetting", () => { Of<UISetting>("Setting").InitUI(); Open("Setting"); }, "Settings");
                 Btn(t, "btnMission", () => { MissionManager.instance.ShowMission(); Open("Mission"); }, "Missions");
                 Btn(t, "btnFortune", () => { MusicManager.instance.RunSoundFortune(); Open("Fortune"); }, "Lucky spin");
@@ -83,6 +85,8 @@ public static class MenuParts
                     UIManager.HideUiElement("Result", Cat);
                     UIManager.ShowUiElement("MainMenu", Cat);
                 }, "OK");
+                // The Gameplay scene that MainMenu's Play opens goes back to MainMenu, which plays the after-run sequence.
+                if (SceneManager.GetActiveScene().name == "Gameplay") Btn(t, "btnMainMenu", () => Main.Instance.LoadScene("MainMenu"), "Main menu");
                 Landscape(t);
                 break;
             case "Rating":
@@ -137,6 +141,7 @@ public static class MenuParts
                 Landscape(t);
                 break;
             case "Leaderboard":
+                Btn(t, "btnCloseLeaderboard", () => UIManager.HideUiElement("Leaderboard", Cat), "Close");
                 var p = (LeaderBoardParams)Get(c, "_Params");
                 p.content = Kit.Child("content", t).AddComponent<RectTransform>();
                 p.itemPrefab = (RectTransform)Host.Prefab(() =>
@@ -145,6 +150,23 @@ public static class MenuParts
                     foreach (string n in new[] { "lblName", "panel_brain", "top_1", "top_2", "top_3", "top_others" }) Kit.Child(n, row.transform).AddComponent<TextMeshProUGUI>();
                     return row;
                 }).transform;
+                break;
+            case "Buff":
+                // The consumables picker: a layout of n slots for n owned kinds, each slot's image, count, selection mark and button.
+                var buff = (UIBuff)c;
+                Set(buff, "buffSprites", Enumerable.Range(0, 5).Select(i => Sprite.Create(new Texture2D(1, 1, TextureFormat.RGBA32, false), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray());
+                var layouts = (UIBuffLayout[])Get(buff, "layoutList");
+                for (int n = 0; n < layouts.Length; n++)
+                    for (int i = 0; i <= n; i++)
+                    {
+                        Transform slot = Kit.Child("slot" + i, layouts[n].transform).transform;
+                        Kit.Child("Image", slot).AddComponent<Image>();
+                        Label(Kit.Child("lblNum", slot), "");
+                        Label(Kit.Child("select", slot), "selected");
+                        Btn(slot, "btnBuff" + i, null, null);
+                    }
+                el.OnInAnimationsStart.AddListener(buff.InitBUff);
+                Btn(t, "btnPlayBuff", () => { BackBtnManager.instance.RemoveView("Buff"); UIManager.HideUiElement("Buff", Cat); buff.EnterGameWithBuff(); }, "Play");
                 break;
             case "Trigger_IAP":
                 if (c == null) Label(Kit.Child("txtTrigger", t), "Not enough gold");

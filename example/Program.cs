@@ -29,6 +29,8 @@ public static class Program
             try { Console.WriteLine(Run(words)); }
             catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
         }
+        // Leaving, by quit or at the end of input, is the player's quit: every object gets OnApplicationQuit.
+        Application.Quit();
         return 0;
     }
 
@@ -95,6 +97,7 @@ public static class Program
     {
         Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == name && b.gameObject.activeInHierarchy);
         if (button == null) return "no active button " + name;
+        if (!button.IsInteractable()) return "button " + name + " can't be pressed";
         button.onClick.Invoke();
         Host.Step(FrameTime);
         return "clicked " + name;
@@ -126,24 +129,28 @@ public static class Program
         return "picked " + index + " in " + name;
     }
 
-    /// <summary>What a button wired to that public method in the scene does.</summary>
+    /// <summary>
+    /// What a button wired to that public method in the scene does: a public instance method of a component in the
+    /// scene, with no argument or one int, float, string or bool (optional ones left at their defaults).
+    /// </summary>
     public static string Call(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
-        Type type = typeof(Gameplay).Assembly.GetType(target.Substring(0, dot)) ?? throw new Exception("no type " + target.Substring(0, dot));
-        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-            .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
-            ?? throw new Exception("no method " + target);
-        object instance = method.IsStatic ? null : UnityEngine.Object.FindObjectOfType(type) ?? throw new Exception("no " + type.Name + " in the scene");
-        ParameterInfo[] ps = method.GetParameters();
-        object[] values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+        Type type = typeof(Gameplay).Assembly.GetType(target.Substring(0, dot));
+        if (type == null || !typeof(Component).IsAssignableFrom(type)) return "no component type " + target.Substring(0, dot);
+        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m => m.Name == target.Substring(dot + 1)
+            && m.GetParameters().Count(p => !p.IsOptional) == args.Length && m.GetParameters().Take(args.Length).All(p => Wired.Contains(p.ParameterType)));
+        if (args.Length > 1 || method == null) return "no button can call " + string.Join(" ", new[] { target }.Concat(args));
+        object instance = UnityEngine.Object.FindObjectOfType(type);
+        if (instance == null) return "no " + type.Name + " in the scene";
+        object[] values = method.GetParameters().Select((p, i) => i < args.Length ? System.Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
         object result = method.Invoke(instance, values);
         Host.Step(FrameTime);
         return "called " + target + (result != null ? " -> " + result : "");
     }
 
-    static object Convert(string text, Type type) =>
-        type.IsEnum ? Enum.Parse(type, text) : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    /// <summary>The argument types that a button's event can pass.</summary>
+    static readonly Type[] Wired = { typeof(int), typeof(float), typeof(string), typeof(bool) };
 
     /// <summary>The scene's name and the active objects' texts.</summary>
     public static string Show()

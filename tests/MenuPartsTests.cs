@@ -35,9 +35,10 @@ namespace Tests
             return Gameplay.Instance;
         }
 
-        /// <summary>A restart: a new world on the same saved data.</summary>
+        /// <summary>A restart: the app quit, then a new world on the same saved data.</summary>
         static Gameplay Restart()
         {
+            Application.Quit();
             string data = Host.DataPath;
             Host.Reset();
             Host.DataPath = data;
@@ -69,6 +70,7 @@ namespace Tests
             Assert.Contains("\"gold\":" + gold + ",", File.ReadAllText(Path.Combine(Host.DataPath, "CommonData.json")));
             long best = 0;
             GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_ID", 0, 1, 0, 0, s => best = s.PlayerScore.value);
+            Program.Frames(1);
             Assert.Equal(score, best);
             // The +25 gold ad, paid through the reward screen.
             Click("btnAds_Portrail");
@@ -171,6 +173,7 @@ namespace Tests
             Assert.False(Visible("PopUp"));
             // Signed in with a score kept; online, the game's check finds the connection and the board loads and lists the scores.
             GoogleLeaderboard.Instance.Init();
+            Program.Frames(1);
             GoogleLeaderboard.Instance.UpdateScore("YOUR_LEADERBOARD_ID", 1234);
             World.Online = true;
             Click("btnLeaderBoard");

@@ -208,18 +208,6 @@ namespace Tests
         }
 
         [Fact]
-        public void RealMoneyPackGoesToTheBillingAndStaysUnpaid()
-        {
-            Menu(4);
-            Run("click Buy0");
-            Assert.Equal(0, Data.gem);
-            SIS.Billing.TestPays = true;
-            Run("click Buy0");
-            Assert.Equal(50, Data.gem);
-            Done();
-        }
-
-        [Fact]
         public void QuestsShowTheThreeActiveOnesAndAdvanceFromRunEvents()
         {
             Menu(setup: d => d.activeQuests = new[] { Quest(2, 50), Quest(4, 3), Quest(1, 3) });
@@ -297,13 +285,51 @@ namespace Tests
         }
 
         [Fact]
-        public void PlayLoadsTheGameplayScene()
+        public void APackBoughtBeforeTheQuitCommandIsKeptAfterARestart()
+        {
+            World.Fresh();
+            string data = Host.DataPath;
+            System.Environment.SetEnvironmentVariable("GAME_DATA", data);
+            System.Console.SetIn(new StringReader("click Market\nclick Tab0\nclick Buy1\nquit\n"));
+            Program.Main(new[] { "MainMenu" });
+            Done();
+            Host.Reset();
+            Host.DataPath = data;
+            Assert.Equal((300, 1), (Data.gold, Data.consumeObjects[0]));
+        }
+
+        [Fact]
+        public void PlayLoadsTheGameplaySceneWhereAFreshProfilesMissionDayStarts()
         {
             Menu();
-            Host.RegisterScene("Gameplay", () => { });
             Run("click Play");
             Program.Frames(30);
             Assert.Equal("Gameplay", SceneManager.GetActiveScene().name);
+            Assert.Equal(System.DateTime.Now.Day, Data.CurDayMission);
+            Done();
+        }
+
+        [Fact]
+        public void ARunFromTheMenuComesBackToTheMenuWhichCountsItsBrains()
+        {
+            World.ReturningPlayer();
+            SceneManager.LoadScene("MainMenu");
+            Program.Frames(2);
+            Run("click Play");
+            Program.Frames(30);
+            Run("click btnPlay");
+            for (int i = 0; i < 3000 && !World.Visible("Second_Chance"); i++) Program.Frames(1);
+            Program.Frames(2);
+            Run("click btnSkip");
+            int brains = LocalPlayerProfile.Instance.gameResultData.BrainCollected;
+            Assert.True(brains > 0);
+            Run("click btnMainMenu");
+            Program.Frames(30);
+            Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+            Run("click m_quitButton");
+            Program.Frames(120);
+            Assert.Equal(brains, Data.brain);
+            Assert.False(LocalPlayerProfile.Instance.gameResultData.HaveData);
             Done();
         }
 

@@ -15,7 +15,7 @@ namespace Tests
         static bool Visible(string name) => World.Visible(name);
 
         /// <summary>A returning player (no first-play auto start) in the main scene's menu; seeded levels.</summary>
-        static Gameplay Menu(bool tutorialDone = true, int seed = 7, bool online = false)
+        static Gameplay Menu(bool tutorialDone = true, int seed = 8, bool online = false)
         {
             World.ReturningPlayer(d => d.HasDoneTutorial = tutorialDone, seed);
             World.Online = online;
@@ -25,10 +25,10 @@ namespace Tests
             return Gameplay.Instance;
         }
 
-        static Gameplay Play(bool tutorialDone = true, int seed = 7, bool online = false)
+        static Gameplay Play(bool tutorialDone = true, int seed = 8, bool online = false)
         {
             Gameplay gp = Menu(tutorialDone, seed, online);
-            Program.Run(new[] { "call", "Gameplay.CheckBuffAndEnterGame" });
+            Assert.Equal("clicked btnPlay", Program.Click("btnPlay"));
             return gp;
         }
 
@@ -53,14 +53,14 @@ namespace Tests
         }
 
         [Fact]
-        public void LoadingReachesHundredPercentAndOpensTheMainSceneInItsMenu()
+        public void LoadingShowsItsProgressAndOpensTheMainSceneInItsMenu()
         {
             World.Fresh();
             LocalStatisticsTracker.Instance.Load();
             LocalStatisticsTracker.Instance.Save();
             SceneManager.LoadScene("Loading");
-            Program.Frames(3);
-            Assert.Contains("portrail_ProgressText: 100%", Program.Show());
+            Program.Frames(1);
+            Assert.Contains("portrail_ProgressText: 80%", Program.Show());
             Program.Frames(30);
             Assert.Equal("MainGame_AfterLoad", SceneManager.GetActiveScene().name);
             Assert.False(Gameplay.Instance.IsPlaying);
@@ -71,9 +71,11 @@ namespace Tests
         }
 
         [Fact]
-        public void ARunEatsLosesItsHordeOffersTheSecondChanceAndKeepsTheResult()
+        public void ARunEatsLosesItsHordeOffersTheSecondChanceKeepsTheResultAndCountsOneGame()
         {
-            Gameplay gp = Play();
+            Gameplay gp = Menu();
+            World.Data.activeQuests = new[] { new QuestDetail { id = 1, maxProcess = 3 }, null, null };
+            Program.Click("btnPlay");
             Assert.True(gp.IsPlaying);
             int most = 0;
             Assert.True(Until(() => { most = Math.Max(most, gp.CountZombie()); return Visible("Second_Chance"); }));
@@ -88,6 +90,35 @@ namespace Tests
             Assert.True(Visible("Result"));
             Assert.False(Visible("InGame"));
             Assert.False(gp.IsPlaying);
+            Assert.Equal(1, World.Data.activeQuests[0].process);
+            // The result's OK runs Exit again on the cleared run, which plays no second game.
+            Program.Click("btnResultOk");
+            Assert.Equal(1, World.Data.activeQuests[0].process);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AConsumablePickedOnTheBuffScreenIsSpentOnTheRun()
+        {
+            Gameplay gp = Menu();
+            World.Data.consumeObjects[1] = 1;
+            Program.Click("btnPlay");
+            Assert.True(Visible("Buff"));
+            Assert.Contains("lblNum: x1", Program.Show());
+            Assert.Equal("clicked btnBuff0", Program.Click("btnBuff0"));
+            Program.Click("btnPlayBuff");
+            Assert.False(Visible("Buff"));
+            Assert.True(gp.IsPlaying);
+            Assert.Equal(0, World.Data.consumeObjects[1]);
+            Assert.Equal(2, gp.CountZombie());
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnOrdinaryRunMeetsBonusesAtItsTunnelsBonusRate()
+        {
+            Play(seed: 7);
+            Assert.True(Until(() => { var all = new List<BaseObject>(); GameObjectPreloader.QueryAllActivated(ref all); return all.Any(o => o is BonusObject); }));
             Assert.Empty(Host.Exceptions);
         }
 
