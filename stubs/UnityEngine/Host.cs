@@ -22,14 +22,11 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<(Object obj, double due)> destroyQueue = new List<(Object, double)>();
         static readonly List<GameObject> deferred = new List<GameObject>();
         internal static int assetMode, defer;
         internal static bool inStep;
         internal static Action endOfFrame;
-
-        internal class Invocation { public MonoBehaviour owner; public string method; public double due; public float rate; public bool cancelled; }
 
         public static void RegisterScene(string name, Action build) => SceneManager.Register(name, build);
         public static void Touch(Vector2 pos, TouchPhase phase) => Input.AddTouch(pos, phase);
@@ -62,7 +59,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
-            objects.Clear(); behaviours.Clear(); startQueue.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear(); deferred.Clear();
+            objects.Clear(); behaviours.Clear(); startQueue.Clear(); routines.Clear(); destroyQueue.Clear(); deferred.Clear();
             assetMode = defer = 0; inStep = false; endOfFrame = null;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); SceneManager.Reset(); Resources.Reset(); Physics2D.Reset(); Application.Reset(); AudioListener.pause = false;
             OnReset?.Invoke();
@@ -87,13 +84,6 @@ namespace UnityEngine
                 if (Physics2D.autoSimulation) Physics2D.Simulate(Time.deltaTime);
                 Each("Update");
                 RunRoutines(false);
-                foreach (var i in invokes.ToList())
-                {
-                    if (i.cancelled || i.owner.destroyed) { invokes.Remove(i); continue; }
-                    if (Time.timeD + 1e-6 < i.due) continue;
-                    if (i.rate > 0) i.due += Math.Max(i.rate, 1e-4); else invokes.Remove(i);
-                    CallMessage(i.owner, i.method, null, false);
-                }
                 Each("LateUpdate");
                 SceneManager.Tick();
                 if (OnFrame != null) foreach (Action<float> h in OnFrame.GetInvocationList()) try { h(dt); } catch (Exception e) { Report(e); }
@@ -205,7 +195,7 @@ namespace UnityEngine
                 Debug.LogWarning("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = mb, root = it, method = method };
+            var c = new Coroutine { owner = mb, method = method };
             c.stack.Push(it);
             routines.Add(c);
             Advance(c);
@@ -245,7 +235,7 @@ namespace UnityEngine
                 if (c.done) return;
                 if (!more) { c.stack.Pop(); if (c.stack.Count == 0) { c.done = true; return; } continue; }
                 var cur = top.Current;
-                if (cur is IEnumerator ie && !(cur is CustomYieldInstruction)) { c.stack.Push(ie); continue; }
+                if (cur is IEnumerator ie) { c.stack.Push(ie); continue; }
                 c.wait = cur; c.frame = Time.frameCount;
                 if (cur is WaitForSeconds ws) c.until = Time.timeD + ws.seconds;
                 return;

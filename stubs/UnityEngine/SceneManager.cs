@@ -56,13 +56,12 @@ namespace UnityEngine.SceneManagement
             return op;
         }
         static readonly List<(AsyncOperation op, int index)> loads = new List<(AsyncOperation, int)>();
-        // The progress of async loads rises each frame; at 0.9 with activation allowed, the scene loads at the frame's end.
+        // The progress of async loads rises each frame; at 0.9 the scene loads at the frame's end.
         internal static void Tick()
         {
             foreach (var l in loads.ToList())
             {
                 if (l.op.progress < 0.9f) { l.op.progress = Math.Min(0.9f, l.op.progress + 0.1f); continue; }
-                if (!l.op.allowSceneActivation) continue;
                 loads.Remove(l);
                 Host.endOfFrame += () => { Load(l.index); l.op.Finish(); };
             }
