@@ -51,7 +51,6 @@ namespace UnityEngine.UI
                 var g = t.GetComponent<CanvasGroup>();
                 if (g == null) continue;
                 if (!g.interactable || !g.blocksRaycasts) return false;
-                if (g.ignoreParentGroups) break;
             }
             return true;
         }
