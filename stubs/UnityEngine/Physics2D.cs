@@ -9,9 +9,6 @@ namespace UnityEngine
     {
         static readonly string[] names = new string[32];
         static LayerMask() { names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI"; }
-        public int value { get; set; }
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         // A name not seen yet gets the next free user layer (8 and up), as if the project had defined it.
         public static int NameToLayer(string layerName)
         {
@@ -24,29 +21,22 @@ namespace UnityEngine
     }
 
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
     [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
 
     public sealed class Rigidbody2D : Component
     {
         RigidbodyType2D type;
-        internal Vector2 force; internal Vector2? moveTo;
         public Vector2 velocity;
-        public float angularVelocity, gravityScale = 1, mass = 1, drag, angularDrag = 0.05f, inertia;
-        public bool simulated = true, freezeRotation, useFullKinematicContacts, useAutoMass;
+        public float gravityScale = 1, mass = 1;
+        public bool simulated = true;
         public RigidbodyConstraints2D constraints;
         public RigidbodyType2D bodyType { get => type; set => type = value; }
-        public bool isKinematic { get => type == RigidbodyType2D.Kinematic; set => type = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public float rotation { get => transform.eulerAngles.z; set => transform.eulerAngles = new Vector3(0, 0, value); }
-        public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
-        public void AddForce(Vector2 f, ForceMode2D mode) { if (mode == ForceMode2D.Impulse) velocity += f / Math.Max(mass, 1e-4f); else force += f; }
-        public void MovePosition(Vector2 p) => moveTo = p;
     }
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger, usedByEffector, usedByComposite;
+        public bool isTrigger;
         public Vector2 offset;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>(true);
         internal virtual Vector2 LocalHalf => Vector2.zero;
@@ -82,45 +72,28 @@ namespace UnityEngine
         internal override Vector2 LocalCenter => offset + (Max + Min) * 0.5f;
     }
 
-    public struct ContactPoint2D
-    {
-        public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
-    }
+    public struct ContactPoint2D { }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => gameObject.transform;
-        public Vector2 relativeVelocity { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
-        public bool enabled => true;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
-        public Vector2 centroid { get; internal set; }
         public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
-        public Transform transform => collider?.transform;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~4, AllLayers = -1, IgnoreRaycastLayer = 4;
         public static Vector2 gravity = new Vector2(0, -9.81f);
-        public static bool autoSimulation = true, queriesHitTriggers = true, queriesStartInColliders = true, callbacksOnDisable = true;
+        public static bool autoSimulation = true, queriesHitTriggers = true;
         static readonly bool[,] ignored = new bool[32, 32];
         internal class Contact { public Collider2D a, b; public bool trigger; }
         internal static List<Contact> contacts = new List<Contact>();
@@ -136,14 +109,9 @@ namespace UnityEngine
             var bodies = Host.Scene().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(rb => rb != null && rb.simulated).ToList();
             foreach (var rb in bodies)
             {
-                if (rb.moveTo.HasValue) { rb.position = rb.moveTo.Value; rb.moveTo = null; }
                 if (rb.bodyType == RigidbodyType2D.Static) { rb.velocity = Vector2.zero; continue; }
                 if (rb.bodyType == RigidbodyType2D.Dynamic)
-                {
-                    rb.velocity += (gravity * rb.gravityScale + rb.force / Math.Max(rb.mass, 1e-4f)) * step;
-                    if (rb.drag > 0) rb.velocity *= 1 / (1 + step * rb.drag);
-                }
-                rb.force = Vector2.zero;
+                    rb.velocity += gravity * rb.gravityScale * step;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) rb.velocity.x = 0;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) rb.velocity.y = 0;
                 var p = rb.transform.position;
@@ -176,7 +144,7 @@ namespace UnityEngine
                         Vector2 push = ov.x < ov.y ? new Vector2(a.min.x + a.max.x < bb.min.x + bb.max.x ? -ov.x : ov.x, 0) : new Vector2(0, a.min.y + a.max.y < bb.min.y + bb.max.y ? -ov.y : ov.y);
                         if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) push.x = 0;
                         if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) push.y = 0;
-                        if (push == Vector2.zero) break;
+                        if (push.x == 0 && push.y == 0) break;
                         Shift(rb, push * share);
                         if (share < 1) Shift(orb, -push * share);
                         if (push.x != 0 && Math.Sign(rb.velocity.x) == -Math.Sign(push.x)) rb.velocity.x = 0;
@@ -191,7 +159,7 @@ namespace UnityEngine
                     Rigidbody2D ra = rbOf[a], rbb = rbOf[b];
                     if (ra is null && rbb is null || ReferenceEquals(ra, rbb) || ignored[a.go.layer, b.go.layer]) continue;
                     bool trig = a.isTrigger || b.isTrigger;
-                    if (!trig && !Dynamic(ra) && !Dynamic(rbb) && !(ra?.useFullKinematicContacts ?? false) && !(rbb?.useFullKinematicContacts ?? false)) continue;
+                    if (!trig && !Dynamic(ra) && !Dynamic(rbb)) continue;
                     var v = Overlap(box[a], box[b]);
                     if (trig ? v.x > 0 && v.y > 0 : v.x > -1e-3f && v.y > -1e-3f) now.Add(new Contact { a = a, b = b, trigger = trig });
                 }
@@ -205,17 +173,10 @@ namespace UnityEngine
         static void Send(Contact c, string phase)
         {
             if (c.trigger) { Message(c.a, "OnTrigger" + phase + "2D", c.b); Message(c.b, "OnTrigger" + phase + "2D", c.a); return; }
-            Message(c.a, "OnCollision" + phase + "2D", Make(c.a, c.b));
-            Message(c.b, "OnCollision" + phase + "2D", Make(c.b, c.a));
+            Message(c.a, "OnCollision" + phase + "2D", Make(c.b));
+            Message(c.b, "OnCollision" + phase + "2D", Make(c.a));
         }
-        static Collision2D Make(Collider2D self, Collider2D other)
-        {
-            self.Box(out var a0, out var a1); other.Box(out var b0, out var b1);
-            var pt = new Vector2((Math.Max(a0.x, b0.x) + Math.Min(a1.x, b1.x)) / 2, (Math.Max(a0.y, b0.y) + Math.Min(a1.y, b1.y)) / 2);
-            var n = ((Vector2)((a0 + a1) / 2 - (b0 + b1) / 2)).normalized;
-            Vector2 va = self.attachedRigidbody?.velocity ?? Vector2.zero, vb = other.attachedRigidbody?.velocity ?? Vector2.zero;
-            return new Collision2D { collider = other, otherCollider = self, relativeVelocity = vb - va, contacts = new[] { new ContactPoint2D { point = pt, normal = n, collider = other, otherCollider = self } } };
-        }
+        static Collision2D Make(Collider2D other) => new Collision2D { collider = other, contacts = new[] { new ContactPoint2D() } };
         static void Message(Collider2D target, string msg, object arg)
         {
             if (target.destroyed || target.go == null || target.go.destroyed) return;
@@ -226,21 +187,20 @@ namespace UnityEngine
         }
         // Queries test the same boxes.
         static IEnumerable<Collider2D> Query(int mask) => Colliders().Where(c => (mask & (1 << c.go.layer)) != 0 && (queriesHitTriggers || !c.isTrigger));
-        static bool RayBox(Vector2 o, Vector2 d, Vector2 mn, Vector2 mx, out float t, out Vector2 n)
+        static bool RayBox(Vector2 o, Vector2 d, Vector2 mn, Vector2 mx, out float t)
         {
-            float t0 = float.NegativeInfinity, t1 = float.PositiveInfinity; n = Vector2.zero; t = 0;
+            float t0 = float.NegativeInfinity, t1 = float.PositiveInfinity; t = 0;
             for (int k = 0; k < 2; k++)
             {
                 float oo = k == 0 ? o.x : o.y, dd = k == 0 ? d.x : d.y, lo = k == 0 ? mn.x : mn.y, hi = k == 0 ? mx.x : mx.y;
                 if (Math.Abs(dd) < 1e-9f) { if (oo < lo || oo > hi) return false; continue; }
                 float a = (lo - oo) / dd, b = (hi - oo) / dd;
-                var na = k == 0 ? new Vector2(-Math.Sign(dd), 0) : new Vector2(0, -Math.Sign(dd));
                 if (a > b) (a, b) = (b, a);
-                if (a > t0) { t0 = a; n = na; }
+                t0 = Math.Max(t0, a);
                 t1 = Math.Min(t1, b);
             }
             if (t0 > t1 || t1 < 0) return false;
-            t = Math.Max(0, t0); if (t0 < 0) n = -d.normalized;
+            t = Math.Max(0, t0);
             return true;
         }
         static RaycastHit2D[] Cast(Vector2 origin, Vector2 half, Vector2 direction, float distance, int layerMask)
@@ -249,21 +209,12 @@ namespace UnityEngine
             foreach (var c in Query(layerMask))
             {
                 c.Box(out var mn, out var mx);
-                if (RayBox(origin, d, mn - half, mx + half, out var t, out var n) && t <= distance)
-                {
-                    var ctr = origin + d * t;
-                    var pt = new Vector2(Mathf.Clamp(ctr.x, mn.x, mx.x), Mathf.Clamp(ctr.y, mn.y, mx.y));
-                    hits.Add(new RaycastHit2D { collider = c, distance = t, point = pt, centroid = ctr, normal = n, fraction = distance > 0 && !float.IsInfinity(distance) ? t / distance : 0 });
-                }
+                if (RayBox(origin, d, mn - half, mx + half, out var t) && t <= distance)
+                    hits.Add(new RaycastHit2D { collider = c, distance = t });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => Cast(origin, Vector2.zero, direction, distance, layerMask).FirstOrDefault();
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Cast(origin, Vector2.zero, direction, distance, layerMask);
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Cast(origin, size * 0.5f, direction, distance, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => Query(layerMask).Where(c => { c.Box(out var a, out var b); var q = new Vector2(Mathf.Clamp(point.x, a.x, b.x), Mathf.Clamp(point.y, a.y, b.y)); return (q - point).sqrMagnitude <= radius * radius; }).ToArray();
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
     }
 }
