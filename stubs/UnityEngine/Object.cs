@@ -22,22 +22,14 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => Alive(o);
         public override string ToString() => name + " (" + GetType().FullName + ")";
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, (position, rotation));
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, (position, rotation));
+        public static Object Instantiate(Object original) => Cloner.Clone(original, null);
+        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, true, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, true, (position, rotation));
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (Alive(obj)) Host.QueueDestroy(obj, t); }
         public static void DestroyObject(Object obj) => Destroy(obj, 0f);
-        public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
         public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Host.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -68,7 +60,7 @@ namespace UnityEngine
     // Copies objects the way Unity's Instantiate does: serialized fields copied, references into the copied tree remapped.
     static class Cloner
     {
-        public static Object Clone(Object original, Transform parent, bool worldStays, (Vector3 p, Quaternion r)? place)
+        public static Object Clone(Object original, Transform parent)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -90,12 +82,7 @@ namespace UnityEngine
                 foreach (var kv in map.ToList()) if (kv.Key is Component c && !(c is Transform)) CopyFields(c, (Component)kv.Value, map);
                 foreach (var kv in map.ToList()) if (kv.Key is Transform t) CopyFields(t, (Component)kv.Value, map);
                 var tr = root.transform;
-                if (place.HasValue) { tr.SetParent(parent, false); tr.position = place.Value.p; tr.rotation = place.Value.r; }
-                else if (parent != null)
-                {
-                    if (worldStays) { var p = srcGo.transform.position; var r = srcGo.transform.rotation; tr.SetParent(parent, false); tr.position = p; tr.rotation = r; }
-                    else tr.SetParent(parent, false);
-                }
+                if (parent != null) tr.SetParent(parent, false);
                 Host.Refresh(root);
             }
             finally { Host.EndDefer(); }
