@@ -8,7 +8,6 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
@@ -17,16 +16,12 @@ namespace UnityEngine
         public static bool quitRequested;
         public static string persistentDataPath => Host.DataPath;
         public static string dataPath => AppContext.BaseDirectory;
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isPlaying => true;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
-        public static string version { get; set; } = "1.0";
         public static string productName { get; set; } = Assembly.GetEntryAssembly()?.GetName().Name ?? "Product";
         public static string identifier { get; set; } = "com.company.product";
         public static void OpenURL(string url) => lastOpenedUrl = url;
         public static void Quit() { quitRequested = true; Host.Quit(); }
-        public static void Quit(int exitCode) => Quit();
         internal static void Reset() { lastOpenedUrl = null; quitRequested = false; targetFrameRate = -1; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
     }
 
@@ -39,13 +34,9 @@ namespace UnityEngine
     {
         static void Write(string kind, object m) => Console.Error.WriteLine(kind + (m == null ? "Null" : m.ToString()));
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogException(Exception e) => Write("Exception: ", e);
-        public static void LogException(Exception e, Object context) => Write("Exception: ", e);
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
@@ -54,24 +45,20 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double timeD, unscaledD, realtimeD;
+        internal static double timeD;
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledD;
-        public static float realtimeSinceStartup => (float)realtimeD;
         public static float fixedTime => (float)timeD;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
-        internal static double levelLoad;
         internal static void Advance(float dt)
         {
             frameCount++;
             unscaledDeltaTime = dt; deltaTime = dt * timeScale;
-            timeD += deltaTime; unscaledD += dt; realtimeD += dt;
+            timeD += deltaTime;
         }
-        internal static void Reset() { timeD = unscaledD = realtimeD = levelLoad = 0; timeScale = 1; deltaTime = unscaledDeltaTime = 0; frameCount = 0; fixedDeltaTime = 0.02f; }
+        internal static void Reset() { timeD = 0; timeScale = 1; deltaTime = unscaledDeltaTime = 0; frameCount = 0; }
     }
 
     public static class JsonUtility
@@ -88,6 +75,5 @@ namespace UnityEngine
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
-        public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, settings);
     }
 }

@@ -45,7 +45,7 @@ namespace UnityEngine
             if (type == typeof(RectTransform)) return ToRect();
             if (type == typeof(Transform)) return transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (var r in new[] { rc.m_Type0, rc.m_Type1 })
                     if (r != null && GetComponent(r) == null) AddComponent(r);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);

@@ -70,7 +70,6 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var go in Host.Scene().Where(g => g.transform.parent == null && !g.keep).ToList()) Host.DestroyNow(go);
             active = index;
-            Time.levelLoad = Time.timeD;
             Host.BeginDefer();
             try { builders[index]?.Invoke(); }
             catch (Exception e) { Host.Report(e); }
