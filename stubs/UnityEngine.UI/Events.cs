@@ -10,7 +10,6 @@ namespace UnityEngine.Events
     {
         protected readonly List<TAction> listeners = new List<TAction>();
         public void AddListener(TAction call) { if (call != null) listeners.Add(call); }
-        public void RemoveListener(TAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         // A snapshot, so listeners may add or remove listeners while being called.
         protected TAction[] Snapshot() { return listeners.ToArray(); }

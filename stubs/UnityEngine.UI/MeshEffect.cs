@@ -6,16 +6,13 @@ namespace UnityEngine.UI
 {
     public struct UIVertex
     {
-        public Vector3 position;
         public Color32 color;
-        public Vector2 uv0;
     }
 
     public class VertexHelper
     {
         readonly List<UIVertex> verts = new List<UIVertex>();
         public int currentVertCount => verts.Count;
-        public void AddVert(UIVertex v) { verts.Add(v); }
         public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = verts[i]; }
         public void SetUIVertex(UIVertex vertex, int i) { verts[i] = vertex; }
     }

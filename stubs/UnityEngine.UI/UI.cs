@@ -10,15 +10,10 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         public RectTransform rectTransform => transform as RectTransform;
 
-        // Rebuilds the quad over the rect and lets every mesh effect on the object modify it.
+        // Lets every mesh effect on the object modify the mesh (no vertices here).
         public virtual void SetVerticesDirty()
         {
             var vh = new VertexHelper();
-            Rect r = rectTransform != null ? rectTransform.rect : new Rect(0, 0, 0, 0);
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMin, r.yMax), color = color });
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMax, r.yMax), color = color });
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMax, r.yMin), color = color });
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMin, r.yMin), color = color });
             foreach (var effect in GetComponents<BaseMeshEffect>()) effect.ModifyMesh(vh);
         }
     }

@@ -1,6 +1,5 @@
 // Plain stand-in for part of the Unity engine: Input (touches, mouse, keys) as the host sets them for a frame.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -10,7 +9,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 rawPosition { get; set; }
-        public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -30,7 +28,7 @@ namespace UnityEngine
         {
             public bool anyDown;
             public readonly List<Touch> touches = new List<Touch>();
-            public readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
+            public readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
             public readonly bool[] mouseDown = new bool[3], mouseUp = new bool[3];
         }
         internal static State next = new State(), cur = new State();
@@ -59,7 +57,7 @@ namespace UnityEngine
             for (int i = 0; i < 3; i++) mouseHeld[i] = nextHeld[i] || cur.mouseDown[i];
             foreach (var k in releaseNext) { cur.up.Add(k); }
             releaseNext.Clear();
-            foreach (var k in cur.down) { cur.held.Add(k); releaseNext.Add(k); }
+            foreach (var k in cur.down) { releaseNext.Add(k); }
         }
         internal static void EndFrame() { for (int i = 0; i < 3; i++) if (cur.mouseUp[i]) mouseHeld[i] = false; cur = new State(); }
         internal static void Reset() { next = new State(); cur = new State(); releaseNext.Clear(); mouse = nextMouse = Vector3.zero; for (int i = 0; i < 3; i++) mouseHeld[i] = nextHeld[i] = false; }
@@ -68,9 +66,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => cur.touches[index];
         public static bool anyKeyDown => cur.anyDown;
         public static bool GetMouseButton(int button) => mouseHeld[button] || cur.mouseDown[button];
-        public static bool GetMouseButtonDown(int button) => cur.mouseDown[button];
-        public static bool GetMouseButtonUp(int button) => cur.mouseUp[button];
-        public static bool GetKey(KeyCode key) => cur.held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => cur.down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => cur.up.Contains(key);
     }

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        class Store { public Dictionary<string, int> i = new(); public Dictionary<string, float> f = new(); public Dictionary<string, string> s = new(); }
+        class Store { public Dictionary<string, int> i = new(); public Dictionary<string, string> s = new(); }
         static Store data;
         static string File => Path.Combine(Host.DataPath, "playerprefs.json");
         static Store D
@@ -19,16 +19,12 @@ namespace UnityEngine
             }
         }
         internal static void Reset() => data = null;
-        static void Remove(string key) { D.i.Remove(key); D.f.Remove(key); D.s.Remove(key); }
+        static void Remove(string key) { D.i.Remove(key); D.s.Remove(key); }
         public static void SetInt(string key, int value) { Remove(key); D.i[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); D.f[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); D.s[key] = value; Save(); }
         public static int GetInt(string key, int defaultValue = 0) => D.i.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => D.f.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => D.s.TryGetValue(key, out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => D.i.ContainsKey(key) || D.f.ContainsKey(key) || D.s.ContainsKey(key);
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { data = new Store(); Save(); }
+        public static bool HasKey(string key) => D.i.ContainsKey(key) || D.s.ContainsKey(key);
         public static void Save()
         {
             if (data == null) return;

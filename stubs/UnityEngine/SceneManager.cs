@@ -5,15 +5,10 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         internal int index;
         public string name => index >= 0 && index < SceneManager.names.Count ? SceneManager.names[index] : null;
-        public int buildIndex => index;
-        public static bool operator ==(Scene a, Scene b) => a.index == b.index;
-        public static bool operator !=(Scene a, Scene b) => a.index != b.index;
         public override bool Equals(object o) => o is Scene s && s.index == index;
         public override int GetHashCode() => index;
     }
@@ -38,16 +33,12 @@ namespace UnityEngine.SceneManagement
             return i;
         }
         public static void LoadScene(string sceneName) => LoadScene(Index(sceneName));
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadScene(sceneName);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(sceneBuildIndex);
         public static void LoadScene(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= names.Count) return;
             if (Host.inStep) Host.endOfFrame += () => Load(sceneBuildIndex); else Load(sceneBuildIndex);
         }
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(Index(sceneName));
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(sceneBuildIndex);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= names.Count) return null;
