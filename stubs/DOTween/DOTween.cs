@@ -15,7 +15,6 @@ namespace DG.Tweening
         internal object target;
         internal float duration, elapsed;
         internal bool backwards, killed;
-        internal Ease ease = Ease.Linear;
         internal Func<Action<float>> begin;
         Action<float> apply;
 
@@ -57,7 +56,7 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 

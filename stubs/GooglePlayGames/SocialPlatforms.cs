@@ -58,7 +58,6 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
-        string leaderboardID { get; }
         string userID { get; }
         long value { get; }
         int rank { get; }
@@ -76,8 +75,7 @@ namespace UnityEngine.SocialPlatforms
 
     class Score : IScore
     {
-        public Score(string board, string user, long value, int rank) { leaderboardID = board; userID = user; this.value = value; this.rank = rank; }
-        public string leaderboardID { get; }
+        public Score(string board, string user, long value, int rank) { userID = user; this.value = value; this.rank = rank; }
         public string userID { get; }
         public long value { get; }
         public int rank { get; }

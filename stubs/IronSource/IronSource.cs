@@ -24,7 +24,7 @@ public class IronSource
 
     public void showRewardedVideo()
     {
-        var placement = new IronSourcePlacement("DefaultRewardedVideo", "Virtual Item", 1);
+        var placement = new IronSourcePlacement();
         Later(() => { IronSourceEvents.onRewardedVideoAdOpenedEvent?.Invoke(); IronSourceEvents.onRewardedVideoAdStartedEvent?.Invoke(); });
         Later(() => { IronSourceEvents.onRewardedVideoAdEndedEvent?.Invoke(); IronSourceEvents.onRewardedVideoAdRewardedEvent?.Invoke(placement); });
         Later(() => IronSourceEvents.onRewardedVideoAdClosedEvent?.Invoke());
@@ -71,9 +71,7 @@ public static class IronSourceAdUnits
 
 public class IronSourceBannerSize
 {
-    public static readonly IronSourceBannerSize BANNER = new IronSourceBannerSize("BANNER");
-    public readonly string Description;
-    public IronSourceBannerSize(string description) { Description = description; }
+    public static readonly IronSourceBannerSize BANNER = new IronSourceBannerSize();
 }
 
 public enum IronSourceBannerPosition { TOP = 1, BOTTOM = 2 }
@@ -98,24 +96,6 @@ public static class IronSourceEvents
     }
 }
 
-public class IronSourcePlacement
-{
-    readonly string placementName, rewardName;
-    readonly int rewardAmount;
-    public IronSourcePlacement(string placementName, string rewardName, int rewardAmount)
-    {
-        this.placementName = placementName; this.rewardName = rewardName; this.rewardAmount = rewardAmount;
-    }
-    public string getPlacementName() { return placementName; }
-    public string getRewardName() { return rewardName; }
-    public int getRewardAmount() { return rewardAmount; }
-}
+public class IronSourcePlacement { }
 
-public class IronSourceError
-{
-    readonly int code;
-    readonly string description;
-    public IronSourceError(int errorCode, string errorDescription) { code = errorCode; description = errorDescription; }
-    public int getCode() { return code; }
-    public string getDescription() { return description; }
-}
+public class IronSourceError { }

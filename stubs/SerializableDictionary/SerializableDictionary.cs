@@ -3,10 +3,7 @@ using System.Collections.Generic;
 
 public static class SerializableDictionary
 {
-    public class Storage<T>
-    {
-        public T data;
-    }
+    public class Storage<T> { }
 }
 
 public class SerializableDictionary<TKey, TValue, TValueStorage> : Dictionary<TKey, TValue> where TValueStorage : SerializableDictionary.Storage<TValue>, new()

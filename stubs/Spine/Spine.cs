@@ -54,16 +54,10 @@ namespace Spine
         }
     }
 
-    public class Attachment
-    {
-        public Attachment(string name) { Name = name; }
-        public string Name { get; }
-    }
+    public class Attachment { }
 
     public class Slot
     {
-        public Slot(string name) { Name = name; }
-        public string Name { get; }
         public float A = 1f;
         public Attachment Attachment { get; set; }
     }
@@ -77,11 +71,11 @@ namespace Spine
         public Slot FindSlot(string slotName)
         {
             if (slotName == null) return null;
-            if (!slots.TryGetValue(slotName, out var s)) slots[slotName] = s = new Slot(slotName);
+            if (!slots.TryGetValue(slotName, out var s)) slots[slotName] = s = new Slot();
             return s;
         }
 
-        public Attachment GetAttachment(string slotName, string attachmentName) => attachmentName == null ? null : new Attachment(attachmentName);
+        public Attachment GetAttachment(string slotName, string attachmentName) => attachmentName == null ? null : new Attachment();
 
         public void SetToSetupPose() { foreach (var s in slots.Values) { s.A = 1f; s.Attachment = null; } }
     }
