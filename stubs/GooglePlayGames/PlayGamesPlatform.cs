@@ -35,9 +35,9 @@ namespace GooglePlayGames.BasicApi
         }
     }
 
-    public enum LeaderboardStart { TopScores = 1, PlayerCentered = 2 }
-    public enum LeaderboardCollection { Public = 1, Social = 2 }
-    public enum LeaderboardTimeSpan { Daily = 1, Weekly = 2, AllTime = 3 }
+    public enum LeaderboardStart { TopScores = 1 }
+    public enum LeaderboardCollection { Public = 1 }
+    public enum LeaderboardTimeSpan { AllTime = 3 }
 
     public class LeaderboardScoreData
     {

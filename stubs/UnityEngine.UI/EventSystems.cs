@@ -1,12 +1,9 @@
-// Stand-in for UnityEngine.EventSystems: UIBehaviour, EventSystem, event data and the click handler interface.
+// Stand-in for UnityEngine.EventSystems: UIBehaviour, EventSystem and event data.
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour { }
 
     public class EventSystem : UIBehaviour { }
-
-    public interface IEventSystemHandler { }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
     public class BaseEventData
     {

@@ -36,27 +36,12 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-
-        // Interactable, active and not switched off by an enclosing CanvasGroup.
-        public bool IsInteractable()
-        {
-            if (!interactable || !enabled || !gameObject.activeInHierarchy) return false;
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g == null) continue;
-                if (!g.interactable || !g.blocksRaycasts) return false;
-            }
-            return true;
-        }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-        public void OnPointerClick(PointerEventData eventData) { if (IsInteractable()) onClick.Invoke(); }
     }
 
     [RequireComponent(typeof(RectTransform))]

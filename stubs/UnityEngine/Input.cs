@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -38,7 +36,7 @@ namespace UnityEngine
         internal static void AddTouch(Vector2 pos, TouchPhase phase)
         {
             var id = next.touches.Count;
-            next.touches.Add(new Touch { fingerId = id, position = pos, rawPosition = pos, phase = phase, tapCount = 1 });
+            next.touches.Add(new Touch { fingerId = id, position = pos, phase = phase });
             if (id != 0) return;
             nextMouse = pos;
             if (phase == TouchPhase.Began) { SetMouse(0, true); next.anyDown = true; }

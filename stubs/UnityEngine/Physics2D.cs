@@ -21,7 +21,7 @@ namespace UnityEngine
     }
 
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    [Flags] public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezeAll = 7 }
 
     public sealed class Rigidbody2D : Component
     {
@@ -31,7 +31,6 @@ namespace UnityEngine
         public bool simulated = true;
         public RigidbodyConstraints2D constraints;
         public RigidbodyType2D bodyType { get => type; set => type = value; }
-        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
     }
 
     public class Collider2D : Behaviour
@@ -65,7 +64,7 @@ namespace UnityEngine
     {
         Vector2[] pts = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
         public float edgeRadius;
-        public Vector2[] points { get => (Vector2[])pts.Clone(); set => pts = (Vector2[])value.Clone(); }
+        public Vector2[] points { set => pts = (Vector2[])value.Clone(); }
         Vector2 Min => pts.Aggregate(pts[0], Vector2.Min);
         Vector2 Max => pts.Aggregate(pts[0], Vector2.Max);
         internal override Vector2 LocalHalf => (Max - Min) * 0.5f + Vector2.one * edgeRadius;
@@ -91,7 +90,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~4, AllLayers = -1, IgnoreRaycastLayer = 4;
+        public const int DefaultRaycastLayers = ~4;
         public static Vector2 gravity = new Vector2(0, -9.81f);
         public static bool autoSimulation = true, queriesHitTriggers = true;
         static readonly bool[,] ignored = new bool[32, 32];

@@ -26,12 +26,11 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
-        public Vector2[] uv = new Vector2[0];
+        public Vector3[] vertices = new Vector3[0];
         public int[] triangles = new int[0];
         public Color[] colors = new Color[0];
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; }
-        public void RecalculateNormals() => normals = vertices.Select(v => Vector3.back).ToArray();
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; }
+        public void RecalculateNormals() { }
     }
     public class MeshFilter : Component { public Mesh mesh = new Mesh(); }
 
@@ -61,15 +60,12 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string state;
         public float length => 1;
     }
     public class Animator : Behaviour
     {
-        public string currentState;
-        public void Play(string stateName) => Play(stateName, -1, 0);
-        public void Play(string stateName, int layer, float normalizedTime = 0) => currentState = stateName;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = currentState };
+        public void Play(string stateName) { }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
     }
 
     // An orthographic camera: world and screen are related by a plain affine map.
@@ -77,7 +73,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
         public static Camera main => Host.Scene().Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
-        public float aspect { get => (float)Screen.width / Screen.height; set { } }
+        public float aspect { set { } }
         float Scale => Screen.height / (2 * orthographicSize);
         public Vector3 WorldToScreenPoint(Vector3 p) { var c = transform.position; return new Vector3((p.x - c.x) * Scale + Screen.width / 2f, (p.y - c.y) * Scale + Screen.height / 2f, p.z - c.z); }
         public Vector3 ScreenToWorldPoint(Vector3 p) { var c = transform.position; return new Vector3((p.x - Screen.width / 2f) / Scale + c.x, (p.y - Screen.height / 2f) / Scale + c.y, c.z + p.z); }
@@ -98,7 +94,7 @@ namespace UnityEngine
         public bool interactable = true, blocksRaycasts = true;
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, UpperCenter }
     public class GUIStyleState { public Color textColor = Color.black; }
     public class GUIStyle
     {
