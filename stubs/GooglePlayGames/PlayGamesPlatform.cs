@@ -38,17 +38,16 @@ namespace GooglePlayGames.BasicApi
         }
     }
 
-    public enum LeaderboardStart { TopScores = 1, PlayerCentered = 2 }
-    public enum LeaderboardCollection { Public = 1, Social = 2 }
-    public enum LeaderboardTimeSpan { Daily = 1, Weekly = 2, AllTime = 3 }
+    public enum LeaderboardStart { TopScores = 1 }
+    public enum LeaderboardCollection { Public = 1 }
+    public enum LeaderboardTimeSpan { AllTime = 3 }
 
     public class LeaderboardScoreData
     {
         public LeaderboardScoreData(string id, IScore[] scores, IScore playerScore, ulong count)
         {
-            Id = id; Scores = scores; PlayerScore = playerScore; ApproximateCount = count;
+            Scores = scores; PlayerScore = playerScore; ApproximateCount = count;
         }
-        public string Id { get; }
         public bool Valid { get { return true; } }
         public ulong ApproximateCount { get; }
         public IScore[] Scores { get; }

@@ -10,15 +10,10 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         public RectTransform rectTransform => transform as RectTransform;
 
-        // Rebuilds the quad over the rect and lets every mesh effect on the object modify it.
+        // Lets every mesh effect on the object modify the mesh (no vertices here).
         public virtual void SetVerticesDirty()
         {
             var vh = new VertexHelper();
-            Rect r = rectTransform != null ? rectTransform.rect : new Rect(0, 0, 0, 0);
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMin, r.yMax), color = color });
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMax, r.yMax), color = color });
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMax, r.yMin), color = color });
-            vh.AddVert(new UIVertex { position = new Vector3(r.xMin, r.yMin), color = color });
             foreach (var effect in GetComponents<BaseMeshEffect>()) effect.ModifyMesh(vh);
         }
     }
@@ -49,20 +44,16 @@ namespace UnityEngine.UI
             for (Transform t = transform; t != null; t = t.parent)
             {
                 var g = t.GetComponent<CanvasGroup>();
-                if (g == null) continue;
-                if (!g.interactable || !g.blocksRaycasts) return false;
-                if (g.ignoreParentGroups) break;
+                if (g != null && (!g.interactable || !g.blocksRaycasts)) return false;
             }
             return true;
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-        public void OnPointerClick(PointerEventData eventData) { if (IsInteractable()) onClick.Invoke(); }
     }
 
     [RequireComponent(typeof(RectTransform))]

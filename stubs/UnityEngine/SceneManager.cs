@@ -5,15 +5,10 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         internal int index;
         public string name => index >= 0 && index < SceneManager.names.Count ? SceneManager.names[index] : null;
-        public int buildIndex => index;
-        public static bool operator ==(Scene a, Scene b) => a.index == b.index;
-        public static bool operator !=(Scene a, Scene b) => a.index != b.index;
         public override bool Equals(object o) => o is Scene s && s.index == index;
         public override int GetHashCode() => index;
     }
@@ -38,16 +33,12 @@ namespace UnityEngine.SceneManagement
             return i;
         }
         public static void LoadScene(string sceneName) => LoadScene(Index(sceneName));
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadScene(sceneName);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(sceneBuildIndex);
         public static void LoadScene(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= names.Count) return;
             if (Host.inStep) Host.endOfFrame += () => Load(sceneBuildIndex); else Load(sceneBuildIndex);
         }
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(Index(sceneName));
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(sceneBuildIndex);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= names.Count) return null;
@@ -56,13 +47,12 @@ namespace UnityEngine.SceneManagement
             return op;
         }
         static readonly List<(AsyncOperation op, int index)> loads = new List<(AsyncOperation, int)>();
-        // The progress of async loads rises each frame; at 0.9 with activation allowed, the scene loads at the frame's end.
+        // The progress of async loads rises each frame; at 0.9 the scene loads at the frame's end.
         internal static void Tick()
         {
             foreach (var l in loads.ToList())
             {
                 if (l.op.progress < 0.9f) { l.op.progress = Math.Min(0.9f, l.op.progress + 0.1f); continue; }
-                if (!l.op.allowSceneActivation) continue;
                 loads.Remove(l);
                 Host.endOfFrame += () => { Load(l.index); l.op.Finish(); };
             }
@@ -71,7 +61,6 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var go in Host.Scene().Where(g => g.transform.parent == null && !g.keep).ToList()) Host.DestroyNow(go);
             active = index;
-            Time.levelLoad = Time.timeD;
             Host.BeginDefer();
             try { builders[index]?.Invoke(); }
             catch (Exception e) { Host.Report(e); }
