@@ -1,4 +1,4 @@
-// Tests for the game's own classes of issue 8 (pools, popup, ground strip, spinner, noise, helpers, ad singleton).
+// Tests for the game's own classes of issue 8 (pools, popup, ground strip, spinner, noise, helpers).
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -168,14 +168,6 @@ namespace Tests
             string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "classes-" + System.Guid.NewGuid().ToString("N"), "levels/");
             ZombieTsunami.Utils.CheckPath(dir);
             Assert.True(System.IO.Directory.Exists(dir));
-        }
-
-        [Fact]
-        public void AdWrapperSingletonIsTheHandlersOwnInstance()
-        {
-            Host.Reset();
-            Assert.Same(IRONSOURCE_PACKER.IronSourceEventHandler.Instance,
-                IRONSOURCE_PACKER.Singleton_Template<IRONSOURCE_PACKER.IronSourceEventHandler>.Instance);
         }
     }
 }

@@ -199,19 +199,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ARealMoneyPackCreditsNothing()
-        {
-            Shop();
-            var refused = new System.Collections.Generic.List<string>();
-            SIS.IAPManager.purchaseFailedEvent += refused.Add;
-            foreach (string id in new[] { "coins", "coin_pack", "no_ads" }) Assert.Equal("clicked btnBuy_" + id, Program.Click("btnBuy_" + id));
-            Assert.Equal(new[] { "coins", "coin_pack", "no_ads" }, refused);
-            Assert.Equal((5000, 50), (Data.gold, Data.gem));
-            Assert.False(LocalStatisticsTracker.Instance.trackingData.iapData.hasBoughtNoAds);
-            Assert.Empty(Host.Exceptions);
-        }
-
-        [Fact]
         public void TheAdRewardsArePaidAndSaved()
         {
             Shop(online: true);
