@@ -224,12 +224,11 @@ namespace Tests
             Click("btnSpin");
             Assert.Equal(0, Data.gold);
             Program.Frames(30 * 5);
-            Assert.True(Visible("Reward") || Visible("Chest"));
-            if (Visible("Reward"))
-            {
-                Click("btnGet");
-                Assert.True(Data.gold + Data.gem > 0);
-            }
+            // Seed 3 draws the 200 gold slot.
+            Assert.True(Visible("Reward") && !Visible("Chest"));
+            Assert.Contains("lblTokenReward: 200", Program.Show());
+            Click("btnGet");
+            Assert.Equal((200, 0), (Data.gold, Data.gem));
             Assert.Equal(1, LocalStatisticsTracker.Instance.trackingData.luckySpinData.numberOfSpinTime);
             Assert.Empty(Host.Exceptions);
         }
