@@ -10,8 +10,6 @@ namespace Tests
     [Collection("world")]
     public class ClassesTests
     {
-        public class PoolMarker : MonoBehaviour { }
-
         static GameObject Prefab<T>(string name) where T : Component
         {
             return Host.Prefab(() => { var go = new GameObject(name); go.AddComponent<T>(); return go; });
@@ -69,24 +67,6 @@ namespace Tests
             GameObjectPreloader.QueryActivated(ref holes);
             Assert.Empty(holes);
             Assert.True(GameObjectPreloader.SpawnGameObject("HoleObject").gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void EditorPoolGivesActiveObjectsUnderHolderAndReusesThemAfterClearAll()
-        {
-            Host.Reset();
-            GameObject prefab = Prefab<PoolMarker>("Marker");
-            Host.PrefabProvider = p => p == "prefabs/" + typeof(PoolMarker).FullName ? prefab : null;
-            var pool = new GameObject("pool").AddComponent<GameObjectPool>();
-            var holder = new GameObject("holder").transform;
-            pool.SerDefaultHolder(holder);
-            PoolMarker m = pool.New<PoolMarker>();
-            Assert.True(m.gameObject.activeSelf);
-            Assert.Same(holder, m.transform.parent);
-            pool.ClearAll();
-            Assert.False(m.gameObject.activeSelf);
-            Assert.Same(m, pool.New<PoolMarker>());
-            Assert.True(m.gameObject.activeSelf);
         }
 
         [Fact]

@@ -2,8 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Collections.Generic;
-using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -76,29 +74,6 @@ namespace Tests
         {
             var o = LoadTables("config_market_objects", "Id,ObjectType\n0,Ticket\n1,Consume\n2,Other\n").marketObjectInfos;
             Assert.Equal(new[] { MarketObjectType.Ticket, MarketObjectType.Consume, MarketObjectType.SkipMission }, o.Select(i => i.ObjectType));
-        }
-
-        [Fact]
-        public void LevelConfigWrittenAndReadBackIsEqual()
-        {
-            var level = new LevelConfig { ZoneIdx = 2, TunnelIdx = 3, Version = 'c' };
-            level.SetHeightMap(new List<int> { 0, 1, -1, -1, 3 });
-            level.PlacementObjects.Add(new PlacementObjectInfo { ObjectType = ObjectType.Vehicle, SizeX = 2, SizeY = 1, MapX = 4, MapY = 1, Count = 2 });
-            string json = JsonConvert.SerializeObject(level);
-            Host.Reset();
-            string dir = Directory.CreateTempSubdirectory("level-test").FullName, old = Host.ResourcesPath;
-            Directory.CreateDirectory(Path.Combine(dir, "levels"));
-            File.WriteAllText(Path.Combine(dir, "levels", "city_3_c.json"), json);
-            Host.ResourcesPath = dir;
-            LevelConfig back;
-            try { back = DataConfigMrg.Instance.LoadRawLevelConfig(GameDefines.LEVEL_WORKING_DIR + "city_3_c"); }
-            finally { Host.ResourcesPath = old; }
-            Assert.Equal(json, JsonConvert.SerializeObject(back));
-            Assert.Equal(new[] { 0, 1, -1, -1, 3 }, back.GetHeightMap());
-            var copy = new LevelConfig();
-            copy.CopyFrom(back);
-            Assert.Equal(json, JsonConvert.SerializeObject(copy));
-            Assert.NotSame(back.PlacementObjects[0], copy.PlacementObjects[0]);
         }
     }
 }

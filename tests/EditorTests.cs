@@ -36,6 +36,8 @@ namespace Tests
 
         static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         static LevelConfig Working(MapEditor e) => Field<LevelConfig>(e, "m_workingLevel");
+        /// <summary>What the editor's map shows: the names of the active samples under its objects rect.</summary>
+        static string[] View(MapEditor e) => Field<RectTransform>(e, "m_objectsRect").Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).OrderBy(n => n).ToArray();
         static string Json(object o) => Newtonsoft.Json.JsonConvert.SerializeObject(o);
         /// <summary>The game's key for a zone's level (Gameplay.LoadLevelMap).</summary>
         static string Key(int zone, int tunnel, char version) => string.Format("{0}{1}_{2}_" + version, GameDefines.LEVEL_WORKING_DIR, DataConfigMrg.Instance.zoneParams[zone].GetIdName(), tunnel);
@@ -53,11 +55,18 @@ namespace Tests
             Assert.Equal(made.HeightMap, played.HeightMap);
             Assert.Equal(Json(made.PlacementObjects), Json(played.PlacementObjects));
             Assert.Contains(played.PlacementObjects, p => p.ObjectType == ObjectType.Bomb);
+            // An edit left unsaved is dropped when the level is picked again from the list, and the map shows the saved level.
+            e.NewLevelObject(2);
+            e.OnSelectZoneLevel(0);
+            Assert.Equal(Json(played), Json(Working(e)));
+            string[] view = View(e);
+            Assert.Contains(view, n => n.StartsWith("Bomb."));
 
             e = Editor(restart: true);
             e.OnChangedZone(0);
             Assert.Equal("City - 0 - a", Field<System.Collections.Generic.List<MapEditorEntry>>(e, "m_levelsEntries")[0].nameText.text);
             Assert.Equal(Json(made), Json(Working(e)));
+            Assert.Equal(view, View(e));
             Assert.Empty(Host.Exceptions);
         }
 
