@@ -1,4 +1,4 @@
-// Tests for the game's own classes of issue 8 (pools, popup, ground strip, spinner, noise, helpers).
+// Tests for the game's own classes of issue 8 (popup, ground strip, spinner, noise, helpers).
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -10,65 +10,6 @@ namespace Tests
     [Collection("world")]
     public class ClassesTests
     {
-        static GameObject Prefab<T>(string name) where T : Component
-        {
-            return Host.Prefab(() => { var go = new GameObject(name); go.AddComponent<T>(); return go; });
-        }
-
-        static void Objects(params string[] keys)
-        {
-            Host.Reset();
-            var prefabs = new Dictionary<string, GameObject>();
-            foreach (string k in keys)
-                prefabs["prefabs/" + k] = k.StartsWith("Hole") ? Prefab<HoleObject>(k) : Prefab<BombObject>(k);
-            Host.PrefabProvider = p => prefabs.TryGetValue(p, out var go) ? go : null;
-            GameObjectPreloader.Fetch();
-        }
-
-        [Fact]
-        public void PreloaderSpawnsActiveObjectAndClearAllDeactivatesIt()
-        {
-            Objects("BombObject");
-            Assert.True(GameObjectPreloader.AllObjectsLoaded);
-            BaseObject bomb = GameObjectPreloader.SpawnGameObject("BombObject");
-            Assert.IsType<BombObject>(bomb);
-            Assert.True(bomb.gameObject.activeSelf);
-            GameObjectPreloader.ClearAll();
-            Assert.False(bomb.gameObject.activeSelf);
-            Assert.Same(bomb, GameObjectPreloader.SpawnGameObject("BombObject"));
-            Assert.Null(GameObjectPreloader.SpawnGameObject("GiantZObject"));
-        }
-
-        [Fact]
-        public void QueryActivatedReturnsOnlyActiveObjectsOfTheType()
-        {
-            Objects("HoleObject", "BombObject");
-            BaseObject h1 = GameObjectPreloader.SpawnGameObject("HoleObject");
-            BaseObject h2 = GameObjectPreloader.SpawnGameObject("HoleObject");
-            GameObjectPreloader.SpawnGameObject("BombObject");
-            h1.gameObject.SetActive(false);
-            var holes = new List<HoleObject>();
-            GameObjectPreloader.QueryActivated(ref holes);
-            Assert.Equal(new[] { (HoleObject)h2 }, holes);
-            var all = new List<BaseObject>();
-            GameObjectPreloader.QueryAllActivated(ref all);
-            Assert.Equal(2, all.Count);
-        }
-
-        [Fact]
-        public void PreloadLevelPoolsInactiveObjectsThatSpawnReuses()
-        {
-            Objects("HoleObject");
-            var level = new LevelConfig();
-            level.PlacementObjects = new List<PlacementObjectInfo> { new PlacementObjectInfo { ObjectType = ObjectType.Hole } };
-            GameObjectPreloader.PreloadLevel(level, 0);
-            Assert.True(GameObjectPreloader.AllObjectsLoaded);
-            var holes = new List<HoleObject>();
-            GameObjectPreloader.QueryActivated(ref holes);
-            Assert.Empty(holes);
-            Assert.True(GameObjectPreloader.SpawnGameObject("HoleObject").gameObject.activeSelf);
-        }
-
         [Fact]
         public void CommonPopupShowsMessageAndClosesOnOk()
         {

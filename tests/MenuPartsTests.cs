@@ -122,6 +122,10 @@ namespace Tests
             Click("btnQuitRun");
             Assert.False(gp.IsPlaying);
             Assert.True(Visible("MainMenu") && Visible("Result") && !Visible("InGame"));
+            // The run's objects are cleared from the board; only the menu's horde is left.
+            var board = new System.Collections.Generic.List<BaseObject>();
+            GameObjectPreloader.QueryAllActivated(ref board);
+            Assert.All(board, o => Assert.IsType<ZombieObject>(o));
             Click("btnResultOk");
             Click("btnSetting");
             Assert.True(Visible("Setting"));
