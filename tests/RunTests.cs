@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The loading screen, the main scene and a run, played through the example's scene.</summary>
+    /// <summary>The loading screen, the main scene and a run, played through the example's scene; and the first ground strip's reset that a run's level starts from.</summary>
     [Collection("world")]
     public class RunTests
     {
@@ -159,6 +159,20 @@ namespace Tests
             Assert.False(Visible("Second_Chance"));
             Assert.True(LocalPlayerProfile.Instance.gameResultData.HaveData);
             Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void FirstGroundTilesStopScrollPutsTheStripBackAtItsStart()
+        {
+            Host.Reset();
+            var go = new GameObject("ground");
+            var rt = go.AddComponent<RectTransform>();
+            rt.anchoredPosition = new Vector2(50, 10);
+            var fgt = go.AddComponent<FirstGroundTiles>();
+            fgt.ResetScroll();
+            rt.anchoredPosition = new Vector2(-30, 10);
+            fgt.StopScroll();
+            Assert.Equal(new Vector2(50, 10), rt.anchoredPosition);
         }
     }
 }
