@@ -102,6 +102,10 @@ namespace Tests
         public void NewPlacesThePrefabUnderTheParentAtItsOrigin()
         {
             World.Fresh();
+            // The prefab saved away from the origin and scaled.
+            var prefab = (GameObject)Resources.Load("prefabs/" + typeof(LoadingLayer).FullName, typeof(GameObject));
+            prefab.transform.localPosition = new Vector3(30, 40, 0);
+            prefab.transform.localScale = new Vector3(2, 2, 2);
             GameObject parent = new GameObject("parent");
             parent.transform.position = new Vector3(5, 5, 0);
             LoadingLayer layer = UIHelper.Instance.New<LoadingLayer>(parent.transform);
