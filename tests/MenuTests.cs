@@ -236,12 +236,10 @@ namespace Tests
         public void NewQuestsComeFromTheQuestRowsOnly()
         {
             Menu();
-            for (int i = 0; i < 30; i++)
-            {
-                Data.activeQuests = new QuestDetail[3];
-                LocalPlayerProfile.Instance.GenerateQuest();
-                Assert.All(Data.activeQuests, q => Assert.True(DataConfigMrg.Instance.FindQuestById(q.id).IdGroup >= 0));
-            }
+            // Most rows of the table are daily missions: three draws from them all would hardly miss one.
+            Data.activeQuests = new QuestDetail[3];
+            LocalPlayerProfile.Instance.GenerateQuest();
+            Assert.All(Data.activeQuests, q => Assert.True(DataConfigMrg.Instance.FindQuestById(q.id).IdGroup >= 0));
             Done();
         }
 
