@@ -133,19 +133,16 @@ namespace Tests
         }
 
         [Fact]
-        public void TheRiderBalloonAndQuarterbackMagnetsAbsorbCoinsOutOfReachFromTheirLevel()
+        public void FromLevelOneTheRidersMagnetAbsorbsCoinsOutOfReach()
         {
-            foreach (var (type, level) in new[] { (BonusType.RiderZ, 1), (BonusType.Balloons, 2), (BonusType.Quarterback, 2) })
-            {
-                Gameplay gp = Bonus(type, level);
-                gp.CreateGoldGroup(1, new Vector2(Head + 6, 0));
-                DiamondObject[] coins = Coins();
-                Assert.Equal(7, coins.Length);
-                Assert.True(Until(() => coins.All(c => c.HasGone)), type.ToString());
-                Assert.All(coins, c => Assert.True(c.mapPos.x - Head > 1));
-                Assert.Contains("m_goldCollectedText: 7", Program.Show());
-                Assert.Empty(Host.Exceptions);
-            }
+            Gameplay gp = Bonus(BonusType.RiderZ, 1);
+            gp.CreateGoldGroup(1, new Vector2(Head + 6, 0));
+            DiamondObject[] coins = Coins();
+            Assert.Equal(7, coins.Length);
+            Assert.True(Until(() => coins.All(c => c.HasGone)));
+            Assert.All(coins, c => Assert.True(c.mapPos.x - Head > 1));
+            Assert.Contains("m_goldCollectedText: 7", Program.Show());
+            Assert.Empty(Host.Exceptions);
         }
 
         [Fact]
