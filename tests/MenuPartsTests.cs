@@ -124,6 +124,10 @@ namespace Tests
             Click("btnQuitRun");
             Assert.False(gp.IsPlaying);
             Assert.True(Visible("MainMenu") && Visible("Result") && !Visible("InGame"));
+            // The run's objects are cleared from the board; only the menu's horde is left.
+            var board = new System.Collections.Generic.List<BaseObject>();
+            GameObjectPreloader.QueryAllActivated(ref board);
+            Assert.All(board, o => Assert.IsType<ZombieObject>(o));
             Click("btnResultOk");
             Click("btnSetting");
             Assert.True(Visible("Setting"));
@@ -227,12 +231,11 @@ namespace Tests
             Click("btnSpin");
             Assert.Equal(0, Data.gold);
             Program.Frames(30 * 5);
-            Assert.True(Visible("Reward") || Visible("Chest"));
-            if (Visible("Reward"))
-            {
-                Click("btnGet");
-                Assert.True(Data.gold + Data.gem > 0);
-            }
+            // Seed 3 draws the 200 gold slot.
+            Assert.True(Visible("Reward") && !Visible("Chest"));
+            Assert.Contains("lblTokenReward: 200", Program.Show());
+            Click("btnGet");
+            Assert.Equal((200, 0), (Data.gold, Data.gem));
             Assert.Equal(1, LocalStatisticsTracker.Instance.trackingData.luckySpinData.numberOfSpinTime);
             Assert.Empty(Host.Exceptions);
         }
