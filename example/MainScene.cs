@@ -158,7 +158,15 @@ public static class MainScene
         foreach (Type t in Managers)
             if (UnityEngine.Object.FindObjectOfType(t) == null) Root(t, t.Name, c =>
             {
-                if (c is SFXManager s) s.maxMultiSoundJump = 10;
+                if (c is SFXManager s)
+                {
+                    s.maxMultiSoundJump = 10;
+                    // The editor's sound list, a blank clip each: every TypeSound, and the ids played by name (the human
+                    // prefab's id 1; the horde's ids 0 to 11, from 6 up one number lower).
+                    SoundSingle Sound() { s.AddSoundSingle(); SoundSingle e = s.sounds[s.sounds.Count - 1]; e.audioClip = new AudioClip(); return e; }
+                    foreach (TypeSound type in Enum.GetValues(typeof(TypeSound))) Sound().typeSound = type;
+                    foreach (string id in new[] { "HH_1", "EH_1" }.Concat(Enumerable.Range(0, 11).SelectMany(i => new[] { "IZ_" + i, "DZ_" + i }))) Sound().id = id;
+                }
                 if (c is AnimationFxManager fx) { fx.skeletonFxPrototype.AddComponent<SkeletonAnimation>(); fx.animationFxPrototype.AddComponent<Animator>(); }
                 if (!(c is BoostControl)) return;
                 var items = Many(c, "boostItems", 2);
