@@ -95,12 +95,15 @@ public class HatSlotViewHolder : CellViewsHolder {
     /// </summary>
     static HatSlotViewHolder currentSelectedHat = null;
     /// <summary>
-    /// Cells are recycled, so each call has to set the state of every view it uses. Data and
+    /// Cells are recycled, so each call first hides every overlay and button, as CollectViews
+    /// does, and the Check method then switches on those of the current currency. Data and
     /// hatIndex must be set before the Check methods run, because those methods and the button
-    /// handlers read them. An unrecognised currency name leaves the unlock views as they were.
+    /// handlers read them. An unrecognised currency name leaves the unlock views hidden.
     /// </summary>
     public void UpdateHat(HatSlot data) {
         selectBorder.SetActive(false);
+        foreach (Component view in new Component[] { lockIcon, lockAds, lockMission, btnBuyUseCoins, btnBuyUseToken, btnBuyUseAds, btnEquip, btnUnequip, countAds, countMission })
+            view.gameObject.SetActive(false);
         iconHat.sprite = data.hatSprite;
         hatIndex = data.hatIndex;
         Data = data;
@@ -155,7 +158,7 @@ public class HatSlotViewHolder : CellViewsHolder {
     void CheckUnlockHatByMission(HatSlot slot) {
         // For mission hats, currency.amount holds the quest group id rather than a price.
         bool done = MissionScreen.Instance.DoneGroupQuestById(slot.currency.amount);
-        var toGo = 3;
+        var toGo = MissionScreen.Instance.GroupQuestByID(slot.currency.amount).FindAll(quest => !QuestMgr.Instance.GenerateDetailQuest(quest, 0).IsDone()).Count;
         var missionNo = Data.currency.amount;
         var sprite = Data.hatSprite;
         if (done) {
@@ -183,12 +186,15 @@ public class HatSlotViewHolder : CellViewsHolder {
         // A hat counts as unlocked when enough ads have been watched or when it is already owned.
         if (currentAdWatch >= data.currency.amount || LocalPlayerProfile.Instance.gameData.ownedHats[hatIndex]) {
             btnBuyUseAds.gameObject.SetActive(false);
+            lockAds.gameObject.SetActive(false);
             txtCountAds.transform.parent.gameObject.SetActive(false);
             if (LocalPlayerProfile.Instance.gameData.equippedHats[hatIndex]) {
                 btnUnequip.gameObject.SetActive(true);
+                btnEquip.gameObject.SetActive(false);
             }
             else {
                 btnEquip.gameObject.SetActive(true);
+                btnUnequip.gameObject.SetActive(false);
             }
         }
         else {
@@ -218,6 +224,7 @@ public class HatSlotViewHolder : CellViewsHolder {
                     // ownedHats was set just before it, so the purchase also equips the hat.
                     LocalPlayerProfile.Instance.gameData.gold -= Data.currency.amount;
                     LocalPlayerProfile.Instance.gameData.ownedHats[hatIndex] = true;
+                    lockIcon.gameObject.SetActive(false);
                     QuestMgr.Instance.SignalAction("market_buy");
                     LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.SHOP_BUY_HAT_USING_COIN, Data.currency.amount, BonusType.None);
                     EquipHat();
@@ -242,6 +249,7 @@ public class HatSlotViewHolder : CellViewsHolder {
                 {
                     LocalPlayerProfile.Instance.gameData.gem -= Data.currency.amount;
                     LocalPlayerProfile.Instance.gameData.ownedHats[hatIndex] = true;
+                    lockIcon.gameObject.SetActive(false);
                     QuestMgr.Instance.SignalAction("market_buy");
                     LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.SHOP_BUY_HAT_USING_TOKEN, Data.currency.amount, BonusType.None);
                     EquipHat();

@@ -65,6 +65,7 @@ namespace Tests
             Program.Click("btnYes");
             Assert.Equal(4500, Data.gold);
             Assert.True(Data.ownedHats[0] && Data.equippedHats[0]);
+            Assert.False(Cell<UIHatCoinsShopScrollViewAdapter>(0, "Views/lock").gameObject.activeSelf);
             Assert.Contains("hat_01", gp.WearingHatId);
             Assert.Contains("txtBoughtHat_landscape: Your Hat: 1", Program.Show());
             Restart();
@@ -81,6 +82,7 @@ namespace Tests
             Tap(Cell<UIHatTokenShopScrollViewAdapter>(0, "Views/btn_unlock_token"));
             Program.Click("btnYes");
             Assert.Equal(45, Data.gem);
+            Assert.False(Cell<UIHatTokenShopScrollViewAdapter>(0, "Views/lock").gameObject.activeSelf);
             Tap(Cell<UIHatTokenShopScrollViewAdapter>(1, "Views"));
             Assert.Equal("hat_06", GameObject.Find("ZombieGraphic").GetComponent<UIZombieHatAvatar>().WearingHatId);
             Tap(Cell<UIHatTokenShopScrollViewAdapter>(0, "Views/btn_unequip"));
@@ -108,6 +110,7 @@ namespace Tests
             Tap(watch, 5);
             Assert.True(Data.ownedHats[7]);
             Assert.True(Cell<UIHatVideoShopScrollViewAdapter>(0, "Views/btn_equip").gameObject.activeSelf);
+            Assert.False(Cell<UIHatVideoShopScrollViewAdapter>(0, "Views/lockAds").gameObject.activeSelf);
             Restart();
             Assert.Equal(3, Data.commonData.watchAdsTimeOfHat[7]);
             Assert.True(Data.ownedHats[7]);
@@ -124,6 +127,9 @@ namespace Tests
                 Assert.False(Cell<UIHatMissionShopScrollViewAdapter>(i, "Views/btn_equip").gameObject.activeSelf);
                 Assert.False(Data.ownedHats[10 + i]);
             }
+            // Hat 11 waits on quest group 1 (three quests), hat 12 on group 0 (nine).
+            Assert.Equal("3", Cell<UIHatMissionShopScrollViewAdapter>(0, "Views/countMission/count").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("9", Cell<UIHatMissionShopScrollViewAdapter>(1, "Views/countMission/count").GetComponent<TMPro.TextMeshProUGUI>().text);
             Assert.Empty(Host.Exceptions);
         }
 
