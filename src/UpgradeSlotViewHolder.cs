@@ -40,6 +40,8 @@ public class UpgradeSlotViewHolder :  CellViewsHolder
             {
                 for (int i = 0; i < conditions.Count; ++i)
                 {
+                    // A zero condition ends the list, as in CheckConditionInUpgrade.
+                    if (conditions[i] == TypeConditionIndex.None) break;
                     // A prerequisite counts as met only when that upgrade is already bought.
                     bool isUnlock = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[(int)conditions[i] -1];
                     if (isUnlock == false)
@@ -234,6 +236,13 @@ public class UpgradeSlotViewHolder :  CellViewsHolder
                     break;
                 }
             }
+            // Slots past this item's conditions are hidden, so a previous item's extra ones do
+            // not stay.
+            for(int indx = conditions.Count; indx < conditionImgs_Landscape.Count; ++indx)
+            {
+                conditionImgs_Potrait[indx].gameObject.SetActive(false);
+                conditionImgs_Landscape[indx].gameObject.SetActive(false);
+            }
         }
     }
 
@@ -258,6 +267,7 @@ public class UpgradeSlotViewHolder :  CellViewsHolder
         {
             for (int i = 0; i < conditions.Count; ++i)
             {
+                if (conditions[i] == TypeConditionIndex.None) break;
                 bool isUnlock = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[(int)conditions[i] - 1];
                 if (isUnlock == false)
                 {

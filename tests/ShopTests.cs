@@ -208,6 +208,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AZeroConditionEndsAnUpgradesConditionList()
+        {
+            Shop();
+            UpgradeConfig.instance.FindUpgrade((TypeConditionIndex)2).conditions = new System.Collections.Generic.List<TypeConditionIndex> { (TypeConditionIndex)1, TypeConditionIndex.None };
+            Program.Click("UpgradeSlot(Clone)");
+            Program.Click("btnUpgrade");
+            Tap(Cell<UIUpgradeShopScrollViewAdapter>(1));
+            Assert.True(GameObject.Find("btnUpgrade").GetComponent<Button>().interactable);
+            Program.Click("btnUpgrade");
+            Assert.True(Data.boughtSkillUpgrades[1]);
+            Assert.Equal(1500, Data.gold);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void TheAdRewardsArePaidAndSaved()
         {
             Shop(online: true);
