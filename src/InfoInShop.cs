@@ -99,9 +99,9 @@ public class InfoInShop : MonoBehaviour
     void ShowCondition()
     {
         panel_Mission.SetActive(false);
-        panel_Upgrade_Portrail.SetActive(true);
-        panel_Upgrade_Landscape.SetActive(true);
-        panel_ConditionUpgrade_Portrail.SetActive(false);
-        panel_ConditionUpgrade_Landscape.SetActive(false);
+        panel_Upgrade_Portrail.SetActive(false);
+        panel_Upgrade_Landscape.SetActive(false);
+        panel_ConditionUpgrade_Portrail.SetActive(true);
+        panel_ConditionUpgrade_Landscape.SetActive(true);
     }
 }

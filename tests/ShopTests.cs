@@ -223,6 +223,15 @@ namespace Tests
         }
 
         [Fact]
+        public void TheConditionInfoShowsTheConditionPanels()
+        {
+            Shop();
+            InfoInShop.instance.ShowInfo(TypeShop.ConditionUpgrade, 0);
+            Assert.True(InfoInShop.instance.panel_ConditionUpgrade_Landscape.activeSelf && InfoInShop.instance.panel_ConditionUpgrade_Portrail.activeSelf);
+            Assert.False(InfoInShop.instance.panel_Upgrade_Landscape.activeSelf || InfoInShop.instance.panel_Upgrade_Portrail.activeSelf);
+        }
+
+        [Fact]
         public void TheAdRewardsArePaidAndSaved()
         {
             Shop(online: true);
