@@ -60,8 +60,7 @@ public class MarketObjectEntry : MonoBehaviour
     }
     public void FillInfo()
     {
-        // The small price text is only set for single items; multipack rows keep whatever the
-        // small price text already held.
+        // Both price texts show the whole row's price: the unit price times the pack size.
         if (m_multipack == 1)
         {
             m_nameText.text = m_marketObjectInfo.Name;
@@ -71,14 +70,15 @@ public class MarketObjectEntry : MonoBehaviour
         else
         {
             m_nameText.text = string.Format("{0} x{1}", m_marketObjectInfo.Name, m_multipack);
+            m_priceSmallText.text = (m_marketObjectInfo.Price * m_multipack).ToString();
             // Multipack price is unit price times pack size, e.g. 250 x 5 shows "BUY\n1250".
             m_priceBigText.text = "BUY\n" + (m_marketObjectInfo.Price * m_multipack).ToString();
         }
 
         string descFormat = m_marketObjectInfo.Desc;
-        // Slot -1 means no owned count; otherwise Slot indexes consumeObjects, so it must be in
-        // range.
-        if (m_marketObjectInfo.Slot!=-1)
+        // Only consumables show an owned count; their Slot indexes consumeObjects, so it must be
+        // in range. A skip-mission row's Slot is its quest slot.
+        if (m_marketObjectInfo.Slot!=-1 && m_marketObjectInfo.ObjectType == MarketObjectType.Consume)
         {
             int leftCount = LocalPlayerProfile.Instance.gameData.consumeObjects[m_marketObjectInfo.Slot];
             if (leftCount>0)

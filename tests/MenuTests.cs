@@ -50,6 +50,7 @@ namespace Tests
             Assert.Equal(2000 - 200 - 1000, Data.gold);
             Assert.Equal(6, Data.consumeObjects[0]);
             Assert.Contains("More people on the road (6 left)", Texts("m_descText"));
+            Assert.Contains("1500", Texts("m_priceSmallText"));
             Done();
         }
 
