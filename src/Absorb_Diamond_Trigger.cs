@@ -12,7 +12,7 @@ public class Absorb_Diamond_Trigger : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		currentPlayerTrans = GetComponentInParent<RectTransform> ();
+		currentPlayerTrans = transform.parent.GetComponentInParent<RectTransform> ();
 		radarTransform = GetComponent<RectTransform> ();
 	}
 
