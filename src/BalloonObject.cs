@@ -47,7 +47,7 @@ public class BalloonObject : ZombieObject {
         PlayAnim("Down_" + m_zoombieID, false, OnAnimDone);
         m_jumpTime = 0;
 
-        prevYPos = rectTransform.anchoredPosition.y;
+        prevYPos = rectTransform.anchoredPosition.y / 120f;
 
         return true;
     }
@@ -166,7 +166,7 @@ public class BalloonObject : ZombieObject {
         float jumpTime = 0.5f;
         if (m_jumpTime < jumpTime)
             m_jumpTime = 2 * jumpTime - m_jumpTime;
-        prevYPos = rectTransform.anchoredPosition.y;
+        prevYPos = rectTransform.anchoredPosition.y / 120f;
     }
 
     /// <summary>
