@@ -133,7 +133,7 @@ public class DragonController : ZombieController {
 	void ProcessJump(int dtTimeStep)
 	{
 		int headZombieId = GetHeadZombieIdx();
-		if(m_pendingTap && headZombieId != -1)
+		if(headZombieId != -1)
 		{
 			if(m_pendingTap)
 			{

@@ -47,6 +47,7 @@ public class DragonObject : ZombieObject
             if (m_canKeepJump)
             {
                 m_releaseJumpTime = m_jumpTime * 1.10f;
+                return true;
             }
             else
             {
@@ -56,8 +57,8 @@ public class DragonObject : ZombieObject
 
 
         rigidbody2D.gravityScale = 0;
-        // Every accepted press restarts the arc from the current height, so the dragon can keep
-        // climbing in the air.
+        // Every other accepted press restarts the arc from the current height, so the dragon can
+        // keep climbing in the air.
         m_releaseJumpTime = 0.01f;
         m_canKeepJump = true;
         isJumping = true;
