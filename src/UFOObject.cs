@@ -45,7 +45,8 @@ public class UFOObject : BaseObject
 
 	void Move(float dtTime)
 	{
-		PlayAnim ("Move", true);
+		if (m_skeletonGraphic == null || m_skeletonGraphic.AnimationState.GetCurrent(0)?.Animation.Name != "Move")
+			PlayAnim ("Move", true);
 
 		Vector2 newMapPos = m_mapPos;
 		// Drift speed is capped at 4 map units per second so a fast run cannot sweep it past the
