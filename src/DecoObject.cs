@@ -45,13 +45,13 @@ public class DecoObject : MonoBehaviour {
             return;
         }
 
-        // Offset comes from total elapsed time times the current speed, so a speed change also
-        // shifts scenery already passed.
-        eslapedTime += Time.deltaTime;
-
+        // Offset is the distance scrolled so far, each step at that step's speed, so a speed
+        // change alters only how fast scenery moves on.
         float moveSpeed = Gameplay.Instance.GetCurrenMoveXSpeed() * speedOffset * 120f;
 
-        float moveOffset = eslapedTime * moveSpeed;
+        eslapedTime += Time.deltaTime * moveSpeed;
+
+        float moveOffset = eslapedTime;
 
         rectTransform.anchoredPosition = startPosition + Vector2.left * moveOffset;
 
