@@ -27,6 +27,8 @@ public class GroundSwitchObject : GroundObject
         m_bStandby = true;
         m_bMoving = false;
         m_moveFactor = 0;
+
+        GetTile();
     }
 
     /// <summary>
