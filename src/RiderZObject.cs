@@ -321,9 +321,9 @@ public class RiderZObject : ZombieObject
 			return;
 		}
 
-		// Reruns the move loop only when forced or when the current animation is not a move one,
+		// Reruns the move loop only when forced or when the current animation is not that loop,
 		// so the loop is not restarted each call.
-		if (bForce || !skeletonAnimation.AnimationState.GetCurrent(0).Animation.Name.Contains("Move"))
+		if (bForce || skeletonAnimation.AnimationState.GetCurrent(0).Animation.Name != moveAnimPrefix + riderID.ToString())
 			PlayAnim(moveAnimPrefix + riderID.ToString(), true);
 	}
 
