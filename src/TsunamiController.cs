@@ -83,7 +83,7 @@ public class TsunamiController : ZombieController {
         
         // A parabola from the starting height: it peaks 0.25 map units higher at 0.5 s, then
         // falls; the result is held between 0 and 3.
-        float newHeight = m_beginJumpY + range * (0.25f - (t/ timeJump - 0.5f)*(t/timeJump - 0.5f)) ;	
+        float newHeight = m_beginJumpY + range * (0.25f - (t/ range - 0.5f)*(t/range - 0.5f)) ;	
         if(newHeight < 0) {
             newHeight = 0;
         }

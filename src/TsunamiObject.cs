@@ -106,7 +106,7 @@ public class TsunamiObject : BasePlayerObject
 
         // Asking for the animation already playing does nothing until it completes, so a looping
         // one is never restarted.
-        if (skeletonAnimation.AnimationName.Contains(animName) && skeletonAnimation.AnimationState.GetCurrent(0).IsComplete == false)
+        if (skeletonAnimation.AnimationName == animName && skeletonAnimation.AnimationState.GetCurrent(0).IsComplete == false)
         {
             return;
         }
