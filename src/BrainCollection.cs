@@ -66,6 +66,11 @@ public class BrainCollection : MonoBehaviour
         int lastBrain = LocalPlayerProfile.Instance.gameData.brain;
         int lastCollectedBrain = LocalPlayerProfile.Instance.gameResultData.BrainCollected;
 
+        for (int idx = 0; idx < 100; idx++)
+        {
+            m_brainSlots[idx].enabled = idx < lastBrain;
+        }
+
         // No new item collected and brain is not full
         // Done 
         if (lastCollectedBrain == 0
@@ -73,11 +78,6 @@ public class BrainCollection : MonoBehaviour
         {
             m_doneGain = true;
             return;
-        }
-
-        for (int idx = 0; idx < 100; idx++)
-        {
-            m_brainSlots[idx].enabled = idx < lastBrain;
         }
 
         bool bGainTicket = false;

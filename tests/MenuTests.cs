@@ -264,6 +264,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AfterARunWithNoNewBrainsTheGridShowsTheStoredOnes()
+        {
+            Menu(setup: d => d.brain = 50);
+            LocalPlayerProfile.Instance.gameResultData.HaveData = true;
+            Program.Frames(2);
+            Run("click m_quitButton");
+            Program.Frames(2);
+            Assert.Equal(50, Find<BrainCollection>().GetComponentsInChildren<UnityEngine.UI.Image>().Count(i => i.name == "cell" && i.enabled));
+            Assert.False(LocalPlayerProfile.Instance.gameResultData.HaveData);
+            Done();
+        }
+
+        [Fact]
         public void AHundredBrainsOpenTheScratchCardThenTheRestCount()
         {
             Menu(setup: d => d.brain = 95);
