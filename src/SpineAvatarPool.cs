@@ -100,6 +100,7 @@ public class SpineAvatarPool : MonoBehaviour
     /// </summary>
     public void ClearAll()
     {
+        m_pools.RemoveAll(obj => obj.gameObject == null);
         foreach (var spineInfo in m_pools)
         {
             spineInfo.gameObject.SetActive(false);
@@ -110,9 +111,9 @@ public class SpineAvatarPool : MonoBehaviour
     [SerializeField]
     private Transform m_unsedHolder;
 	/// <summary>
-	/// Returns an inactive instance cloned from the same template if one exists. Otherwise it
-	/// clones a new one under pr, or under the unused holder when pr is null. Returns null for an
-	/// unknown name.
+	/// Returns an inactive instance cloned from the same template if one exists, or else clones a
+	/// new one; either goes under pr, or under the unused holder when pr is null. Returns null for
+	/// an unknown name.
 	/// </summary>
 	public SkeletonAnimation New(string spineName, Transform pr = null)
 	{
@@ -129,6 +130,7 @@ public class SpineAvatarPool : MonoBehaviour
         }
 
         int iIndex = -1;
+        m_pools.RemoveAll(obj => obj.gameObject == null);
         for (int i = 0; i < m_pools.Count; i++)
         {
             if (!m_pools[i].gameObject.activeSelf)
@@ -145,6 +147,7 @@ public class SpineAvatarPool : MonoBehaviour
         if (iIndex != -1)
         {
             spineAvatarReturn = m_pools[iIndex].skeletonAnimation;
+            spineAvatarReturn.transform.SetParent(pr != null ? pr : m_unsedHolder, false);
         }
         else
         {
@@ -160,11 +163,13 @@ public class SpineAvatarPool : MonoBehaviour
 	}
 
     /// <summary>
-    /// Treats an in-use instance as released once it or its direct parent is inactive, then moves
-    /// it back under the unused holder. Only the direct parent is checked, not higher ancestors.
+    /// Treats an in-use instance as released once it or its direct parent is inactive, then hides
+    /// it and moves it back under the unused holder. Only the direct parent is checked, not higher
+    /// ancestors. An instance destroyed with its parent leaves the pool.
     /// </summary>
     void Update()
     {
+        m_pools.RemoveAll(obj => obj.gameObject == null);
         foreach (var obj in m_pools)
         {
             bool bActiveAll = obj.gameObject.activeSelf;
@@ -174,6 +179,7 @@ public class SpineAvatarPool : MonoBehaviour
 
             if (obj.bInUsed && !bActiveAll)
             {
+                obj.gameObject.SetActive(false);
                 obj.skeletonAnimation.transform.SetParent(m_unsedHolder, false);
                 obj.bInUsed = false;
             }

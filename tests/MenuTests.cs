@@ -277,6 +277,27 @@ namespace Tests
         }
 
         [Fact]
+        public void APooledAvatarLetGoWithItsPanelIsHiddenThenReusedAndOneDestroyedWithItLeavesThePool()
+        {
+            Menu();
+            SpineAvatarPool pool = SpineAvatarPool.Instance;
+            new GameObject("Hero").AddComponent<Spine.Unity.SkeletonAnimation>().transform.SetParent(pool.transform, false);
+            pool.Init();
+            var panel = new GameObject("Panel");
+            Spine.Unity.SkeletonAnimation hero = pool.New("Hero", panel.transform);
+            panel.SetActive(false);
+            Program.Frames(1);
+            Assert.False(hero.gameObject.activeSelf);
+            panel.SetActive(true);
+            Assert.Same(hero, pool.New("Hero", panel.transform));
+            Assert.True(hero.gameObject.activeInHierarchy && hero.transform.parent == panel.transform);
+            Object.Destroy(panel);
+            Program.Frames(2);
+            Assert.NotNull(pool.New("Hero"));
+            Done();
+        }
+
+        [Fact]
         public void AHundredBrainsOpenTheScratchCardThenTheRestCount()
         {
             Menu(setup: d => d.brain = 95);
