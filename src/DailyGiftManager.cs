@@ -62,8 +62,8 @@ public class DailyGiftManager : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
         BackBtnManager.instance.AddView("Daily_gift");
-        // The button hides once the index reaches Count - 1, one before the end of the list.
-        if (LocalPlayerProfile.Instance.gameData.IndexDailyGift >= lstDailyGift_Protrail.Count - 1)
+        // The button hides once every gift has been claimed.
+        if (LocalPlayerProfile.Instance.gameData.IndexDailyGift >= lstDailyGift_Protrail.Count)
         {
             btnDailyGift.SetActive(false);
         }
@@ -87,10 +87,7 @@ public class DailyGiftManager : MonoBehaviour
     {
         if (IsChangeDay)
         {
-            if (isStart)
-            {
-                UIManager.ShowUiElement("Daily_gift", "MontersRun");
-            }
+            UIManager.ShowUiElement("Daily_gift", "MontersRun");
             // A new day restarts the sequence at the first gift and records the day.
             LocalPlayerProfile.Instance.gameData.IndexDailyGift = 0;
             SetDay(CurDay);

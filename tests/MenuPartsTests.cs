@@ -222,6 +222,35 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLastDailyGiftIsStillOfferedAndOnceClaimedTheButtonHides()
+        {
+            Menu(d => { d.gold = 0; d.IndexDailyGift = 6; d.CurDay = DateTime.Now.Day; }, online: true);
+            Assert.Equal("clicked btnDailyGift", Click("btnDailyGift"));
+            Assert.Contains("btnClaimGift: Gift 7: 500 gold", Program.Show());
+            Click("btnClaimGift");
+            Program.Frames(4);
+            Click("btnGet");
+            Assert.Equal((500, 7), (Data.gold, Data.IndexDailyGift));
+            Assert.False(Visible("Daily_gift"));
+            Assert.Equal("no active button btnDailyGift", Click("btnDailyGift"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void OnANewDayTheGiftButtonOpensTheGiftsFromTheFirst()
+        {
+            Menu();
+            // The day turns while the game is open.
+            Data.IndexDailyGift = 3;
+            Data.CurDay = DateTime.Now.AddDays(-1).Day;
+            Click("btnDailyGift");
+            Assert.True(Visible("Daily_gift"));
+            Assert.Contains("btnClaimGift: Gift 1: 100 gold", Program.Show());
+            Assert.Equal((0, DateTime.Now.Day), (Data.IndexDailyGift, Data.CurDay));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void ALuckySpinTakesItsGoldTurnsTheWheelAndPaysThePrize()
         {
             Menu(d => { d.gold = 100; d.gem = 0; });
