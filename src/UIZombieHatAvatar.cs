@@ -48,9 +48,9 @@ public class UIZombieHatAvatar : MonoBehaviour
 
 	public void ChangeAnimation()
 	{
-		// Gives 1..12; a 6 is rerolled to 0..3, then the second increment makes the final id
-		// 2..13, or 1..4 after a reroll.
-		m_zoombieID = Gamelogic.Extensions.GLRandom.Range(0, 12);
+		// Gives 1..11; a 6 is rerolled to 0..3, then the second increment makes the final id
+		// 2..12, or 1..4 after a reroll.
+		m_zoombieID = Gamelogic.Extensions.GLRandom.Range(0, 11);
 		m_zoombieID++;
 		if (m_zoombieID == 6)
 		{

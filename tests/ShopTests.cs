@@ -75,6 +75,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePreviewsRandomCharacterIsAlwaysOneOfTheTwelve()
+        {
+            Shop();
+            var avatar = GameObject.Find("ZombieGraphic").GetComponent<UIZombieHatAvatar>();
+            for (int i = 0; i < 100; i++)
+            {
+                Program.Run(new[] { "call", "UIZombieHatAvatar.ChangeAnimation" });
+                Assert.InRange(avatar.ZombieId, 1, 12);
+            }
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void AHatBoughtWithTokensIsTriedOnUnequippedAndEquippedOnTheHorde()
         {
             Gameplay gp = Shop();
