@@ -58,11 +58,11 @@ public class UIBuff : MonoBehaviour
     }
 
     /// <summary>
-    /// Needs InitBUff to have chosen a layout; with none owned activeBuffLayout stays null.
+    /// With none owned InitBUff chooses no layout, activeBuffLayout stays null and no buff is used.
     /// </summary>
     public void EnterGameWithBuff()
     {
-        foreach (int index in activeBuffLayout.SelectedBuff)
+        foreach (int index in activeBuffLayout != null ? activeBuffLayout.SelectedBuff : new List<int>())
         {
             Gameplay.Instance.OnUseComsumeObject(index);
         }
