@@ -262,7 +262,7 @@ public class FusionEggPopup : MonoBehaviour
 		m_selectorLayer.SetActive( true);
 		m_confirmingLayer.SetActive( false);
 
-		m_sideTF.localScale = Vector2.one;
+		m_sideTF.localScale = Vector3.one;
 		m_selectedLayers[0].SetActive( false);
 		m_selectedLayers[1].SetActive( false);
 

@@ -42,9 +42,9 @@ public class MissionScreen : Singleton_Template<MissionScreen>
         m_nextPotionProcess.fillAmount = LocalPlayerProfile.Instance.gameData.nextPotionPercent*0.01f;
 
         m_potionText.text = string.Format("Progress {0}%",
-            Mathf.RoundToInt(((float) CountQuestDone()/CountQuestMax())*100));
+            Mathf.RoundToInt(((float) CountQuestDone()/Mathf.Max(1, CountQuestMax()))*100));
 
-        m_nextPotionProcess.fillAmount = (float) CountQuestDone()/CountQuestMax();
+        m_nextPotionProcess.fillAmount = (float) CountQuestDone()/Mathf.Max(1, CountQuestMax());
 
         // Entries are built once; later calls only refresh them.
         if (m_questEntries.Count < 3)

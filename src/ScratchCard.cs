@@ -55,6 +55,10 @@ public class ScratchCard : MonoBehaviour
 
         gameObject.SetActive(true);
 
+        // A reused card frees the texture and sprite that the previous Init made.
+        if (m_texLeft != null) { Destroy(m_maskLeft.sprite); Destroy(m_texLeft); }
+        if (m_texRight != null) { Destroy(m_maskRight.sprite); Destroy(m_texRight); }
+
         // The texture is sized from the mask's sizeDelta, so one texel matches one local unit.
         // Fractions are truncated.
         m_texLeft = new Texture2D((int)m_maskLeft.rectTransform.sizeDelta.x, (int)m_maskLeft.rectTransform.sizeDelta.y, TextureFormat.RGBA32, false);
