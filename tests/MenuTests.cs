@@ -265,6 +265,40 @@ namespace Tests
         }
 
         [Fact]
+        public void AfterARunWithNoNewBrainsTheGridShowsTheStoredOnes()
+        {
+            Menu(setup: d => d.brain = 50);
+            LocalPlayerProfile.Instance.gameResultData.HaveData = true;
+            Program.Frames(2);
+            Run("click m_quitButton");
+            Program.Frames(2);
+            Assert.Equal(50, Find<BrainCollection>().GetComponentsInChildren<UnityEngine.UI.Image>().Count(i => i.name == "cell" && i.enabled));
+            Assert.False(LocalPlayerProfile.Instance.gameResultData.HaveData);
+            Done();
+        }
+
+        [Fact]
+        public void APooledAvatarLetGoWithItsPanelIsHiddenThenReusedAndOneDestroyedWithItLeavesThePool()
+        {
+            Menu();
+            SpineAvatarPool pool = SpineAvatarPool.Instance;
+            new GameObject("Hero").AddComponent<Spine.Unity.SkeletonAnimation>().transform.SetParent(pool.transform, false);
+            pool.Init();
+            var panel = new GameObject("Panel");
+            Spine.Unity.SkeletonAnimation hero = pool.New("Hero", panel.transform);
+            panel.SetActive(false);
+            Program.Frames(1);
+            Assert.False(hero.gameObject.activeSelf);
+            panel.SetActive(true);
+            Assert.Same(hero, pool.New("Hero", panel.transform));
+            Assert.True(hero.gameObject.activeInHierarchy && hero.transform.parent == panel.transform);
+            Object.Destroy(panel);
+            Program.Frames(2);
+            Assert.NotNull(pool.New("Hero"));
+            Done();
+        }
+
+        [Fact]
         public void AHundredBrainsOpenTheScratchCardThenTheRestCount()
         {
             Menu(setup: d => d.brain = 95);
