@@ -9,7 +9,13 @@ public class PeriodicShake : MonoBehaviour {
     public float speed = 3.0f;
     public float magnitude = 0.1f;
 
+    Vector3 originalCamPos;
+    bool shaking;
+
     public void PlayShake() {
+        // A shake cut short puts the camera back before the next one takes its position.
+        if (shaking)
+            Camera.main.transform.position = originalCamPos;
         StopAllCoroutines();
         StartCoroutine("Shake");
     }
@@ -28,7 +34,8 @@ public class PeriodicShake : MonoBehaviour {
         float randomStartX = Random.Range(-1000.0f, 1000.0f);
         float randomStartY = Random.Range(-1000.0f, 1000.0f);
 
-        Vector3 originalCamPos = Camera.main.transform.position;
+        originalCamPos = Camera.main.transform.position;
+        shaking = true;
 
         while (elapsed < duration) {
 
@@ -46,12 +53,12 @@ public class PeriodicShake : MonoBehaviour {
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            // The offset replaces x and y outright; only z keeps its starting value.
-            Camera.main.transform.position = new Vector3(x, y, originalCamPos.z);
+            Camera.main.transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 
             yield return null;
         }
 
         Camera.main.transform.position = originalCamPos;
+        shaking = false;
     }
 }

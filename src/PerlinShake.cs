@@ -9,7 +9,13 @@ public class PerlinShake : MonoBehaviour {
     public float speed = 1.0f;
     public float magnitude = 0.1f;
 
+    Vector3 originalCamPos;
+    bool shaking;
+
     public void PlayShake() {
+        // A shake cut short puts the camera back before the next one takes its position.
+        if (shaking)
+            Camera.main.transform.position = originalCamPos;
         StopAllCoroutines();
         StartCoroutine("Shake");
     }
@@ -24,7 +30,8 @@ public class PerlinShake : MonoBehaviour {
     IEnumerator Shake() {
         float elapsed = 0.0f;
 
-        Vector3 originalCamPos = Camera.main.transform.position;
+        originalCamPos = Camera.main.transform.position;
+        shaking = true;
 
         // Random offset into the noise so repeated shakes differ.
         float randomStart = Random.Range(-1000.0f, 1000.0f);
@@ -46,12 +53,12 @@ public class PerlinShake : MonoBehaviour {
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            // The offset replaces x and y outright; only z keeps its starting value.
-            Camera.main.transform.position = new Vector3(x, y, originalCamPos.z);
+            Camera.main.transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 
             yield return null;
         }
 
         Camera.main.transform.position = originalCamPos;
+        shaking = false;
     }
 }

@@ -12,9 +12,14 @@ public class RandomShake : MonoBehaviour
     private bool hasReset = false;
 
     Vector3 beginCamPos = Vector3.zero;
+    Vector3 originalCamPos;
+    bool shaking;
 
     public void PlayShake()
     {
+        // A shake cut short puts the camera back before the next one takes its position.
+        if (shaking)
+            Camera.main.transform.position = originalCamPos;
         StopAllCoroutines();
         // Cleared first so that an earlier Reset does not end the new shake at once.
         hasReset = false;
@@ -39,7 +44,8 @@ public class RandomShake : MonoBehaviour
     {
         float elapsed = 0.0f;
 
-        Vector3 originalCamPos = Camera.main.transform.position;
+        originalCamPos = Camera.main.transform.position;
+        shaking = true;
 
         while (elapsed < duration && !hasReset)
         {
@@ -56,12 +62,13 @@ public class RandomShake : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            Camera.main.transform.position = new Vector3(x, y, originalCamPos.z);
+            Camera.main.transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 
             yield return null;
         }
 
         Camera.main.transform.position = originalCamPos;
+        shaking = false;
     }
 
     public void Reset()

@@ -193,6 +193,27 @@ namespace Tests
         }
 
         [Fact]
+        public void ACameraShakeJittersAroundTheCameraAndOneRestartedEndsWhereItBegan()
+        {
+            Host.Reset();
+            var cam = new GameObject("camera") { tag = "MainCamera" };
+            cam.AddComponent<Camera>();
+            var at = new Vector3(5, 3, -10);
+            cam.transform.position = at;
+            var shaker = new GameObject("shaker");
+            foreach (Action play in new Action[] { shaker.AddComponent<PeriodicShake>().PlayShake, shaker.AddComponent<PerlinShake>().PlayShake, shaker.AddComponent<RandomShake>().PlayShake })
+            {
+                play();
+                Program.Frames(3);
+                Assert.True((cam.transform.position - at).magnitude < 0.2f);
+                play();
+                Program.Frames(30);
+                Assert.Equal(at, cam.transform.position);
+            }
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void FirstGroundTilesStopScrollPutsTheStripBackAtItsStart()
         {
             Host.Reset();
