@@ -317,7 +317,7 @@ public class PathWay {
 
     
 
-            int index = 0;
+            int index = -1;
 
     
             bool found = false;
@@ -333,6 +333,7 @@ public class PathWay {
             {
                 found = true;
                 weight = m_lengths2[index] + pad;            
+                return GetPosFromWeight(weight);
             }
         }
     }

@@ -283,8 +283,8 @@ public class ZoneSpawnHelper
 			return;
 
 		// The int Range excludes its upper bound, so ranVal is 0 to totalScore-1. The first scored
-		// cell that brings it to zero or below wins. With weights 100 and 200, 0 to 100 picks the
-		// first and 101 to 299 the second.
+		// cell that brings it below zero wins. With weights 100 and 200, 0 to 99 picks the first
+		// and 100 to 299 the second.
 		int ranVal = UnityEngine.Random.Range(0, totalScore);
 		for (int y = 0; y < 2; y++)
         {
@@ -294,7 +294,7 @@ public class ZoneSpawnHelper
 					continue;
 
 				ranVal -= scoreMatt[y, x];
-				if (ranVal <= 0)
+				if (ranVal < 0)
                 {
 					// Fills the span in both rows with 999, which is above any object index, so
 					// later objects cannot overlap and the collector skips those cells. The anchor
@@ -357,7 +357,7 @@ public class ZoneSpawnHelper
 			// trunk 0 always stays on lastLine.
 			switchLane.Add(idx > 0 && idx <= zoneParam.SwitchLane);
 		}
-		for (idx=0; idx < numJumpTrunk * 2; idx ++)
+		for (idx=0; numJumpTrunk > 1 && idx < numJumpTrunk * 2; idx ++)
         {
 			int n = UnityEngine.Random.Range(1, numJumpTrunk);
 			int m = UnityEngine.Random.Range(1, numJumpTrunk);
@@ -412,9 +412,9 @@ public class ZoneSpawnHelper
 					numEmptyStab += maxJump + 2;
 				}
 
-				// Before a climb to a higher lane, gaps of maxJump-2 or more become maxJump-3.
-				// With maxJump 7, anything from 5 up becomes 4.
-				if (idx < numJumpTrunk-1 && heightMaps[idx] < heightMaps[idx + 1] &&
+				// The trunk's last jump, before a climb to a higher lane: gaps of maxJump-2 or more
+				// become maxJump-3. With maxJump 7, anything from 5 up becomes 4.
+				if (k == jumpMatrix[idx].Count - 1 && idx < numJumpTrunk-1 && heightMaps[idx] < heightMaps[idx + 1] &&
 					numEmptyStab >= maxJump - 2)
                 {
 					numEmptyStab = maxJump - 3;

@@ -93,6 +93,30 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePathsNotHiddenLookupGoesPadPastTheEndOfTheSegmentThatHoldsTheWeight()
+        {
+            // Segments of 5 and 6: (0,0) to (3,4), then up to (3,10).
+            PathWay p = new PathWay(3, new[] { new Vector3(0, 0), new Vector3(3, 4), new Vector3(3, 10) }, false);
+            Assert.Equal(new Vector2(3, 5), p.GetPosFromWeightNotHidden(2, 1));
+            Assert.Equal(new Vector2(3, 9), p.GetPosFromWeightNotHidden(7, -1));
+        }
+
+        [Fact]
+        public void AZoneOfTwoJumpsTypedInTheEditorIsGeneratedAsOneTrunkWithBothGaps()
+        {
+            MapEditor e = Editor();
+            e.OnChangedZone(0);
+            e.OnChangeTab(1);
+            Program.Type("ShortJump", "2");
+            Program.Type("MediumJump", "0");
+            Program.Type("LongJump", "0");
+            e.OnGenerateMap();
+            // Tunnel 0's short jump is 2 cells wide.
+            Assert.Equal(4, Working(e).GetHeightMap().Count(h => h == -1));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void DeletingTheSelectedObjectLeavesNothingSelectedAndTheKeysMoveNothing()
         {
             MapEditor e = Editor();
