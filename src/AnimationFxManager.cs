@@ -40,6 +40,9 @@ public class AnimationFxManager : Singleton_Template<AnimationFxManager>
         animator.transform.position = postion;
         animator.transform.localScale = Vector3.one;
         animator.Play(animName);
+        // Play takes effect at the animator's next update; updating now makes the state read
+        // below the new one.
+        animator.Update(0);
 
         // There is no end event here; the object is hidden after one length of layer 0's current
         // state, timed by LeanTween.

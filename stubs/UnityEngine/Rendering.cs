@@ -65,6 +65,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public void Play(string stateName) { }
+        public void Update(float deltaTime) { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
     }
 
