@@ -193,7 +193,7 @@ public class MapEditor : MonoBehaviour
         m_levelListLayer.SetActive(true);
         m_objectListLayer.SetActive(true);
 
-        // Changing zone always resets to tunnel 0.
+        // Changing zone resets to tunnel 0 until the zone's first level is loaded below.
         m_workingLevel.TunnelIdx = 0;
         m_tunnelsField.valueText.text = m_workingLevel.TunnelIdx.ToString();
 
@@ -229,6 +229,9 @@ public class MapEditor : MonoBehaviour
 
         OnRefreshLevelList();
         OnSelectZoneLevel(0);
+        // The first level may be on another tunnel: show it and that tunnel's values.
+        m_tunnelsField.valueText.text = m_workingLevel.TunnelIdx.ToString();
+        OnChangedTunnel();
     }
     #endregion
 
@@ -497,8 +500,9 @@ public class MapEditor : MonoBehaviour
 				int.TryParse(m_objectInfos[idx].valueText.text, out info.Count);
                 if (info.ObjectType == ObjectType.Vehicle)
                 {
-                    // For vehicles, Count picks the row in VEHICLE_ZONES that sets the size. It
-                    // must be a valid index into that table.
+                    // For vehicles, Count picks the row in VEHICLE_ZONES that sets the size, so it
+                    // is kept to a valid index into that table.
+                    info.Count = Mathf.Clamp(info.Count, 0, GameDefines.VEHICLE_ZONES.Length - 1);
                     info.SizeX = GameDefines.VEHICLE_ZONES[info.Count].x;
                     info.SizeY = GameDefines.VEHICLE_ZONES[info.Count].y;
                 }

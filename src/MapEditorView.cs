@@ -83,6 +83,9 @@ public class MapPopup : MonoBehaviour
         int numOfLocations = 100;
         // 100 markers over 99 gaps: the first sits at length 0 and the last at the total length.
         float lenBetweenLocation = pathWay.m_totalLength / (numOfLocations - 1);
+        // A second Show replaces the markers rather than adding to them.
+        foreach (Transform old in m_locationHolder)
+            Destroy(old.gameObject);
         for (int i = 0; i < numOfLocations; i++)
         {
             var lv = new GameObject("lv_" + i);

@@ -55,7 +55,7 @@ public class SFXManager : MonoBehaviour
         singleSound.audioSource = sfxAudio;
         newGO.name = "Sound_" + sounds.Count;
         newGO.transform.SetParent(transform);
-        newGO.transform.localPosition = transform.position;
+        newGO.transform.localPosition = Vector3.zero;
 
         sounds.Add(singleSound);
     }
