@@ -463,8 +463,8 @@ public class HumanObject : BaseObject
 	
 	
 	/// <summary>
-	/// Order matters: tornado follow first, then vehicle humans return before base movement, then
-	/// the dead drift left.
+	/// Order matters: tornado follow first (a body taken by the tornado goes no further), then
+	/// vehicle humans return before base movement, then the dead drift left.
 	/// </summary>
 	public override void OnGameStep(float dtTime)
 	{
@@ -482,6 +482,7 @@ public class HumanObject : BaseObject
 			{
 				currentAvatar.GetComponent<MeshRenderer>().sortingOrder = 150;
 			}
+			return;
 		}
 
 		if (IsVehicleHuman)

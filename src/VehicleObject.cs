@@ -200,11 +200,13 @@ public class VehicleObject : BaseObject
 			m_value = m_maxValue;
             
 			if(hitByObject!=null){
-				// A dragon hit takes the ghost flip path, which also records its own statistics.
+				// A dragon hit takes the ghost flip path, which records the statistic and plays the
+				// sound itself, so it returns here rather than count them a second time below.
 				bool isDragon = typeof(DragonObject).IsInstanceOfType(hitByObject);
 				if (isDragon)
 				{
 					FlipByGhost(hitByObject.rectTransform);
+					return true;
 				}
 				else
 				{

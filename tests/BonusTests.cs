@@ -109,6 +109,30 @@ namespace Tests
         }
 
         [Fact]
+        public void TheDragonFlipsADustBinAndItIsCountedOnce()
+        {
+            Gameplay gp = Bonus(BonusType.Dragon, 0);
+            // A dust bin takes two hits: a second dragon joins.
+            gp.SignalGainZombie(gp.GetHeadZombie().mapPos);
+            VehicleObject bin = Car(3);
+            Assert.True(Until(() => bin.IsFlipping));
+            var statistics = (GameStatisticData)typeof(Gameplay).GetField("m_gameStatisticData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gp);
+            Assert.Equal(1, statistics.m_totalDustbin);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ThePeopleTheWaveSweepsAwayFollowIt()
+        {
+            Gameplay gp = Bonus(BonusType.Tsunami, 0);
+            HumanObject man = Human(4);
+            Assert.True(Until(() => Anim(man) == "Die_Tornado_1"));
+            Program.Frames(10);
+            Assert.True(Vector2.Distance(gp.GetHeadZombie().rectTransform.anchoredPosition, man.rectTransform.anchoredPosition) < 1);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void FromLevelThreeTheDragonsBlowFlipsCarsAhead()
         {
             Gameplay gp = Bonus(BonusType.Dragon, 3);
