@@ -819,8 +819,8 @@ public class Gameplay : MonoBehaviour
     }
 
     /// <summary>
-    /// m_bEnded is set first so a repeated quit does nothing. EnterGame then rebuilds the menu
-    /// state.
+    /// m_bEnded is set first so a repeated quit does nothing. Reset then clears the run's tunnel,
+    /// zone and counters, as Exit does, and EnterGame rebuilds the menu state.
     /// </summary>
     public void OnQuit()
     {
@@ -830,6 +830,7 @@ public class Gameplay : MonoBehaviour
         }
         m_bEnded = true;
 
+        Reset();
         EnterGame();
     }
 
@@ -3341,7 +3342,7 @@ public class Gameplay : MonoBehaviour
 
             bool[] battle_ownThemes = LocalPlayerProfile.Instance.gameData.ownThemes;
 
-            int val = currentThemeBackgroundIndex + 1;
+            int val = currentThemeGroundTileIndex + 1;
             bool checksum = false;
             if (val < battle_ownThemes.Length)
             {

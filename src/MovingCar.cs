@@ -186,7 +186,8 @@ public class MovingCar : BaseObject
 				if (num < -0.5f)
 				{
 					// The velocity is set in scaled units here, while the else branch below moves
-					// the anchored position by hand at 0.6 of the run speed.
+					// the car by hand at 0.6 of the run speed from its map position, so the body's
+					// own physics step is not added to it.
 					rigidbody2D.velocity = new Vector2(-0.6f * Gameplay.Instance.GetCurrenMoveXSpeed() * Gameplay.Instance.GameUnitScaled, 0f);
 					m_bStandby = false;
 					Gameplay.Instance.ShowWarningMovingCar();
@@ -196,7 +197,7 @@ public class MovingCar : BaseObject
 		}
 		else
 		{
-			Vector2 anchoredPosition = rectTransform.anchoredPosition;
+			Vector2 anchoredPosition = m_mapPos * 120f;
 			// 0.6 times the run speed, times 120 pixels per unit, times the frame time; dividing
 			// by 120 after turns pixels back into map units.
 			anchoredPosition.x -= 0.6f * Gameplay.Instance.GetCurrenMoveXSpeed() * 120f * dtTime;

@@ -32,16 +32,16 @@ namespace Tests
             return gp;
         }
 
-        /// <summary>Runs frames until done, jumping as a player would when a car, hole, bomb or bonus is just ahead.</summary>
-        static bool Until(Func<bool> done, int frames = 3000, bool jump = true)
+        /// <summary>Runs frames until done, jumping as a player would when a car, hole, bomb or bonus is just ahead (and, with walls, when the horde is held up).</summary>
+        static bool Until(Func<bool> done, int frames = 3000, bool jump = true, bool walls = false)
         {
             for (int i = 0; i < frames && !done(); i++)
             {
                 var ahead = new List<BaseObject>();
                 GameObjectPreloader.QueryAllActivated(ref ahead);
                 if (jump && Gameplay.Instance.GetHeadZombie() is BasePlayerObject head && !head.isJumping
-                    && ahead.Any(o => (o is VehicleObject || o is HoleObject || o is BombObject || o is BonusObject)
-                        && o.mapPos.x - (o is VehicleObject ? o.rectTransform.sizeDelta.x / 240 : 0) is > 0.5f and < 1.1f))
+                    && (walls && Gameplay.Instance.stuckWeight > 0 || ahead.Any(o => (o is VehicleObject || o is HoleObject || o is BombObject || o is BonusObject)
+                        && o.mapPos.x - (o is VehicleObject ? o.rectTransform.sizeDelta.x / 240 : 0) is > 0.5f and < 1.1f)))
                 {
                     Program.Run(new[] { "press" });
                     Program.Frames(13);
@@ -164,6 +164,38 @@ namespace Tests
             MovingCar helicopter = gp.SpawnGameObject<MovingCar>();
             helicopter.SetMoveArea(gp.GetHeadZombie().mapPos + new Vector2(1, 0), new Vector2(2, 1), true);
             Assert.True(Until(() => gp.CountZombie() < before, 150, false));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AMovingCarDrivesAtSixTenthsOfTheRunSpeed()
+        {
+            Gameplay gp = Play();
+            Program.Frames(10);
+            MovingCar car = gp.SpawnGameObject<MovingCar>();
+            car.SetMoveArea(gp.GetHeadZombie().mapPos + new Vector2(1, 3), new Vector2(2, 1));
+            Program.Frames(2);
+            float x = car.mapPos.x, scrolled = gp.mapWeight;
+            Program.Frames(10);
+            Assert.Equal(x - (gp.mapWeight - scrolled) - 0.6f * gp.GetCurrenMoveXSpeed() * 10 / 30, car.mapPos.x, 2);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ATunnelTakesTheNextOwnedThemeAndAQuitAfterItStartsAgainAtTheFirstTunnel()
+        {
+            World.ReturningPlayer(d => { d.ownThemes[2] = true; for (int j = 0; j < 4; j++) d.boughtSkillUpgrades[j] = true; }, 2);
+            SceneManager.LoadScene("MainGame_AfterLoad");
+            Program.Frames(2);
+            Gameplay gp = Gameplay.Instance;
+            Program.Click("btnPlay");
+            Assert.True(Until(() => gp.realTunnelIdx == 1, walls: true));
+            // Theme 1 is not owned: both the background and the ground tiles go on to theme 2.
+            Assert.NotNull(GameObject.Find("Theme2(Clone)"));
+            Assert.Equal(2, gp.CurrentThemeGroundTileIndex);
+            Program.Run(new[] { "call", "Gameplay.OnQuit" });
+            Assert.Equal(0, gp.realTunnelIdx);
+            Assert.Equal(0, gp.zoneIdx);
             Assert.Empty(Host.Exceptions);
         }
 
