@@ -872,6 +872,7 @@ public class Gameplay : MonoBehaviour
                 m_bEnded = true;
 
                 List<MilestoneObject> milestones = new List<MilestoneObject>();
+                GameObjectPreloader.QueryActivated(ref milestones);
 
                 bool hitMilestone = false;
                 foreach (MilestoneObject m in milestones)
@@ -971,8 +972,8 @@ public class Gameplay : MonoBehaviour
         UIManager.HideUiElement("Second_Chance", "MontersRun");
         UIManager.HideUiElement("InGame", "MontersRun");
 
-        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "Round", m_brainCollected);
-        FB.LogAppEvent("Complete Round", m_brainCollected);
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "Round", LocalPlayerProfile.Instance.gameResultData.BrainCollected);
+        FB.LogAppEvent("Complete Round", LocalPlayerProfile.Instance.gameResultData.BrainCollected);
 
         LocalStatisticsTracker.Instance.Save();
 

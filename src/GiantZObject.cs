@@ -223,9 +223,8 @@ public class GiantZObject : BasePlayerObject
 
 						movingCar.HitByPlayer ();
 
-						// Every branch counts a second FLIP_VEHICLE event below. Here the bands
-						// below 5 both count as a car.
-						Singleton_Template<LocalStatisticsTracker>.Instance.TriggerAction (LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_VEHICLE, null, BonusType.GiantZ);
+						// The FLIP_VEHICLE event is counted once below, for either branch. Here the
+						// bands below 5 both count as a car.
 						if (movingCar.Car_ID < 3) {
 							Singleton_Template<LocalStatisticsTracker>.Instance.TriggerAction (LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_CAR, null, BonusType.GiantZ);
 						} else if (movingCar.Car_ID < 5) {
