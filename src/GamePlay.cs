@@ -819,8 +819,8 @@ public class Gameplay : MonoBehaviour
     }
 
     /// <summary>
-    /// m_bEnded is set first so a repeated quit does nothing. EnterGame then rebuilds the menu
-    /// state.
+    /// m_bEnded is set first so a repeated quit does nothing. Reset then clears the run's tunnel,
+    /// zone and counters, as Exit does, and EnterGame rebuilds the menu state.
     /// </summary>
     public void OnQuit()
     {
@@ -830,6 +830,7 @@ public class Gameplay : MonoBehaviour
         }
         m_bEnded = true;
 
+        Reset();
         EnterGame();
     }
 
@@ -871,6 +872,7 @@ public class Gameplay : MonoBehaviour
                 m_bEnded = true;
 
                 List<MilestoneObject> milestones = new List<MilestoneObject>();
+                GameObjectPreloader.QueryActivated(ref milestones);
 
                 bool hitMilestone = false;
                 foreach (MilestoneObject m in milestones)
@@ -970,8 +972,8 @@ public class Gameplay : MonoBehaviour
         UIManager.HideUiElement("Second_Chance", "MontersRun");
         UIManager.HideUiElement("InGame", "MontersRun");
 
-        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "Round", m_brainCollected);
-        FB.LogAppEvent("Complete Round", m_brainCollected);
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "Round", LocalPlayerProfile.Instance.gameResultData.BrainCollected);
+        FB.LogAppEvent("Complete Round", LocalPlayerProfile.Instance.gameResultData.BrainCollected);
 
         LocalStatisticsTracker.Instance.Save();
 
@@ -3341,7 +3343,7 @@ public class Gameplay : MonoBehaviour
 
             bool[] battle_ownThemes = LocalPlayerProfile.Instance.gameData.ownThemes;
 
-            int val = currentThemeBackgroundIndex + 1;
+            int val = currentThemeGroundTileIndex + 1;
             bool checksum = false;
             if (val < battle_ownThemes.Length)
             {
