@@ -65,6 +65,8 @@ public class GoogleLeaderboard : Singleton_Template<GoogleLeaderboard>
             {
                 if (success)
                 {
+                    // The cached data no longer holds the player's score.
+                    currentLeaderBoardData = null;
                     Debug.Log("Update Score Success");
                 }
                 else
@@ -101,8 +103,11 @@ public class GoogleLeaderboard : Singleton_Template<GoogleLeaderboard>
                     {
                         return lbUserData.PlayerId == score.userID;
                     });
-                    lbUser.PlayerName = user.userName;
-                    lbUser.Avatar = user.image;
+                    if (user != null)
+                    {
+                        lbUser.PlayerName = user.userName;
+                        lbUser.Avatar = user.image;
+                    }
                 }
                 if (cb != null)
                 {
@@ -114,17 +119,21 @@ public class GoogleLeaderboard : Singleton_Template<GoogleLeaderboard>
 
     public void LoadLocalUserDataAndDisplay(string leaderBoardId, System.Action<LeaderBoardUserData> cb)
     {
-        // A new request is made only when nothing is cached. A single score is enough because only
-        // PlayerScore is read from the result.
-        if (Social.localUser == null || currentLeaderBoardData == null)
+        // A new request is made only when nothing is cached for this leaderboard. A single score is
+        // enough because only PlayerScore is read from the result.
+        if (Social.localUser == null || currentLeaderBoardData == null || currentLeaderBoardData.Id != leaderBoardId)
         {
             GetLeaderBoardData(leaderBoardId, 1, (data) =>
             {
                 LeaderBoardUserData lbUser = new LeaderBoardUserData();
                 lbUser.PlayerName = Social.localUser.userName;
-                lbUser.PlayerRank = data.PlayerScore.rank;
                 lbUser.PlayerId = Social.localUser.id;
-                lbUser.PlayerScore = data.PlayerScore.formattedValue;
+                // A player with no score on this leaderboard keeps the unranked defaults.
+                if (data.PlayerScore != null)
+                {
+                    lbUser.PlayerRank = data.PlayerScore.rank;
+                    lbUser.PlayerScore = data.PlayerScore.formattedValue;
+                }
                 if (cb != null)
                 {
                     cb(lbUser);
@@ -137,9 +146,12 @@ public class GoogleLeaderboard : Singleton_Template<GoogleLeaderboard>
             {
                 LeaderBoardUserData lbUser = new LeaderBoardUserData();
                 lbUser.PlayerName = Social.localUser.userName;
-                lbUser.PlayerRank = currentLeaderBoardData.PlayerScore.rank;
                 lbUser.PlayerId = Social.localUser.id;
-                lbUser.PlayerScore = currentLeaderBoardData.PlayerScore.formattedValue;
+                if (currentLeaderBoardData.PlayerScore != null)
+                {
+                    lbUser.PlayerRank = currentLeaderBoardData.PlayerScore.rank;
+                    lbUser.PlayerScore = currentLeaderBoardData.PlayerScore.formattedValue;
+                }
                 if (cb != null)
                 {
                     cb(lbUser);

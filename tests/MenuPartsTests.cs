@@ -193,6 +193,28 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePlayersOwnScoreIsReadFromTheBoardAskedForAndAfterANewScore()
+        {
+            Menu();
+            var board = GoogleLeaderboard.Instance;
+            board.Init();
+            Program.Frames(1);
+            board.UpdateScore("A", 10);
+            board.UpdateScore("B", 20);
+            board.LoadUserAndDisplay("A", 10, null);
+            Program.Frames(2);
+            string score = null;
+            board.LoadLocalUserDataAndDisplay("B", d => score = d.PlayerScore);
+            Program.Frames(2);
+            Assert.Equal("20", score);
+            board.UpdateScore("B", 30);
+            board.LoadLocalUserDataAndDisplay("B", d => score = d.PlayerScore);
+            Program.Frames(2);
+            Assert.Equal("30", score);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void TheDailyGiftIsClaimedWithAnAdPaidAndTheNextGiftIsSaved()
         {
             Menu(d => d.gold = 0, online: true);

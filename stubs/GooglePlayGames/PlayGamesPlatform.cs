@@ -46,8 +46,9 @@ namespace GooglePlayGames.BasicApi
     {
         public LeaderboardScoreData(string id, IScore[] scores, IScore playerScore, ulong count)
         {
-            Scores = scores; PlayerScore = playerScore; ApproximateCount = count;
+            Id = id; Scores = scores; PlayerScore = playerScore; ApproximateCount = count;
         }
+        public string Id { get; }
         public bool Valid { get { return true; } }
         public ulong ApproximateCount { get; }
         public IScore[] Scores { get; }
