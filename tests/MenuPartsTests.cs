@@ -244,6 +244,39 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAdRefusedOfflineIsShownOnceBackOnlineAndAnInterstitialGivesTimeAndSoundBack()
+        {
+            Menu();
+            var ads = IRONSOURCE_PACKER.IronSourceEventHandler.Instance;
+            World.Until(() => (bool)ads.GetType().GetField("m_HasCheckNetworkDone", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ads));
+            int errors = 0;
+            ads.showRewardAdsErrorCodeCallback = code => errors++;
+            Click("btnDailyGift");
+            Click("btnClaimGift");
+            Assert.True(World.Until(() => Visible("PopUp")));
+            Click("btnOK");
+            // Back online: the next try is refused while the connection is checked again, the one after shows the ad.
+            World.Online = true;
+            Click("btnClaimGift");
+            World.Checked();
+            Click("btnOK");
+            Click("btnClaimGift");
+            Program.Frames(4);
+            Assert.True(Visible("Reward"));
+            Assert.Equal(0, errors);
+            Click("btnGet");
+            // An interstitial in a run stops time and sound while it shows, and gives them back when it closes.
+            Program.Run(new[] { "call", "Gameplay.CheckBuffAndEnterGame" });
+            Assert.Equal(1, Time.timeScale);
+            ads.ShowInterialAd(null, null);
+            Program.Frames(1);
+            Assert.True(Time.timeScale == 0 && AudioListener.pause);
+            Program.Frames(2);
+            Assert.True(Time.timeScale == 1 && !AudioListener.pause);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void ALuckySpinTakesItsGoldTurnsTheWheelAndPaysThePrize()
         {
             Menu(d => { d.gold = 100; d.gem = 0; });

@@ -30,6 +30,7 @@ namespace IRONSOURCE_PACKER
 
         private bool m_HasInternet;
         private bool m_HasCheckNetworkDone;
+        private float m_timeScaleBeforeIntersial = 1;
 
 
         private void Start()
@@ -99,7 +100,8 @@ namespace IRONSOURCE_PACKER
 
         void RewardedVideoAdClosedEvent()
         {
-            GetReward(Reward_Action.CLOSE, m_closeReward);
+            if (m_rewardCallBack != null || m_closeRewardCallBack != null)
+                GetReward(Reward_Action.CLOSE, m_closeReward);
         }
 
         void OnIntersialAdReady()
@@ -114,12 +116,15 @@ namespace IRONSOURCE_PACKER
 
         void OnIntersialAdClose()
         {
+            Time.timeScale = m_timeScaleBeforeIntersial;
+            AudioListener.pause = false;
             GetIntersialReward();
             IronSource.Agent.loadInterstitial();
         }
 
         void OnIntersialAdOpen()
         {
+            m_timeScaleBeforeIntersial = Time.timeScale;
             Time.timeScale = 0;
             AudioListener.pause = true;
         }
@@ -135,6 +140,7 @@ namespace IRONSOURCE_PACKER
             if (m_HasCheckNetworkDone && !m_HasInternet)
             {
                 UIPopupToast.Instance.ShowPopup("There is no internet connection! Please check the connection and try again!");
+                StartCoroutine(f_Private_CheckWifi());
                 return;
             }
 
@@ -167,6 +173,7 @@ namespace IRONSOURCE_PACKER
             if (m_HasCheckNetworkDone && !m_HasInternet)
             {
                 UIPopupToast.Instance.ShowPopup("There is no internet connection! Please check the connection and try again!");
+                StartCoroutine(f_Private_CheckWifi());
                 return;
             }
 
