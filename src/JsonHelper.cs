@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -30,7 +31,7 @@ public class JsonHelper
         }
         else
         {
-            temp = node[key].ToString();
+            temp = node[key].ToString(Formatting.None);
         }
 
         // Drops everything before the first digit, so "$12.5" reads 12.5. A minus sign does not
@@ -54,7 +55,7 @@ public class JsonHelper
         float val = defaultVal;
         // TryParse writes 0 on failure, so text with digits that still fails to parse, such as
         // "1x", returns 0 rather than defaultVal.
-        float.TryParse(temp, out val);
+        float.TryParse(temp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val);
         return val;
     }
 
@@ -63,9 +64,12 @@ public class JsonHelper
         if (node == null || node[key] == null)
             return defaultVal;
 
-        // Integer tokens are cast directly. Floats and strings go through the text scan below.
+        // Integer tokens are cast directly and floats are truncated. Strings go through the text
+        // scan below.
         if (node[key].Type == JTokenType.Integer)
             return (int)node[key];
+        if (node[key].Type == JTokenType.Float)
+            return (int)(double)node[key];
 
         string temp = string.Empty;
         if (node[key].Type == JTokenType.String)
@@ -107,6 +111,8 @@ public class JsonHelper
 
         if (node[key].Type == JTokenType.Integer)
             return (long)node[key];
+        if (node[key].Type == JTokenType.Float)
+            return (long)(double)node[key];
 
         string temp = node[key].ToString();
         int i = 0;

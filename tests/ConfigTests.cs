@@ -75,5 +75,19 @@ namespace Tests
             var o = LoadTables("config_market_objects", "Id,ObjectType\n0,Ticket\n1,Consume\n2,Other\n").marketObjectInfos;
             Assert.Equal(new[] { MarketObjectType.Ticket, MarketObjectType.Consume, MarketObjectType.SkipMission }, o.Select(i => i.ObjectType));
         }
+
+        [Fact]
+        public void JsonDecimalsReadTheSameUnderACommaLocale()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var node = Newtonsoft.Json.Linq.JObject.Parse("{\"text\": \"12.5\", \"number\": 12.5}");
+                Assert.Equal(12.5f, JsonHelper.GetFloat(node, "text"));
+                Assert.Equal(12.5f, JsonHelper.GetFloat(node, "number"));
+            }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        }
     }
 }
