@@ -153,21 +153,21 @@ public class SlotMission : MonoBehaviour
         videoHat.AddRange(hatGrp.items.FindAll(item => item.virtualPrice[2].amount > 0));
 
         for (int i = 0; i < coinHat.Count; ++i) {
-            // Owned flags are read by position, so the ownedHats order must match the shop item
-            // order.
-            if (LocalPlayerProfile.Instance.gameData.ownedHats[i]) {
+            // Owned flags are read at the hat's position in the shop item list, as the shop sets
+            // them.
+            if (LocalPlayerProfile.Instance.gameData.ownedHats[hatGrp.items.IndexOf(coinHat[i])]) {
                 countOwnCoinHat += 1;
             }
         }
 
-        for (int i = coinHat.Count; i < coinHat.Count + tokenHat.Count; ++i) {
-            if (LocalPlayerProfile.Instance.gameData.ownedHats[i]) {
+        for (int i = 0; i < tokenHat.Count; ++i) {
+            if (LocalPlayerProfile.Instance.gameData.ownedHats[hatGrp.items.IndexOf(tokenHat[i])]) {
                 countOwnTokenHat += 1;
             }
         }
 
-        for (int i = coinHat.Count + tokenHat.Count; i < coinHat.Count + tokenHat.Count + videoHat.Count; ++i) {
-            if (LocalPlayerProfile.Instance.gameData.ownedHats[i]) {
+        for (int i = 0; i < videoHat.Count; ++i) {
+            if (LocalPlayerProfile.Instance.gameData.ownedHats[hatGrp.items.IndexOf(videoHat[i])]) {
                 countOwnVideoHat += 1;
             }
         }

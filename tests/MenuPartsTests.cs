@@ -377,6 +377,20 @@ namespace Tests
         }
 
         [Fact]
+        public void HatMissionsAreOfferedOnlyForTheKindsOfHatStillToOwn()
+        {
+            // The token and the video hats owned, no coin hat.
+            Menu(d => { for (int i = 4; i < 10; i++) d.ownedHats[i] = true; });
+            Click("btnMission");
+            var offered = MissionManager.instance.slot_Mission_Portrail[2].missions.Select(m => m.Id).ToList();
+            Assert.Contains(369, offered);
+            Assert.Contains(370, offered);
+            Assert.DoesNotContain(371, offered);
+            Assert.DoesNotContain(372, offered);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void RemindersAreScheduledWhenTheGamePausesOrQuitsAndClearedOnReturn()
         {
             Menu();
