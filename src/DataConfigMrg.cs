@@ -241,7 +241,8 @@ public class DataConfigMrg : MonoBehaviour
 				continue;
 			int missionId = -1;
 			// Eight characters is the length of "MISSION_", so "MISSION_12" gives 12.
-			int.TryParse(id.Substring(8), out missionId);
+			if (!int.TryParse(id.Substring(8), out missionId))
+				missionId = -1;
 			if (missionId == -1)
 				continue;
 

@@ -53,7 +53,10 @@ public class MissionConfig : MonoBehaviour
             }
             int qid = -1;
             // Strips the 8-character "MISSION_" prefix. For example, "MISSION_12" gives 12.
-            int.TryParse(id.Substring(8), out qid);
+            if (!int.TryParse(id.Substring(8), out qid))
+            {
+                qid = -1;
+            }
             if (qid == -1)
             {
                 continue;
