@@ -50,6 +50,7 @@ public class InternetConntectionWatcher : Singleton_Template<InternetConntection
             {
                 m_HasInternet = true;
             }
+            url.Dispose();
             m_HasCheckNetworkDone = true;
         }
         else

@@ -266,6 +266,7 @@ namespace IRONSOURCE_PACKER
                 {
                     m_HasInternet = true;
                 }
+                url.Dispose();
                 m_HasCheckNetworkDone = true;
             }
             else

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<string> task;
@@ -22,5 +22,6 @@ namespace UnityEngine
         public bool isDone => task.IsCompleted;
         public override bool keepWaiting => !isDone;
         public string error => isDone ? task.Result : null;
+        public void Dispose() { }
     }
 }
