@@ -193,6 +193,28 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePlayersOwnScoreIsReadFromTheBoardAskedForAndAfterANewScore()
+        {
+            Menu();
+            var board = GoogleLeaderboard.Instance;
+            board.Init();
+            Program.Frames(1);
+            board.UpdateScore("A", 10);
+            board.UpdateScore("B", 20);
+            board.LoadUserAndDisplay("A", 10, null);
+            Program.Frames(2);
+            string score = null;
+            board.LoadLocalUserDataAndDisplay("B", d => score = d.PlayerScore);
+            Program.Frames(2);
+            Assert.Equal("20", score);
+            board.UpdateScore("B", 30);
+            board.LoadLocalUserDataAndDisplay("B", d => score = d.PlayerScore);
+            Program.Frames(2);
+            Assert.Equal("30", score);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void TheDailyGiftIsClaimedWithAnAdPaidAndTheNextGiftIsSaved()
         {
             Menu(d => d.gold = 0, online: true);
@@ -247,6 +269,39 @@ namespace Tests
             Assert.True(Visible("Daily_gift"));
             Assert.Contains("btnClaimGift: Gift 1: 100 gold", Program.Show());
             Assert.Equal((0, DateTime.Now.Day), (Data.IndexDailyGift, Data.CurDay));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnAdRefusedOfflineIsShownOnceBackOnlineAndAnInterstitialGivesTimeAndSoundBack()
+        {
+            Menu();
+            var ads = IRONSOURCE_PACKER.IronSourceEventHandler.Instance;
+            World.Until(() => (bool)ads.GetType().GetField("m_HasCheckNetworkDone", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ads));
+            int errors = 0;
+            ads.showRewardAdsErrorCodeCallback = code => errors++;
+            Click("btnDailyGift");
+            Click("btnClaimGift");
+            Assert.True(World.Until(() => Visible("PopUp")));
+            Click("btnOK");
+            // Back online: the next try is refused while the connection is checked again, the one after shows the ad.
+            World.Online = true;
+            Click("btnClaimGift");
+            World.Checked();
+            Click("btnOK");
+            Click("btnClaimGift");
+            Program.Frames(4);
+            Assert.True(Visible("Reward"));
+            Assert.Equal(0, errors);
+            Click("btnGet");
+            // An interstitial in a run stops time and sound while it shows, and gives them back when it closes.
+            Program.Run(new[] { "call", "Gameplay.CheckBuffAndEnterGame" });
+            Assert.Equal(1, Time.timeScale);
+            ads.ShowInterialAd(null, null);
+            Program.Frames(1);
+            Assert.True(Time.timeScale == 0 && AudioListener.pause);
+            Program.Frames(2);
+            Assert.True(Time.timeScale == 1 && !AudioListener.pause);
             Assert.Empty(Host.Exceptions);
         }
 
@@ -347,6 +402,20 @@ namespace Tests
             Program.Frames(45);
             Assert.Equal(DateTime.Now.Day, Data.CurDayMission);
             Assert.False(Data.ClaimMission[0]);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void HatMissionsAreOfferedOnlyForTheKindsOfHatStillToOwn()
+        {
+            // The token and the video hats owned, no coin hat.
+            Menu(d => { for (int i = 4; i < 10; i++) d.ownedHats[i] = true; });
+            Click("btnMission");
+            var offered = MissionManager.instance.slot_Mission_Portrail[2].missions.Select(m => m.Id).ToList();
+            Assert.Contains(369, offered);
+            Assert.Contains(370, offered);
+            Assert.DoesNotContain(371, offered);
+            Assert.DoesNotContain(372, offered);
             Assert.Empty(Host.Exceptions);
         }
 
