@@ -58,11 +58,11 @@ public class UIBuff : MonoBehaviour
     }
 
     /// <summary>
-    /// With none owned InitBUff chooses no layout, activeBuffLayout stays null and no buff is used.
+    /// Needs InitBUff to have chosen a layout; with none owned activeBuffLayout stays null.
     /// </summary>
     public void EnterGameWithBuff()
     {
-        foreach (int index in activeBuffLayout != null ? activeBuffLayout.SelectedBuff : new List<int>())
+        foreach (int index in activeBuffLayout.SelectedBuff)
         {
             Gameplay.Instance.OnUseComsumeObject(index);
         }
