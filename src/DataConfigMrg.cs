@@ -343,8 +343,8 @@ public class DataConfigMrg : MonoBehaviour
 		csv3.LoadResource ("config_market_upgrades");
 		for (int i = 1; i < csv3.NumberRow; i++) 
 		{
-			string zoneId = csv3.GetValue (i, "Id");
-			if (string.IsNullOrEmpty (zoneId))
+			string upgradeId = csv3.GetValue (i, "Id");
+			if (string.IsNullOrEmpty (upgradeId))
 				continue;
 
 			MarketUpgradeInfo info = new MarketUpgradeInfo ();
@@ -360,8 +360,8 @@ public class DataConfigMrg : MonoBehaviour
 		csv4.LoadResource ("config_market_coins");
 		for (int i = 1; i < csv4.NumberRow; i++) 
 		{
-			string zoneId = csv4.GetValue (i, "Id");
-			if (string.IsNullOrEmpty (zoneId))
+			string coinId = csv4.GetValue (i, "Id");
+			if (string.IsNullOrEmpty (coinId))
 				continue;
 
 			MarketCoinInfo info = new MarketCoinInfo ();
@@ -387,8 +387,8 @@ public class DataConfigMrg : MonoBehaviour
 		csv5.LoadResource ("config_lottes");
 		for (int i = 1; i < csv5.NumberRow; i++) 
 		{
-			string zoneId = csv5.GetValue (i, "Id");
-			if (string.IsNullOrEmpty (zoneId))
+			string lotteId = csv5.GetValue (i, "Id");
+			if (string.IsNullOrEmpty (lotteId))
 				continue;
 
 			LotteInfo info = new LotteInfo ();
@@ -423,8 +423,8 @@ public class DataConfigMrg : MonoBehaviour
 		BirdInfo lastBirdInfo = null;
 		for (int i = 1; i < csv6.NumberRow; i++) 
 		{
-			string zoneId = csv6.GetValue (i, "Name");
-			if (string.IsNullOrEmpty (zoneId))
+			string birdName = csv6.GetValue (i, "Name");
+			if (string.IsNullOrEmpty (birdName))
 				continue;
 
 			int id = csv6.GetValueInt(i, "Id", -1);
@@ -508,16 +508,16 @@ public class DataConfigMrg : MonoBehaviour
 
         var jsonText = jsonRes.text;
 
-        LevelConfig ftf = null;
+        LevelConfig levelConfig = null;
         try
         {
-            ftf = JsonConvert.DeserializeObject<LevelConfig>(jsonText);
+            levelConfig = JsonConvert.DeserializeObject<LevelConfig>(jsonText);
         }
         catch (System.Exception)
         {
-            ftf = null;
+            levelConfig = null;
         }
 
-        return ftf;
+        return levelConfig;
     }
 }
