@@ -266,15 +266,15 @@ public class DataConfigMrg : MonoBehaviour
 
 			// Any text other than ONE or COMPARE, including an empty cell, maps to type 1 with
 			// three levels.
-			string tmp = csvFile.GetValue (i, "TypeValue");
-			if (tmp == "ONE") {
-				info.QuestTypeValue = 0;
+			string typeValue = csvFile.GetValue (i, "TypeValue");
+			if (typeValue == "ONE") {
+				info.QuestTypeValue = (int)QuestSetType.One;
 				info.MaxLevel = 1;
-			} else if (tmp == "COMPARE") {
-				info.QuestTypeValue = 2;
+			} else if (typeValue == "COMPARE") {
+				info.QuestTypeValue = (int)QuestSetType.Set;
 				info.MaxLevel = 3;
 			} else {
-				info.QuestTypeValue = 1;
+				info.QuestTypeValue = (int)QuestSetType.Random;
 				info.MaxLevel = 3;
 			}
 
