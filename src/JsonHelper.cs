@@ -156,11 +156,11 @@ public class JsonHelper
             return defaultVal;
         try
         {
-            byte vv = byte.Parse(strVal.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
-            byte va = byte.Parse(strVal.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
-            byte lv = byte.Parse(strVal.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
+            byte r = byte.Parse(strVal.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+            byte g = byte.Parse(strVal.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
+            byte b = byte.Parse(strVal.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
 
-            return new Color(vv / 255.0f, va / 255.0f, lv / 255.0f, 1.0f);
+            return new Color(r / 255.0f, g / 255.0f, b / 255.0f, 1.0f);
         }
         catch (Exception)
         {
