@@ -39,10 +39,10 @@ public class InternetConntectionWatcher : Singleton_Template<InternetConntection
         m_HasInternet = false;
         if ( Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork || Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork)
         {
-            WWW url = new WWW("http://www.google.com");
-            yield return url;
+            WWW www = new WWW("http://www.google.com");
+            yield return www;
             // Any request error counts as offline.
-            if (!string.IsNullOrEmpty(url.error))
+            if (!string.IsNullOrEmpty(www.error))
             {
                 m_HasInternet = false;
             }
@@ -50,7 +50,7 @@ public class InternetConntectionWatcher : Singleton_Template<InternetConntection
             {
                 m_HasInternet = true;
             }
-            url.Dispose();
+            www.Dispose();
             m_HasCheckNetworkDone = true;
         }
         else

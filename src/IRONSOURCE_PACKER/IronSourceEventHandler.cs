@@ -256,9 +256,9 @@ namespace IRONSOURCE_PACKER
             m_HasInternet = false;
             if (Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork || Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork)
             {
-                WWW url = new WWW("http://www.google.com");
-                yield return url;
-                if (!string.IsNullOrEmpty(url.error))
+                WWW www = new WWW("http://www.google.com");
+                yield return www;
+                if (!string.IsNullOrEmpty(www.error))
                 {
                     m_HasInternet = false;
                 }
@@ -266,7 +266,7 @@ namespace IRONSOURCE_PACKER
                 {
                     m_HasInternet = true;
                 }
-                url.Dispose();
+                www.Dispose();
                 m_HasCheckNetworkDone = true;
             }
             else
