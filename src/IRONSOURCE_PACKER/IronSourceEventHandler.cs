@@ -233,7 +233,7 @@ namespace IRONSOURCE_PACKER
 
             if(!hasCallBack && showRewardAdsErrorCodeCallback != null)
             {
-                showRewardAdsErrorCodeCallback(0);
+                showRewardAdsErrorCodeCallback((int)Reward_Error.THERE_ARE_NOT_REWARD);
             }
 
             m_rewardCallBack = null;
