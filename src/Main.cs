@@ -32,10 +32,9 @@ public class Main : MonoBehaviour
 
     public void LoadScene(string sceneName, Action cb = null)
     {
-        LoadingLayer loadingLayer = null;
         // Parented under Main, which is kept across loads, so the layer stays on screen while the
         // old scene unloads.
-        loadingLayer = UIHelper.Instance.New<LoadingLayer>(this.transform);
+        LoadingLayer loadingLayer = UIHelper.Instance.New<LoadingLayer>(this.transform);
         loadingLayer.Show();
         StartCoroutine(LoadAsyncScene(sceneName, loadingLayer, cb));
     }

@@ -171,8 +171,7 @@ public class MissionLst
         mis = new List<Mission>();
         for (int i = 0; i < MissionConfig.instance.missions.Count; i++)
         {
-            Mission m = new Mission();
-            m = MissionConfig.instance.missions[i];
+            Mission m = MissionConfig.instance.missions[i];
             m.progress = -1;
             m.maxProgress = 0;
             mis.Add(m);
