@@ -307,11 +307,11 @@ public class DataConfigMrg : MonoBehaviour
 		}
 
 		m_marketObjectInfos.Clear();
-		CSVSheet csv2 = new CSVSheet ();
-		csv2.LoadResource ("config_market_objects");
-		for (int i = 1; i < csv2.NumberRow; i++) 
+		CSVSheet csvFileMarketObject = new CSVSheet ();
+		csvFileMarketObject.LoadResource ("config_market_objects");
+		for (int i = 1; i < csvFileMarketObject.NumberRow; i++) 
 		{
-			int itemId = csv2.GetValueInt (i, "Id", -1);
+			int itemId = csvFileMarketObject.GetValueInt (i, "Id", -1);
 			if (itemId == -1)
 				continue;
 			
@@ -319,19 +319,19 @@ public class DataConfigMrg : MonoBehaviour
 			MarketObjectInfo info = new MarketObjectInfo ();
 
 			// An unrecognised or empty ObjectType becomes SkipMission.
-			val = csv2.GetValue (i, "ObjectType");
+			val = csvFileMarketObject.GetValue (i, "ObjectType");
 			if (val == "Ticket")
 				info.ObjectType = MarketObjectType.Ticket;
 			else if (val == "Consume")
 				info.ObjectType = MarketObjectType.Consume;
 			else
 				info.ObjectType = MarketObjectType.SkipMission;
-			info.Name = csv2.GetValue (i, "Name");
+			info.Name = csvFileMarketObject.GetValue (i, "Name");
 
-			info.Price = csv2.GetValueInt (i, "Price", 0);
-			info.Slot = csv2.GetValueInt (i, "Slot", 0);
-			info.Multipack = csv2.GetValueInt (i, "Multipack", 0);
-			info.Desc = csv2.GetValue (i, "Desc");
+			info.Price = csvFileMarketObject.GetValueInt (i, "Price", 0);
+			info.Slot = csvFileMarketObject.GetValueInt (i, "Slot", 0);
+			info.Multipack = csvFileMarketObject.GetValueInt (i, "Multipack", 0);
+			info.Desc = csvFileMarketObject.GetValue (i, "Desc");
 
 		
 			m_marketObjectInfos.Add (info);
@@ -339,33 +339,33 @@ public class DataConfigMrg : MonoBehaviour
 
 
 		m_marketUpgradeInfos.Clear();
-		CSVSheet csv3 = new CSVSheet ();
-		csv3.LoadResource ("config_market_upgrades");
-		for (int i = 1; i < csv3.NumberRow; i++) 
+		CSVSheet csvFileMarketUpgrade = new CSVSheet ();
+		csvFileMarketUpgrade.LoadResource ("config_market_upgrades");
+		for (int i = 1; i < csvFileMarketUpgrade.NumberRow; i++) 
 		{
-			string upgradeId = csv3.GetValue (i, "Id");
+			string upgradeId = csvFileMarketUpgrade.GetValue (i, "Id");
 			if (string.IsNullOrEmpty (upgradeId))
 				continue;
 
 			MarketUpgradeInfo info = new MarketUpgradeInfo ();
-			info.Name = csv3.GetValue (i, "Name");
-			info.Price = csv3.GetValueInt (i, "Price", 0);
-			info.PotionRequire = csv3.GetValueInt (i, "PotionRequire", 0);
-			info.Desc = csv3.GetValue (i, "Desc");
+			info.Name = csvFileMarketUpgrade.GetValue (i, "Name");
+			info.Price = csvFileMarketUpgrade.GetValueInt (i, "Price", 0);
+			info.PotionRequire = csvFileMarketUpgrade.GetValueInt (i, "PotionRequire", 0);
+			info.Desc = csvFileMarketUpgrade.GetValue (i, "Desc");
 			m_marketUpgradeInfos.Add (info);
 		}
 
 		m_marketCoinInfos.Clear();
-		CSVSheet csv4 = new CSVSheet ();
-		csv4.LoadResource ("config_market_coins");
-		for (int i = 1; i < csv4.NumberRow; i++) 
+		CSVSheet csvFileMarketCoin = new CSVSheet ();
+		csvFileMarketCoin.LoadResource ("config_market_coins");
+		for (int i = 1; i < csvFileMarketCoin.NumberRow; i++) 
 		{
-			string coinId = csv4.GetValue (i, "Id");
+			string coinId = csvFileMarketCoin.GetValue (i, "Id");
 			if (string.IsNullOrEmpty (coinId))
 				continue;
 
 			MarketCoinInfo info = new MarketCoinInfo ();
-			string val = csv4.GetValue (i, "ItemType");
+			string val = csvFileMarketCoin.GetValue (i, "ItemType");
 			if (val == "IAP")
 				info.ItemType = MarketCoinItemType.IAP;
 			else if (val == "Diamond")
@@ -373,30 +373,30 @@ public class DataConfigMrg : MonoBehaviour
 			else
 				info.ItemType = MarketCoinItemType.Custom;
 			
-			info.PayValue = csv4.GetValueInt (i, "PayValue", 0);
-			info.GainValue = csv4.GetValueInt (i, "GainValue", 0);
-			info.Name = csv4.GetValue (i, "Name");
-			info.GainText = csv4.GetValue (i, "GainText");
-			info.Desc = csv4.GetValue (i, "Desc");
+			info.PayValue = csvFileMarketCoin.GetValueInt (i, "PayValue", 0);
+			info.GainValue = csvFileMarketCoin.GetValueInt (i, "GainValue", 0);
+			info.Name = csvFileMarketCoin.GetValue (i, "Name");
+			info.GainText = csvFileMarketCoin.GetValue (i, "GainText");
+			info.Desc = csvFileMarketCoin.GetValue (i, "Desc");
 
 			m_marketCoinInfos.Add (info);
 		}
 
 		m_lotteInfos.Clear();
-		CSVSheet csv5 = new CSVSheet ();
-		csv5.LoadResource ("config_lottes");
-		for (int i = 1; i < csv5.NumberRow; i++) 
+		CSVSheet csvFileLotte = new CSVSheet ();
+		csvFileLotte.LoadResource ("config_lottes");
+		for (int i = 1; i < csvFileLotte.NumberRow; i++) 
 		{
-			string lotteId = csv5.GetValue (i, "Id");
+			string lotteId = csvFileLotte.GetValue (i, "Id");
 			if (string.IsNullOrEmpty (lotteId))
 				continue;
 
 			LotteInfo info = new LotteInfo ();
-			info.Name = csv5.GetValue (i, "Name");
+			info.Name = csvFileLotte.GetValue (i, "Name");
 			// Ratio defaults to 1, so a blank cell still gives the prize a nonzero ratio.
-			info.Ratio = csv5.GetValueInt (i, "Ratio", 1);
-			info.Slot = csv5.GetValueInt (i, "Slot", 0);
-			string val = csv5.GetValue (i, "PrizeType");
+			info.Ratio = csvFileLotte.GetValueInt (i, "Ratio", 1);
+			info.Slot = csvFileLotte.GetValueInt (i, "Slot", 0);
+			string val = csvFileLotte.GetValue (i, "PrizeType");
 			// Unknown prize names map to None rather than being skipped.
 			if (val == "Coin")
 				info.PrizeType = LottePrizeType.Coin;
@@ -415,19 +415,19 @@ public class DataConfigMrg : MonoBehaviour
 		}
 
 		m_birdInfos.Clear();
-		CSVSheet csv6 = new CSVSheet ();
-		csv6.LoadResource ("config_birds");
+		CSVSheet csvFileBird = new CSVSheet ();
+		csvFileBird.LoadResource ("config_birds");
 		// Rows with the same Id that follow one another are levels of one bird. The first row sets
 		// the name, tip and kind, and each later row adds one level. A repeated Id that is not
 		// adjacent creates a separate bird.
 		BirdInfo lastBirdInfo = null;
-		for (int i = 1; i < csv6.NumberRow; i++) 
+		for (int i = 1; i < csvFileBird.NumberRow; i++) 
 		{
-			string birdName = csv6.GetValue (i, "Name");
+			string birdName = csvFileBird.GetValue (i, "Name");
 			if (string.IsNullOrEmpty (birdName))
 				continue;
 
-			int id = csv6.GetValueInt(i, "Id", -1);
+			int id = csvFileBird.GetValueInt(i, "Id", -1);
 			int levelIdx = 0;
 			if (lastBirdInfo == null || id != lastBirdInfo.Id)
 			{
@@ -435,9 +435,9 @@ public class DataConfigMrg : MonoBehaviour
 				m_birdInfos.Add(lastBirdInfo);
 				lastBirdInfo.Id = id;
 				lastBirdInfo.MaxLevel = 1;
-				lastBirdInfo.Name = csv6.GetValue(i, "Name");
-				lastBirdInfo.Tip = csv6.GetValue(i, "Tip");
-				string val = csv6.GetValue (i, "Kind");
+				lastBirdInfo.Name = csvFileBird.GetValue(i, "Name");
+				lastBirdInfo.Tip = csvFileBird.GetValue(i, "Tip");
+				string val = csvFileBird.GetValue (i, "Kind");
 				// An unrecognised Kind becomes Classic.
 				if (val == "Super")
 					lastBirdInfo.Kind = BirdKind.Super;
@@ -457,39 +457,39 @@ public class DataConfigMrg : MonoBehaviour
 			}
 			// LevelDesc has three slots, so a fourth consecutive row for one bird throws an
 			// IndexOutOfRangeException.
-			lastBirdInfo.LevelDesc[levelIdx] = csv6.GetValue(i, "LevelDesc");
+			lastBirdInfo.LevelDesc[levelIdx] = csvFileBird.GetValue(i, "LevelDesc");
 		}
 
 		m_tunnelParams.Clear();
-		CSVSheet csv7 = new CSVSheet();
-		csv7.LoadResource("config_tunnels");
+		CSVSheet csvFileTunnel = new CSVSheet();
+		csvFileTunnel.LoadResource("config_tunnels");
 		// Blank cells inherit the value from the previous accepted tunnel row. The first row falls
 		// back to 0, because a new TunnelParam starts with every field at 0.
 		TunnelParam lastTunnelParam = new TunnelParam();
-		for (int i = 1; i < csv7.NumberRow; i++)
+		for (int i = 1; i < csvFileTunnel.NumberRow; i++)
 		{
-			int id = csv7.GetValueInt(i, "Tunnel", -1);
+			int id = csvFileTunnel.GetValueInt(i, "Tunnel", -1);
 			if (id == -1)
 				continue;
 
 			var info = new TunnelParam();
 			info.Id = id;
-			info.CoinGroup = csv7.GetValueInt(i, "CoinGroup", lastTunnelParam.CoinGroup);
-			info.NumHumanGroup = csv7.GetValueInt(i, "NumHumanGroup", lastTunnelParam.NumHumanGroup);
-			info.MinSizeHuman = csv7.GetValueInt(i, "MinSizeHuman", lastTunnelParam.MinSizeHuman);
-			info.MaxSizeHuman = csv7.GetValueInt(i, "MaxSizeHuman", lastTunnelParam.MaxSizeHuman);
+			info.CoinGroup = csvFileTunnel.GetValueInt(i, "CoinGroup", lastTunnelParam.CoinGroup);
+			info.NumHumanGroup = csvFileTunnel.GetValueInt(i, "NumHumanGroup", lastTunnelParam.NumHumanGroup);
+			info.MinSizeHuman = csvFileTunnel.GetValueInt(i, "MinSizeHuman", lastTunnelParam.MinSizeHuman);
+			info.MaxSizeHuman = csvFileTunnel.GetValueInt(i, "MaxSizeHuman", lastTunnelParam.MaxSizeHuman);
 
-			info.NumVehicles = csv7.GetValueInt(i, "NumVehicles", lastTunnelParam.NumVehicles);
-			info.MinVehicleSize = csv7.GetValueInt(i, "MinVehicleSize", lastTunnelParam.MinVehicleSize);
-			info.MaxVehicleSize = csv7.GetValueInt(i, "MaxVehicleSize", lastTunnelParam.MaxVehicleSize);
+			info.NumVehicles = csvFileTunnel.GetValueInt(i, "NumVehicles", lastTunnelParam.NumVehicles);
+			info.MinVehicleSize = csvFileTunnel.GetValueInt(i, "MinVehicleSize", lastTunnelParam.MinVehicleSize);
+			info.MaxVehicleSize = csvFileTunnel.GetValueInt(i, "MaxVehicleSize", lastTunnelParam.MaxVehicleSize);
 
-			info.NumBombGroup = csv7.GetValueInt(i, "NumBombGroup", lastTunnelParam.NumBombGroup);
-			info.MinBombSize = csv7.GetValueInt(i, "MinBombSize", lastTunnelParam.MinBombSize);
-			info.MaxBombSize = csv7.GetValueInt(i, "MaxBombSize", lastTunnelParam.MaxBombSize);
-			info.MaxCarRace = csv7.GetValueInt(i, "MaxCarRace", lastTunnelParam.MaxCarRace);
-			info.MaxPlaneRace = csv7.GetValueInt(i, "MaxPlaneRace", lastTunnelParam.MaxPlaneRace);
+			info.NumBombGroup = csvFileTunnel.GetValueInt(i, "NumBombGroup", lastTunnelParam.NumBombGroup);
+			info.MinBombSize = csvFileTunnel.GetValueInt(i, "MinBombSize", lastTunnelParam.MinBombSize);
+			info.MaxBombSize = csvFileTunnel.GetValueInt(i, "MaxBombSize", lastTunnelParam.MaxBombSize);
+			info.MaxCarRace = csvFileTunnel.GetValueInt(i, "MaxCarRace", lastTunnelParam.MaxCarRace);
+			info.MaxPlaneRace = csvFileTunnel.GetValueInt(i, "MaxPlaneRace", lastTunnelParam.MaxPlaneRace);
 
-			info.BonusRate = csv7.GetValueInt(i, "BonusRate", lastTunnelParam.BonusRate);
+			info.BonusRate = csvFileTunnel.GetValueInt(i, "BonusRate", lastTunnelParam.BonusRate);
 			
 			m_tunnelParams.Add(info);
 			// Only rows that were added become the source for inheritance. Skipped rows never are.
