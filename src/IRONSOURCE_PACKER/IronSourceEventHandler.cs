@@ -72,11 +72,11 @@ namespace IRONSOURCE_PACKER
             Debug.Log("ADS INIT");
         }
 
-        void IronSourceEvents_onRewardedVideoAdShowFailedEvent(IronSourceError obj)
+        void IronSourceEvents_onRewardedVideoAdShowFailedEvent(IronSourceError error)
         {
         }
 
-        void IronSourceEvents_onRewardedVideoAdRewardedEvent(IronSourcePlacement obj)
+        void IronSourceEvents_onRewardedVideoAdRewardedEvent(IronSourcePlacement placement)
         {
             GetReward(Reward_Action.GET_REWARD, m_reward);    
         }
@@ -89,7 +89,7 @@ namespace IRONSOURCE_PACKER
         {
         }
 
-        void RewardedVideoAvailabilityChangedEvent(bool obj)
+        void RewardedVideoAvailabilityChangedEvent(bool available)
         {
         }
 
@@ -108,7 +108,7 @@ namespace IRONSOURCE_PACKER
         {
         }
 
-        void OnIntersialAdLoadFailed(IronSourceError obj)
+        void OnIntersialAdLoadFailed(IronSourceError error)
         {
             IronSource.Agent.loadInterstitial();
 
