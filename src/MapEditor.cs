@@ -619,7 +619,7 @@ public class MapEditor : MonoBehaviour
         // min(6.5, 4.3 * TunnelIdx / 11)). Tunnel 0 gives 3, tunnel 11 gives ceil(7.3) = 8, and
         // from tunnel 17 on the cap gives ceil(9.5) = 10. OnFillLevelObjects and OnGenerateMap use
         // the same formula, so change all three together.
-        int speedWall = Mathf.CeilToInt(3 + Mathf.Min(MAX_DELTA_SPEED, DELTA_SPEED * m_workingLevel.TunnelIdx / 11));
+        int speedWall = Mathf.CeilToInt(BASE_SPEED + Mathf.Min(MAX_DELTA_SPEED, DELTA_SPEED * m_workingLevel.TunnelIdx / 11));
         int lenght = heightMap.Count;
         float sizeScaleX = 1f;
         float posScaleX = 0f;
@@ -743,7 +743,7 @@ public class MapEditor : MonoBehaviour
         }
         m_activeObjects.Clear();
 
-        int speedWall = Mathf.CeilToInt(3 + Mathf.Min(MAX_DELTA_SPEED, DELTA_SPEED * m_workingLevel.TunnelIdx / 11));
+        int speedWall = Mathf.CeilToInt(BASE_SPEED + Mathf.Min(MAX_DELTA_SPEED, DELTA_SPEED * m_workingLevel.TunnelIdx / 11));
         int lenght = m_workingLevel.HeightMap.Length;
         float sizeScaleX = 1f;
 
@@ -849,7 +849,7 @@ public class MapEditor : MonoBehaviour
         m_gameObjectPool.ClearAll();
 
         ZoneParam zone = m_zoneParams[m_workingLevel.ZoneIdx];
-        int speedWall = Mathf.CeilToInt(3 + Mathf.Min(MAX_DELTA_SPEED, DELTA_SPEED * m_workingLevel.TunnelIdx / 11));
+        int speedWall = Mathf.CeilToInt(BASE_SPEED + Mathf.Min(MAX_DELTA_SPEED, DELTA_SPEED * m_workingLevel.TunnelIdx / 11));
         List<int> heightMap = ZoneSpawnHelper.RandomZoneMap(zone, 0, speedWall);
         if (zone.Id == "TRANSITION_GROUND")
         {
