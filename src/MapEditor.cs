@@ -668,13 +668,13 @@ public class MapEditor : MonoBehaviour
                 // after the gap starts, and its height comes from the ground that follows the gap,
                 // lowered by DELTA_SPEED. A gap at the end of the map counts as followed by height
                 // 0.
-                int diffWallPipe = imax - imin;
-                if (diffWallPipe > speedWall)
+                int gapLength = imax - imin;
+                if (gapLength > speedWall)
                 {
-                    int bufferu = 1;
-                    if (speedWall > diffWallPipe + 1)
+                    int bufferWidth = 1;
+                    if (speedWall > gapLength + 1)
                     {
-                        bufferu = UnityEngine.Random.Range(1, 3);
+                        bufferWidth = UnityEngine.Random.Range(1, 3);
                     }
 
                     // Create buffer block
@@ -683,11 +683,11 @@ public class MapEditor : MonoBehaviour
                     go.SetGround(m_skinGrounds[m_currentSkin]);
                     float otherHeight = afterMaxHeight * 1.2f;
                     go.SetMapPos(new Vector2(posScaleX + ((imin + speedWall) * sizeScaleX), otherHeight - DELTA_SPEED));
-                    go.SetSize(new Vector2(sizeScaleX * bufferu, otherHeight - -1f));
-                    diffWallPipe = 0;
-                    go.name = string.Format("GroundBuffer_{0}x{1}", idx, bufferu);
+                    go.SetSize(new Vector2(sizeScaleX * bufferWidth, otherHeight - -1f));
+                    gapLength = 0;
+                    go.name = string.Format("GroundBuffer_{0}x{1}", idx, bufferWidth);
 
-                    imax -= bufferu;
+                    imax -= bufferWidth;
                 }
             }
         }
@@ -966,7 +966,7 @@ public class MapEditor : MonoBehaviour
             {
                 PlacementObjectInfo info = m_workingLevel.PlacementObjects[m_selectingObject];
                 bool changed = false;
-                bool sorted = false;
+                bool needsSort = false;
                 if (Input.GetKeyDown(KeyCode.UpArrow))
                 {
                     // MapY may only be 0 or 1.
@@ -989,7 +989,7 @@ public class MapEditor : MonoBehaviour
                     if (info.MapX > 0)
                     {
                         info.MapX--;
-                        sorted = true;
+                        needsSort = true;
                         changed = true;
                     }
                 }
@@ -999,14 +999,14 @@ public class MapEditor : MonoBehaviour
                     if (info.MapX < m_workingLevel.HeightMap.Length - 2)
                     {
                         info.MapX++;
-                        sorted = true;
+                        needsSort = true;
                         changed = true;
                     }
                 }
 
                 if (changed)
                 {
-                    if (sorted)
+                    if (needsSort)
                     {
                         SortLevelObjects();
                         OnFillLevelObjects();
