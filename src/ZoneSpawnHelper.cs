@@ -67,13 +67,13 @@ public class ZoneSpawnHelper
 		int nx = Mathf.Max(2, x - 2);
 		int nw = Mathf.Min(heightMaps.Count - 1, x + sizeW + 2) - nx;
 
-		bool b1 = !IsInGround(nx, y, nw, heightMaps);
-		bool b2 = IsOverlapOther(nx, y, nw, sizeH, objMatt);
+		bool unevenAround = !IsInGround(nx, y, nw, heightMaps);
+		bool crowdedAround = IsOverlapOther(nx, y, nw, sizeH, objMatt);
 
 		int sc = 100;
-		if (b2)
+		if (crowdedAround)
 			sc /= 2;
-		else if (b1)
+		else if (unevenAround)
 			sc *= 2;
 
 		return sc;
@@ -97,14 +97,14 @@ public class ZoneSpawnHelper
 		int nx = Mathf.Max(4, x - 2);
 		int nw = Mathf.Min(heightMaps.Count - 1, x + sizeW + 2) - nx;
 
-		bool b1 = !IsInGround(nx, y, nw, heightMaps);
-		if (b1)
+		bool unevenAround = !IsInGround(nx, y, nw, heightMaps);
+		if (unevenAround)
 			return 0;
 
-		bool b2 = IsOverlapOther(nx, y, nw, sizeH, objMatt);
+		bool crowdedAround = IsOverlapOther(nx, y, nw, sizeH, objMatt);
 
 		int sc = 100;
-		if (b2)
+		if (crowdedAround)
 			sc /= 2;
 
 		return sc;
@@ -127,10 +127,10 @@ public class ZoneSpawnHelper
 		int nx = Mathf.Max(2, x - 2);
 		int nw = Mathf.Min(heightMaps.Count - 1, x + sizeW + 2) - nx;
 
-		bool b2 = IsOverlapOther(nx, y, nw, sizeH, objMatt);
+		bool crowdedAround = IsOverlapOther(nx, y, nw, sizeH, objMatt);
 
 		int sc = 100;
-		if (b2)
+		if (crowdedAround)
 			sc /= 2;
 
 		return sc;
@@ -616,16 +616,16 @@ public class ZoneSpawnHelper
         {
 			for (int x=0; x <mapLenWidth; x++)
             {
-				int temp = objMatrix[y, x];
+				int objIdx = objMatrix[y, x];
 				// Skips free cells (-1) and 999 span markers, leaving only anchor cells.
-				if (temp < 0 || temp > numObjects)
+				if (objIdx < 0 || objIdx > numObjects)
 					continue;
 
 				PlacementObjectInfo objInfo = new PlacementObjectInfo();
-				objInfo.ObjectType = objType[temp];
-				objInfo.SizeX = objSize[temp].x;
-				objInfo.SizeY = objSize[temp].y;
-				objInfo.Count = objCount[temp];
+				objInfo.ObjectType = objType[objIdx];
+				objInfo.SizeX = objSize[objIdx].x;
+				objInfo.SizeY = objSize[objIdx].y;
+				objInfo.Count = objCount[objIdx];
 				objInfo.MapX = x;
 				objInfo.MapY = y;
 
