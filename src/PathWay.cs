@@ -55,13 +55,13 @@ public class Angle
     /// </summary>
     Angle ShortestAngleTo(Angle other)
     {
-        var _b = other - this;
-        _b.Normalize();
-        if (_b > Math.PI)
+        var turn = other - this;
+        turn.Normalize();
+        if (turn > Math.PI)
         {
-            _b -= (Angle)(2 * Math.PI);
+            turn -= (Angle)(2 * Math.PI);
         }
-        return _b;
+        return turn;
        
     }
 
@@ -99,18 +99,18 @@ public class Angle
         {
             return a1;
         }
-        var _d = a1.ShortestAngleTo(a2);
+        var turn = a1.ShortestAngleTo(a2);
 
-        Angle _a = Math.Abs(step);
+        Angle stepSize = Math.Abs(step);
 
         // Snaps to a2 when the gap is smaller than one step, so it does not overshoot.
-        if(_a - Math.Abs(_d) >0)
+        if(stepSize - Math.Abs(turn) >0)
         {
             return a2;
         }
 
-        if (_d <= 0) return a1 - _a;
-        return a1 + _a;
+        if (turn <= 0) return a1 - stepSize;
+        return a1 + stepSize;
     }
 }
 
@@ -187,10 +187,10 @@ public class PathWay {
     private int m_pointCount;
 
     private List<float> m_lengths = new List<float>();
-    private List<float> m_lengths2 = new List<float>();
+    private List<float> m_endLengths = new List<float>();
 
     public List<Vector2> m_points = new List<Vector2>();
-    private List<Vector2> m_normals = new List<Vector2>();
+    private List<Vector2> m_directions = new List<Vector2>();
 
     public bool m_bSmooth;
     public float m_totalLength;
@@ -198,7 +198,7 @@ public class PathWay {
     }
 
     /// <summary>
-    /// Segment i runs from point i to i+1. m_lengths holds its length and m_lengths2 the distance
+    /// Segment i runs from point i to i+1. m_lengths holds its length and m_endLengths the distance
     /// to its end. Points (0,0),(3,4),(3,10) give 5,6 and 5,11, with a total of 11.
     /// </summary>
     public PathWay(int _pointCount, Vector3[] _points,bool bSmooth) {
@@ -209,13 +209,13 @@ public class PathWay {
         for (int i = 0; i < m_pointCount; i++) {
             m_points.Add(_points[i]);
             if (i > 0) {
-                Vector2 currNormal = (Vector2) (_points[i] - _points [i - 1]);
-                float length = currNormal.magnitude;
+                Vector2 segment = _points[i] - _points [i - 1];
+                float length = segment.magnitude;
                 m_lengths.Add(length);
                 m_totalLength += length;
-                m_lengths2.Add(m_totalLength);
+                m_endLengths.Add(m_totalLength);
                 // A repeated point gives length 0 and a NaN direction.
-                this.m_normals.Add(currNormal / length);
+                this.m_directions.Add(segment / length);
             }
         }
     }
@@ -227,7 +227,7 @@ public class PathWay {
     {
         float d = -1.0f;
         int index = -1;
-        Vector2 pos2 = Vector2.zero;
+        Vector2 closestPos = Vector2.zero;
 
         for(int i=0;i<m_pointCount-1;i++)
         {
@@ -238,17 +238,17 @@ public class PathWay {
             {
                 index = i;
                 d = tmpD;
-                pos2 = tmpPos;
+                closestPos = tmpPos;
             }
         }
 
         // Receives the squared distance to the path, not the distance.
         distance = d;
         if (index == 0)
-            return Vector2.Distance(m_points[0], pos2);
+            return Vector2.Distance(m_points[0], closestPos);
 
 
-        return (m_lengths2[index-1] + Vector2.Distance(m_points[index],pos2));
+        return (m_endLengths[index-1] + Vector2.Distance(m_points[index],closestPos));
     }
 
     /// <summary>
@@ -292,16 +292,16 @@ public class PathWay {
         int index = 0;
         // Stops at the first segment whose end reaches weight. A weight below the total keeps the
         // index in range.
-        while (m_lengths2[index] < weight)
+        while (m_endLengths[index] < weight)
             index++;
 
 
         var w2 = weight;
         if (index > 0)
-            w2 = weight - m_lengths2[index - 1];
+            w2 = weight - m_endLengths[index - 1];
 
         // In the constructor example, weight 7 falls 2 past (3,4) in segment 1, giving (3,6).
-        return m_points[index] + w2 * m_normals[index];
+        return m_points[index] + w2 * m_directions[index];
 
     }
 
@@ -325,14 +325,14 @@ public class PathWay {
         {
         
             index++;
-            if(index >= m_lengths2.Count)
+            if(index >= m_endLengths.Count)
             {
                 return m_points[m_points.Count - 1];
             }
-            if(m_lengths2[index] >= weight)
+            if(m_endLengths[index] >= weight)
             {
                 found = true;
-                weight = m_lengths2[index] + pad;            
+                weight = m_endLengths[index] + pad;            
                 return GetPosFromWeight(weight);
             }
         }
@@ -343,7 +343,7 @@ public class PathWay {
        
 
         if (weight <= 0)
-            return m_normals[0];
+            return m_directions[0];
         if (weight >= m_totalLength)
         {
             return (Vector2.zero);
@@ -351,10 +351,10 @@ public class PathWay {
 
         int index = 0;
         // A weight exactly on a vertex returns the incoming segment's direction.
-        while (m_lengths2[index] < weight)
+        while (m_endLengths[index] < weight)
             index++;
 
-        return m_normals[index];
+        return m_directions[index];
 
     }
 
