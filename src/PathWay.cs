@@ -259,7 +259,7 @@ public class PathWay {
     public float PredictWeight(float curWeight,float time,float speed)
     {
         if (curWeight >= m_pointCount - 1)
-            return (float)curWeight;
+            return curWeight;
 
         int index = (int)curWeight;
         var ratio = curWeight - index;
@@ -271,12 +271,12 @@ public class PathWay {
         }
 
         if (index == m_pointCount - 2)
-            return (float)(m_pointCount-1);
+            return m_pointCount-1;
 
         time -= tLen;
         index++;
 
-        return (float)index + time * speed / m_lengths[index];
+        return index + time * speed / m_lengths[index];
 
     }
 
@@ -320,7 +320,6 @@ public class PathWay {
             int index = -1;
 
     
-            bool found = false;
         while(true)
         {
         
@@ -331,7 +330,6 @@ public class PathWay {
             }
             if(m_endLengths[index] >= weight)
             {
-                found = true;
                 weight = m_endLengths[index] + pad;            
                 return GetPosFromWeight(weight);
             }
