@@ -7,6 +7,6 @@ public class AspectRatioCamera : MonoBehaviour
 	{
 
 		// Fixes a 9:16 portrait ratio (width over height 0.5625) whatever the device screen is.
-		Camera.main.aspect = (float)9 / (float)16;
+		Camera.main.aspect = 9f / 16f;
 	}
 }
