@@ -49,16 +49,16 @@ public class UIHatCoinsShopScrollViewAdapter : GridAdapter<GridParams, HatSlotVi
     // Helper function that creates a new models for the given index
     private HatSlot CreateNewModel(int index)
     {
-        IAPCurrency p = coinHat[index].virtualPrice[0];
+        IAPCurrency price = coinHat[index].virtualPrice[0];
         // hatIndex is the position in the whole HATSHOP group, not in the filtered list.
-        int idx = hatGroup.items.IndexOf(coinHat[index]);
+        int hatIndex = hatGroup.items.IndexOf(coinHat[index]);
 
         var hatModel = new HatSlot
         {
-            currency = p,
+            currency = price,
             hatSprite = coinHat[index].icon,
             hatID = coinHat[index].id,
-            hatIndex = idx
+            hatIndex = hatIndex
         };
 
         return hatModel;

@@ -52,16 +52,16 @@ public class UIHatMissionShopScrollViewAdapter : GridAdapter<GridParams, HatSlot
         // The price comes from the virtualPrice slot at the MISSION enum value.
         int mission = (int)SIS.AbstractPlayerGameData.IAP_TYPE.MISSION;
 
-        IAPCurrency p = missionsHat[index].virtualPrice[mission];
+        IAPCurrency price = missionsHat[index].virtualPrice[mission];
         // hatIndex is the position in the whole HATSHOP group, not in missionsHat.
-        int idx = hatGroup.items.IndexOf(missionsHat[index]);
+        int hatIndex = hatGroup.items.IndexOf(missionsHat[index]);
 
         var hatModel = new HatSlot
         {
-            currency = p,
+            currency = price,
             hatSprite = missionsHat[index].icon,
             hatID = missionsHat[index].id,
-            hatIndex = idx
+            hatIndex = hatIndex
         };
 
         return hatModel;

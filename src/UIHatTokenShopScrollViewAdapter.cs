@@ -48,18 +48,18 @@ public class UIHatTokenShopScrollViewAdapter : GridAdapter<GridParams, HatSlotVi
     HatSlot CreateNewModel(int index) {
         // virtualPrice[1] is the same index used to filter items in InitShop, so every model
         // created here has a positive amount.
-        IAPCurrency hat = tokenHat[index].virtualPrice[1];
+        IAPCurrency price = tokenHat[index].virtualPrice[1];
         // hatIndex is the position in the full HATSHOP list, not in this filtered list. It indexes
         // ownedHats and equippedHats, so both shop grids use the same flags.
         int hatIndex = hatGroup.items.IndexOf(tokenHat[index]);
-        HatSlot m = new HatSlot()
+        HatSlot hatModel = new HatSlot()
         {
-            currency = hat,
+            currency = price,
             hatSprite = tokenHat[index].icon,
             hatID = tokenHat[index].id,
             hatIndex = hatIndex
         };
-        return m;
+        return hatModel;
     }
 
     void InitShop() {

@@ -38,16 +38,16 @@ public class UIHatVideoShopScrollViewAdapter : GridAdapter<GridParams, HatSlotVi
     /// The model index matches videosHat, while hatIndex is the index in the whole HATSHOP list.
     /// </summary>
     HatSlot CreateNewModel(int index) {
-        IAPCurrency hat = videosHat[index].virtualPrice[2];
+        IAPCurrency price = videosHat[index].virtualPrice[2];
         int hatIndex = hatGroup.items.IndexOf(videosHat[index]);
-        HatSlot m = new HatSlot()
+        HatSlot hatModel = new HatSlot()
         {
-            currency = hat,
+            currency = price,
             hatSprite = videosHat[index].icon,
             hatID = videosHat[index].id,
             hatIndex = hatIndex
         };
-        return m;
+        return hatModel;
     }
 
     void InitShop() {

@@ -47,13 +47,13 @@ public class UILeaderBoardScrollViewAdapter : SRIA<LeaderBoardParams, LeaderBoar
         newOrRecycled.UpdateViews(_Params);
     }
     LeaderBoardSlot CreateNewModel(int index) {
-        LeaderBoardSlot m = new LeaderBoardSlot()
+        LeaderBoardSlot model = new LeaderBoardSlot()
         {
             playerRank = currentLeaderBoard[index].PlayerRank,
             playerName = currentLeaderBoard[index].PlayerName,
             playerScore = currentLeaderBoard[index].PlayerScore
         };
-        return m;
+        return model;
     }
 
     /// <summary>

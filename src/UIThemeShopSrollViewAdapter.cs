@@ -74,9 +74,9 @@ public class UIThemeShopSrollViewAdapter : SRIA<ThemeParams, ThemeSlotViewHolder
 
     public void InitShop()
     {
-        var items = IAPManager.GetInstance().IAPs;
+        var groups = IAPManager.GetInstance().IAPs;
         // If no group is named THEMESHOP the list keeps its old data and no rows are rebuilt.
-        themeGroup = items.Find(group => group.name == "THEMESHOP");
+        themeGroup = groups.Find(group => group.name == "THEMESHOP");
         // Cleared before rebuilding so a border is never hidden on a holder from the old rows.
         prevSelectedSlot = null;
         if (themeGroup != null)
