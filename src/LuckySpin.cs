@@ -24,8 +24,8 @@ public class LuckySpin : MonoBehaviour
     /// <summary>
     /// Weights for the slots, total 410; Start turns them into running sums ending at 410.
     /// </summary>
-    readonly int[] RatioPrizeList = new int[8] { 5, 15, 35, 50, 55, 65, 85, 100 };
-    readonly int[] RatioPrizeSum = new int[8];
+    readonly int[] RatioPrizeList = new int[totalPrize] { 5, 15, 35, 50, 55, 65, 85, 100 };
+    readonly int[] RatioPrizeSum = new int[totalPrize];
 
     [SerializeField] private GameObject circleLandscape;
     [SerializeField] private GameObject circlePortrail;
@@ -46,7 +46,7 @@ public class LuckySpin : MonoBehaviour
         fortuneContent = GetComponent<FortuneContent>();
         spinning = false;
         RatioPrizeSum[0] = RatioPrizeList[0];
-        for (int i = 1; i < 8; i++)
+        for (int i = 1; i < totalPrize; i++)
         {
             RatioPrizeSum[i] = RatioPrizeSum[i - 1] + RatioPrizeList[i];
         }
@@ -74,17 +74,16 @@ public class LuckySpin : MonoBehaviour
         btnSpin.StopNormalLoop();
         // The draw is a value from 1 up to the total; the loop below finds the first running sum
         // at or above it. E.g. 18 falls in slot 1, since 18 > 5 but not > 20.
-        int randomPrize = GLRandom.Range(1, RatioPrizeSum[7]);
+        int randomPrize = GLRandom.Range(1, RatioPrizeSum[totalPrize - 1]);
         int prizeIndex = 0;
         for (prizeIndex = 0; randomPrize > RatioPrizeSum[prizeIndex]; prizeIndex++) ;
         // Visual slot is the prize index plus 2; the angle formula and offset place that slot
         // under the pointer.
         int targetslotPlayer = prizeIndex + 2;
-        float zAngle = (targetslotPlayer - 8) * 360 / 8 - 71.25f;
-        int NoR = GLRandom.Range(5, 5);
-        float finalZ = (NoR) * 360 + zAngle;
-        finalZ = 360 * NoR + finalZ;
-        Vector3 rotationDetail = new Vector3(0, 0, finalZ);
+        float zAngle = (targetslotPlayer - totalPrize) * 360 / totalPrize - 71.25f;
+        int turns = GLRandom.Range(5, 5);
+        float finalZ = turns * 360 + zAngle;
+        finalZ = 360 * turns + finalZ;
         spinning = true;
         // Both wheels get the same target angle; only the landscape tween re-enables the button
         // and shows the prize.
