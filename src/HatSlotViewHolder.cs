@@ -82,8 +82,8 @@ public class HatSlotViewHolder : CellViewsHolder {
         // Slots Hat_1 through Hat_12 are made transparent so that no hat shows on the preview
         // until one is tried on. Slots missing from the skeleton are skipped.
         for (int i = 0; i < 12;i++) {
-            string hatslotIndex = "Hat_" + (i+1).ToString();
-            Spine.Slot slot = zombieGraphic.Skeleton.FindSlot(hatslotIndex);
+            string hatSlotName = "Hat_" + (i+1).ToString();
+            Spine.Slot slot = zombieGraphic.Skeleton.FindSlot(hatSlotName);
             if (slot != null) {
                 slot.A = 0;
             }
@@ -159,8 +159,6 @@ public class HatSlotViewHolder : CellViewsHolder {
         // For mission hats, currency.amount holds the quest group id rather than a price.
         bool done = MissionScreen.Instance.DoneGroupQuestById(slot.currency.amount);
         var toGo = MissionScreen.Instance.GroupQuestByID(slot.currency.amount).FindAll(quest => !QuestMgr.Instance.GenerateDetailQuest(quest, 0).IsDone()).Count;
-        var missionNo = Data.currency.amount;
-        var sprite = Data.hatSprite;
         if (done) {
             LocalPlayerProfile.Instance.gameData.ownedHats[hatIndex] = true;
             btnEquip.gameObject.SetActive(true);
@@ -319,8 +317,8 @@ public class HatSlotViewHolder : CellViewsHolder {
             zombieGraphic = GameObject.Find("ZombieGraphic").GetComponent<SkeletonGraphic>();
             zombieGraphic.GetComponent<UIZombieHatAvatar>().WearingHatId = string.Empty;
             for (int i = 0; i < 12; i++) {
-                string hatslotIndex = "Hat_" + (i + 1).ToString();
-                Spine.Slot slot = zombieGraphic.Skeleton.FindSlot(hatslotIndex);
+                string hatSlotName = "Hat_" + (i + 1).ToString();
+                Spine.Slot slot = zombieGraphic.Skeleton.FindSlot(hatSlotName);
                 if (slot != null) {
                     slot.A = 0;
                 }
@@ -328,16 +326,16 @@ public class HatSlotViewHolder : CellViewsHolder {
         }
         var zombieId = zombieGraphic.GetComponent<UIZombieHatAvatar>().ZombieId;
         string hatslot = "Hat_" + zombieId;
-        Spine.Slot m_slot = zombieGraphic.Skeleton.FindSlot(hatslot);
+        Spine.Slot zombieSlot = zombieGraphic.Skeleton.FindSlot(hatslot);
 
         zombieGraphic.GetComponent<UIZombieHatAvatar>().WearingHatId = Data.hatID;
 
         // If the current character has no matching slot, the hat is still recorded as worn but
         // nothing is drawn.
-        if (m_slot != null) {
-            m_slot.A = 1;
+        if (zombieSlot != null) {
+            zombieSlot.A = 1;
             Spine.Attachment attachment = zombieGraphic.Skeleton.GetAttachment(hatslot, Data.hatID);
-            m_slot.Attachment = attachment;
+            zombieSlot.Attachment = attachment;
         }
 
         if (currentSelectedHat != null) {
