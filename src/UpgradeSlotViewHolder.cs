@@ -71,16 +71,16 @@ public class UpgradeSlotViewHolder :  CellViewsHolder
         // (especially many times at the same frame, which may lead to stutters)
         base.CollectViews();
 
-        var rectT = GetViews();
+        var views = GetViews();
         btnShowInfo = root.GetComponent<Button>();
-        selectBorder = rectT.Find("select") as RectTransform;
-        lockUpgrade = rectT.Find("lock") as RectTransform;
-        icon = rectT.Find("icon").GetComponent<Image>();
-        txtName = rectT.Find("lblName").GetComponent<TextMeshProUGUI>();
+        selectBorder = views.Find("select") as RectTransform;
+        lockUpgrade = views.Find("lock") as RectTransform;
+        icon = views.Find("icon").GetComponent<Image>();
+        txtName = views.Find("lblName").GetComponent<TextMeshProUGUI>();
 
         // CollectViews expects children named select, lock, icon, lblName and arrowAnim under
         // Views; a missing one throws here.
-        arrowAnim = rectT.Find("arrowAnim").gameObject;
+        arrowAnim = views.Find("arrowAnim").gameObject;
         
 
         selectBorder.gameObject.SetActive(false);
@@ -216,7 +216,7 @@ public class UpgradeSlotViewHolder :  CellViewsHolder
             {
                 // A zero condition ends the list: all condition images are hidden and the loop
                 // stops.
-                if((int)conditions[i] != 0){
+                if(conditions[i] != TypeConditionIndex.None){
                     Sprite sprite = UpgradeConfig.instance.FindSpriteOfCondition(conditions[i]);
                     conditionImgs_Potrait[i].sprite = sprite;
                     conditionImgs_Landscape[i].sprite = sprite;
