@@ -97,7 +97,6 @@ public class BoostControl : MonoBehaviour
                 }
             }
             currentBoost.isRunBoost = true;
-            int lastBoost = currentBoost.boost;
             // Runs when the time reaches zero. Only the first button is shown again. SaveBoost
             // runs while time is 0, so it stores CurrentBoost 0 and TimeBoost 0 before
             // currentBoost is cleared.

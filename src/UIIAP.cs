@@ -33,8 +33,7 @@ public class UIIAP : MonoBehaviour {
         // The button sprites and text colours are assigned by child order, so textColor and
         // btnSprite need at least as many entries as there are IAPItems.
         if (btnSprite.Length > 0 && items.Length > 0) {
-            int i = items.Length;
-            for (int j = 0; j < i; j++) {
+            for (int j = 0; j < items.Length; j++) {
                 items[j].buyButton.GetComponent<Image>().sprite = btnSprite[j];
                 items[j].title.color = textColor[j];
                 // The fourth item is the free ad pack, so its price label is hidden.
