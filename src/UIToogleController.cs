@@ -97,14 +97,14 @@ public class UIToogleController : MonoBehaviour
 
         // Cursor travel is half the free width less the margin, e.g. width 200, cursor 80, offset
         // 10 gives 50; on is at +50 and off at -50.
-        var offeset = baseWidth * 0.5f - controlWidth * 0.5f - controlOffsetX;
+        var offset = baseWidth * 0.5f - controlWidth * 0.5f - controlOffsetX;
 
         if (currentDirect == 0)
         {
             // The direction flips immediately, but the saved setting and audio change only when
             // the slide finishes.
             currentDirect = 1;
-            controlCursor.DOAnchorPosX(offeset, animatedDuration, true)
+            controlCursor.DOAnchorPosX(offset, animatedDuration, true)
                 .SetEase(Ease.InOutBack)
                 .onComplete = () =>
                 {
@@ -144,7 +144,7 @@ public class UIToogleController : MonoBehaviour
         else
         {
             currentDirect = 0;
-            controlCursor.DOAnchorPosX(-offeset, animatedDuration, true)
+            controlCursor.DOAnchorPosX(-offset, animatedDuration, true)
                 .SetEase(Ease.InOutBack)
                 .onComplete = () =>
                 {
