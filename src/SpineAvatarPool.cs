@@ -87,9 +87,9 @@ public class SpineAvatarPool : MonoBehaviour
     /// </summary>
     public void Init()
     {
-        foreach (Transform obj in transform)
+        foreach (Transform child in transform)
         {
-            obj.gameObject.SetActive(false);
+            child.gameObject.SetActive(false);
         }
         var loadedSamples = samples;
     }
@@ -100,7 +100,7 @@ public class SpineAvatarPool : MonoBehaviour
     /// </summary>
     public void ClearAll()
     {
-        m_pools.RemoveAll(obj => obj.gameObject == null);
+        m_pools.RemoveAll(spineInfo => spineInfo.gameObject == null);
         foreach (var spineInfo in m_pools)
         {
             spineInfo.gameObject.SetActive(false);
@@ -130,7 +130,7 @@ public class SpineAvatarPool : MonoBehaviour
         }
 
         int iIndex = -1;
-        m_pools.RemoveAll(obj => obj.gameObject == null);
+        m_pools.RemoveAll(spineInfo => spineInfo.gameObject == null);
         for (int i = 0; i < m_pools.Count; i++)
         {
             if (!m_pools[i].gameObject.activeSelf)
@@ -169,19 +169,19 @@ public class SpineAvatarPool : MonoBehaviour
     /// </summary>
     void Update()
     {
-        m_pools.RemoveAll(obj => obj.gameObject == null);
-        foreach (var obj in m_pools)
+        m_pools.RemoveAll(spineInfo => spineInfo.gameObject == null);
+        foreach (var spineInfo in m_pools)
         {
-            bool bActiveAll = obj.gameObject.activeSelf;
+            bool bActiveAll = spineInfo.gameObject.activeSelf;
 
-            if (obj.skeletonAnimation.transform.parent != null && bActiveAll)
-                bActiveAll = obj.skeletonAnimation.transform.parent.gameObject.activeSelf;
+            if (spineInfo.skeletonAnimation.transform.parent != null && bActiveAll)
+                bActiveAll = spineInfo.skeletonAnimation.transform.parent.gameObject.activeSelf;
 
-            if (obj.bInUsed && !bActiveAll)
+            if (spineInfo.bInUsed && !bActiveAll)
             {
-                obj.gameObject.SetActive(false);
-                obj.skeletonAnimation.transform.SetParent(m_unsedHolder, false);
-                obj.bInUsed = false;
+                spineInfo.gameObject.SetActive(false);
+                spineInfo.skeletonAnimation.transform.SetParent(m_unsedHolder, false);
+                spineInfo.bInUsed = false;
             }
         }
     }
