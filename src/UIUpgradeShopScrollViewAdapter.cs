@@ -97,7 +97,7 @@ public class UIUpgradeShopScrollViewAdapter : GridAdapter<GridParams, UpgradeSlo
         // itemIndex is the position in the whole group, not in the filtered list; upgrade config,
         // bought flags and market info are all indexed by it.
         int itemIndex = upgradeGroup.items.IndexOf(filterIAPItem[index]);
-        UpgradeSlot instance = new UpgradeSlot
+        UpgradeSlot model = new UpgradeSlot
         {
             itemIndex = itemIndex,
             currency = priceItem,
@@ -107,7 +107,7 @@ public class UIUpgradeShopScrollViewAdapter : GridAdapter<GridParams, UpgradeSlo
             description = filterIAPItem[index].description
         };
 
-        return instance;
+        return model;
     }
 
     private void InitShop()
