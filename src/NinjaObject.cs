@@ -29,8 +29,8 @@ public class NinjaObject : ZombieObject
 			// under 100.
 			if (Gameplay.Instance.GetBonusLevel(BonusType.Ninja) >= 1)
 			{
-				int num = GLRandom.Range(1, 100);
-				if (num < 100)
+				int roll = GLRandom.Range(1, 100);
+				if (roll < 100)
 				{
 					this.radarObject.gameObject.SetActive(true);
 				}
@@ -49,27 +49,27 @@ public class NinjaObject : ZombieObject
 		{
 			return;
 		}
-		bool flag = false;
-		bool flag2 = false;
-		BaseObject component = coll.gameObject.GetComponent<BaseObject>();
-		if (component != null)
+		bool inLeftSide = false;
+		bool inTopSide = false;
+		BaseObject otherObj = coll.gameObject.GetComponent<BaseObject>();
+		if (otherObj != null)
 		{
-			flag = base.IsInLeftSide(component);
-			flag2 = base.IsInTopSide(component);
+			inLeftSide = base.IsInLeftSide(otherObj);
+			inTopSide = base.IsInTopSide(otherObj);
 		}
 		// On landing from the left the jump velocity is cleared so the zombie doesn't slide along
 		// the ground.
 		if (coll.gameObject.tag == "Ground")
 		{
-			if (this.m_bJumping && flag)
+			if (this.m_bJumping && inLeftSide)
 			{
 				this.rigidbody2D.velocity = Vector2.zero;
 			}
 		}
 		else if (coll.gameObject.tag == "Human")
 		{
-			HumanObject component2 = coll.gameObject.GetComponent<HumanObject>();
-			component2.Kill(null);
+			HumanObject human = coll.gameObject.GetComponent<HumanObject>();
+			human.Kill(null);
 			base.PlayAnim("Collide", false, new Spine.AnimationState.TrackEntryDelegate(this.OnAnimDone));
 			QuestMgr.Instance.SignalAction("eat_civilian", new object[]
 			{
@@ -83,47 +83,47 @@ public class NinjaObject : ZombieObject
 		{
 			if (coll.contacts.Length > 0)
 			{
-				VehicleObject component3 = coll.gameObject.GetComponent<VehicleObject>();
+				VehicleObject vehicle = coll.gameObject.GetComponent<VehicleObject>();
 				// Roof contact is reported before the side check, so landing on top counts even
 				// when no hit follows.
-				if (flag2)
+				if (inTopSide)
 				{
-					component3.SignalHasAnythingOnRoof();
+					vehicle.SignalHasAnythingOnRoof();
 				}
 				// Vehicles are only hit from the left side, meaning head-on contact while running.
-				if (flag)
+				if (inLeftSide)
 				{
 					if (Gameplay.Instance.GetBonusLevel(BonusType.Ninja) >= 2)
 					{
 						base.PlayAnim("Level3", false, new Spine.AnimationState.TrackEntryDelegate(this.OnAnimDone));
-						component3.CutToPiecesByNinja(base.rectTransform);
+						vehicle.CutToPiecesByNinja(base.rectTransform);
 						QuestMgr.Instance.SignalAction("cut_object", new object[]
 						{
 							"ninja"
 						});
 						QuestMgr.Instance.SignalAction("ninja_destroy");
 					}
-					else if (component3.OnHit(this.m_unitId, null))
+					else if (vehicle.OnHit(this.m_unitId, null))
 					{
 						QuestMgr.Instance.SignalAction("flip_vehicle", new object[]
 						{
-							(int)component3.vehicleType,
+							(int)vehicle.vehicleType,
 							"ninja",
 							Gameplay.Instance.zoneIdx
 						});
-						if (component3.vehicleType == VehicleType.BIKE)
+						if (vehicle.vehicleType == VehicleType.BIKE)
 						{
 							LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_VEHICLE, null, BonusType.Ninja);
 						}
-						else if (component3.vehicleType == VehicleType.CAR)
+						else if (vehicle.vehicleType == VehicleType.CAR)
 						{
 							LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_CAR, null, BonusType.Ninja);
 						}
-						else if (component3.vehicleType == VehicleType.BUS)
+						else if (vehicle.vehicleType == VehicleType.BUS)
 						{
 							LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_BUS, null, BonusType.Ninja);
 						}
-						else if (component3.vehicleType == VehicleType.TANK)
+						else if (vehicle.vehicleType == VehicleType.TANK)
 						{
 							LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_TANK, null, BonusType.Ninja);
 						}
@@ -136,12 +136,12 @@ public class NinjaObject : ZombieObject
 		{
 			if (coll.contacts.Length > 0)
 			{
-				MovingCar component4 = coll.gameObject.GetComponent<MovingCar>();
-				if (flag2)
+				MovingCar movingCar = coll.gameObject.GetComponent<MovingCar>();
+				if (inTopSide)
 				{
-					component4.SignalHasAnythingOnRoof();
+					movingCar.SignalHasAnythingOnRoof();
 				}
-				if (flag)
+				if (inLeftSide)
 				{
 					// A coin roll on a moving car turns it into a diamond pickup instead of a hit,
 					// whatever the bonus level.
@@ -150,7 +150,7 @@ public class NinjaObject : ZombieObject
 						if (Gameplay.Instance.GetBonusLevel(BonusType.Ninja) >= 2)
 						{
 							base.PlayAnim("Level3", false, new Spine.AnimationState.TrackEntryDelegate(this.OnAnimDone));
-							component4.CutToPiecesByNinja();
+							movingCar.CutToPiecesByNinja();
 							SFXManager.instance.PlaySound(TypeSound.Slash_Car_4);
 							QuestMgr.Instance.SignalAction("cut_object", new object[]
 							{
@@ -159,28 +159,28 @@ public class NinjaObject : ZombieObject
 						}
 						else
 						{
-							component4.HitByPlayer();
+							movingCar.HitByPlayer();
 							SFXManager.instance.PlaySound(TypeSound.Death_Zombie_Bonus_Ninja);
 							SFXManager.instance.PlaySound(TypeSound.Exp_Car_4);
-							if (component4.Car_ID < 3)
+							if (movingCar.Car_ID < 3)
 							{
 								LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_VEHICLE, null, BonusType.Ninja);
 							}
-							else if (component4.Car_ID < 5)
+							else if (movingCar.Car_ID < 5)
 							{
 								LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_CAR, null, BonusType.Ninja);
 							}
-							else if (component4.Car_ID < 7)
+							else if (movingCar.Car_ID < 7)
 							{
 								LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_BUS, null, BonusType.Ninja);
 							}
-							else if (component4.Car_ID < 9)
+							else if (movingCar.Car_ID < 9)
 							{
 								LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_TANK, null, BonusType.Ninja);
 							}
 							// Below bonus level 2 the ninja flips the car but dies doing it, with
 							// the helicopter getting its own death reason.
-							base.DieWithReason((!component4.isHelicopter) ? DeathReason.Car : DeathReason.Helicopter);
+							base.DieWithReason((!movingCar.isHelicopter) ? DeathReason.Car : DeathReason.Helicopter);
 						}
 					}
 					else
@@ -194,7 +194,7 @@ public class NinjaObject : ZombieObject
 		}
 		else if (coll.gameObject.tag == "Bomb")
 		{
-			bool flag3 = false;
+			bool cutByNinja = false;
 			if (!Gameplay.Instance.RandomCoinBomb())
 			{
 				if (Gameplay.Instance.GetBonusLevel(BonusType.Ninja) >= 1)
@@ -210,7 +210,7 @@ public class NinjaObject : ZombieObject
 					{
 						"ninja"
 					});
-					flag3 = true;
+					cutByNinja = true;
 					LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_DESTROY_BOMB, 0, BonusType.Ninja);
 				}
 				else
@@ -226,21 +226,21 @@ public class NinjaObject : ZombieObject
 			}
 			// Cut bombs go through CutByNinja; every other outcome, coin included, still explodes
 			// the bomb.
-			if (!flag3)
+			if (!cutByNinja)
 			{
 				coll.gameObject.GetComponent<BombObject>().Explosion();
 			}
 		}
-		if (this.isJumping && component != null)
+		if (this.isJumping && otherObj != null)
 		{
-			bool flag4 = false;
+			bool isBottomJump = false;
 			// Touching the top within 0.1 seconds of the jump start is the takeoff itself and
 			// doesn't end the jump.
-			if (flag2 && this.m_jumpTime < 0.1f)
+			if (inTopSide && this.m_jumpTime < 0.1f)
 			{
-				flag4 = true;
+				isBottomJump = true;
 			}
-			if (this.isJumping && !flag4)
+			if (this.isJumping && !isBottomJump)
 			{
 				Vector2 velocity = this.rigidbody2D.velocity;
 				// Caps the upward speed at 360 before the jump is resolved against the object it
@@ -251,9 +251,9 @@ public class NinjaObject : ZombieObject
 				}
 				this.rigidbody2D.velocity = velocity;
 			}
-			if (!flag4)
+			if (!isBottomJump)
 			{
-				base.SolveLiftJump(component);
+				base.SolveLiftJump(otherObj);
 				base.EndJump();
 			}
 		}
@@ -276,11 +276,11 @@ public class NinjaObject : ZombieObject
 			this.m_releaseJumpTime = this.m_jumpTime * 1.1f;
 			return true;
 		}
-		bool flag = Gameplay.Instance.IsInGround(this.rectTransform.anchoredPosition, this.rectTransform.rect.width / 2f);
-		bool flag2 = false;
+		bool onGround = Gameplay.Instance.IsInGround(this.rectTransform.anchoredPosition, this.rectTransform.rect.width / 2f);
+		bool doubleJump = false;
 		// In the air with the double jump spent, no new jump starts; the return value tells
 		// whether the press was used.
-		if (this.isSpawnDone && !flag && !this.m_bCanAirJump)
+		if (this.isSpawnDone && !onGround && !this.m_bCanAirJump)
 		{
 			return !this.m_canKeepJump;
 		}
@@ -288,7 +288,7 @@ public class NinjaObject : ZombieObject
 		{
 			// A jump begun on the ground arms the air jump; one begun in the air disarms it,
 			// allowing at most two.
-			this.m_bCanAirJump = flag;
+			this.m_bCanAirJump = onGround;
 			if (this.isJumping && this.isLeader)
 			{
 				QuestMgr.Instance.SignalAction("ninja_x2jump");
@@ -307,7 +307,7 @@ public class NinjaObject : ZombieObject
 				{
 					SFXManager.instance.PlaySound(TypeSound.Ninja_Double_Jump);
 				}
-				flag2 = true;
+				doubleJump = true;
 				this.PlayLongJumpAnim();
 			}
 			this.m_canKeepJump = true;
@@ -316,7 +316,7 @@ public class NinjaObject : ZombieObject
 			this.isJumping = true;
 			this.m_jumpTime = 0f;
 			this.m_beginJumpY = this.m_mapPos.y;
-			if (!flag2)
+			if (!doubleJump)
 			{
 				if (this.isLeaderInList || this.isLaster)
 				{
@@ -343,14 +343,14 @@ public class NinjaObject : ZombieObject
 		if (this.m_bJumping && dtTime > 0.01f)
 		{
 			this.m_jumpTime += dtTime;
-			float num = this.m_jumpTime;
-			// The arc lasts d seconds with peak height num2/4 at d/2; e.g. release 0.01 gives d
+			float t = this.m_jumpTime;
+			// The arc lasts d seconds with peak height arcScale/4 at d/2; e.g. release 0.01 gives d
 			// 0.61 and a ground-jump peak of 3 x 0.61 / 4, about 0.46 units.
 			float d = 0.6f + this.m_releaseJumpTime;
-			float num2 = (float)((!this.m_bCanAirJump) ? 3 : 5) * d;
-			float num3 = this.m_beginJumpY + num2 * (0.25f - (num / d - 0.5f) * (num / d - 0.5f));
+			float arcScale = ((!this.m_bCanAirJump) ? 3 : 5) * d;
+			float newY = this.m_beginJumpY + arcScale * (0.25f - (t / d - 0.5f) * (t / d - 0.5f));
 			Vector2 velocity = this.rigidbody2D.velocity;
-			velocity.y = (num3 - this.m_mapPos.y) / dtTime * Gameplay.Instance.GameUnitScaled;
+			velocity.y = (newY - this.m_mapPos.y) / dtTime * Gameplay.Instance.GameUnitScaled;
 			this.rigidbody2D.velocity = velocity;
 		}
 		// Position follows the rigidbody velocity converted back to map units, so gravityScale 0
