@@ -194,15 +194,15 @@ public class DragonObject : ZombieObject
 
         if (isJumping && baseObject != null)
         {            
-            bool bEnableLift = false;
+            bool isBottomJump = false;
             // Touching the top of an object within 0.1s of takeoff lets the jump continue, as a
             // lift-off.
             if (bInTopSide && m_jumpTime < 0.1f)
             {
-                bEnableLift = true;
+                isBottomJump = true;
             }
 
-            if (isJumping && !bEnableLift)
+            if (isJumping && !isBottomJump)
             {
                 Vector2 vel = rigidbody2D.velocity;
                 // Upward speed is capped at 360 before the jump ends against an object.
@@ -212,7 +212,7 @@ public class DragonObject : ZombieObject
                 }
                 rigidbody2D.velocity = vel;
             }
-            if (!bEnableLift)
+            if (!isBottomJump)
             {
                 SolveLiftJump(baseObject);
                 EndJump();

@@ -267,13 +267,13 @@ public class GiantZObject : BasePlayerObject
 
         if (isJumping && baseObject != null)
         {
-            bool bEnableLift = false;
+            bool isBottomJump = false;
             if (bInTopSide && m_jumpTime < 0.1F)
             {
-                bEnableLift = true;
+                isBottomJump = true;
             }
    
-            if (isJumping && !bEnableLift)
+            if (isJumping && !isBottomJump)
             {
                 Vector2 vel = rigidbody2D.velocity;
                 if (vel.y > 360)
@@ -282,7 +282,7 @@ public class GiantZObject : BasePlayerObject
                 }
                 rigidbody2D.velocity = vel;
             }
-            if (!bEnableLift)
+            if (!isBottomJump)
             {
                 SolveLiftJump(baseObject);
                 EndJump();

@@ -150,15 +150,15 @@ public class GoldZObject : ZombieObject
 
         if (isJumping && pObj != null)
         {
-            bool bIsMaxJump = false;
+            bool isBottomJump = false;
             // A top landing within the first 0.1 s of a jump is treated as still rising, so the
             // jump is kept and not ended.
             if (bInTopSide && m_jumpTime < 0.1f)
             {
-                bIsMaxJump = true;
+                isBottomJump = true;
             }
 
-            if (isJumping && !bIsMaxJump)
+            if (isJumping && !isBottomJump)
             {
                 Vector2 velocity = this.GetComponent<Rigidbody2D>().velocity;
                 // Upward speed is capped at 360 so a lift off an obstacle cannot launch the zombie
@@ -170,7 +170,7 @@ public class GoldZObject : ZombieObject
                 this.GetComponent<Rigidbody2D>().velocity = velocity;
             }
 
-            if (!bIsMaxJump)
+            if (!isBottomJump)
             {
                 SolveLiftJump(pObj);
                 EndJump();
