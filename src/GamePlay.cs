@@ -1321,19 +1321,19 @@ public class Gameplay : MonoBehaviour
             {
                 UIZoneData targetZoneData = zoneDataConfig[m_zoneIdx];
 
-                UIZoneData.Tunnel_Config convert = targetZoneData.tunnelConfig;
+                UIZoneData.Tunnel_Config tunnelConfig = targetZoneData.tunnelConfig;
 
                 // If no level set matches the computed tunnel key, the largest numeric key in the
                 // zone's table is used instead. A key that fails to parse counts as 0.
-                if (!convert.ContainsKey(key))
+                if (!tunnelConfig.ContainsKey(key))
                 {
-                    var _setCount = convert.Count;
+                    var _setCount = tunnelConfig.Count;
                     var _setMaxKey = int.MinValue;
                     var parsedResult = 0;
 
                     for (int i = 0; i < _setCount; i++)
                     {
-                        Int32.TryParse(convert.ElementAt(i).Key, out parsedResult);
+                        Int32.TryParse(tunnelConfig.ElementAt(i).Key, out parsedResult);
                         if (parsedResult > _setMaxKey)
                         {
                             _setMaxKey = parsedResult;
@@ -1342,7 +1342,7 @@ public class Gameplay : MonoBehaviour
                     key = _setMaxKey.ToString();
                 }
 
-                var listPostfix = convert[key].ToList();
+                var listPostfix = tunnelConfig[key].ToList();
                 var _index = GLRandom.Range(0, listPostfix.Count);
                 postFix = listPostfix[_index];
             }
@@ -1485,10 +1485,10 @@ public class Gameplay : MonoBehaviour
                 // up again inside the same gap.
                 if (sizeX > nextMoveX)
                 {
-                    int holl = 1;
+                    int platformWidth = 1;
                     if (nextMoveX > sizeX + 1)
                     {
-                        holl = GLRandom.Range(1, 3);
+                        platformWidth = GLRandom.Range(1, 3);
                     }
                     var last = 0;
                     if (i > 0)
@@ -1497,14 +1497,14 @@ public class Gameplay : MonoBehaviour
                     }
                     PlacementObjectInfo info = new PlacementObjectInfo();
                     info.ObjectType = ObjectType.Ground;
-                    info.SizeX = holl;
+                    info.SizeX = platformWidth;
                     info.SizeY = 2.2f;
                     info.Count = 1;
                     info.MapX = (int)(i + nextMoveX);
                     info.MapY = -4 + last;
                     m_workingLevelConfig.PlacementObjects.Add(info);
 
-                    j = (int)(i + nextMoveX + holl);
+                    j = (int)(i + nextMoveX + platformWidth);
                 }
             }
             // Only the first column of a gap starts a hole. When scanning resumes mid-gap after a
@@ -1673,7 +1673,7 @@ public class Gameplay : MonoBehaviour
         List<PlacementObjectInfo> placementObjectLayer = m_workingLevelConfig.PlacementObjects;
         // While only the UFO is on screen with no horde, bombs and racing vehicles in this slice
         // are skipped and marked placed, so they never appear.
-        bool hasBonusObject = m_ufoObject.gameObject.activeSelf && GetHeadZombie() == null;
+        bool ufoWithoutHorde = m_ufoObject.gameObject.activeSelf && GetHeadZombie() == null;
         for (int i = 0; i < placementObjectLayer.Count; ++i)
         {
             if (placementObjectLayer[i].MapX < m_levelSubStep || placementObjectLayer[i].MapX > (m_levelSubStep + subStepLen))
@@ -1772,7 +1772,7 @@ public class Gameplay : MonoBehaviour
             }
             else if (objectType == ObjectType.Bomb)
             {
-                if (hasBonusObject)
+                if (ufoWithoutHorde)
                 {
                     continue;
                 }
@@ -1793,7 +1793,7 @@ public class Gameplay : MonoBehaviour
             }
             else if (objectType == ObjectType.CarRace)
             {
-                if (hasBonusObject)
+                if (ufoWithoutHorde)
                 {
                     continue;
                 }
@@ -1805,7 +1805,7 @@ public class Gameplay : MonoBehaviour
             }
             else if (objectType == ObjectType.PlaneRace)
             {
-                if (hasBonusObject)
+                if (ufoWithoutHorde)
                 {
                     continue;
                 }
@@ -1863,8 +1863,8 @@ public class Gameplay : MonoBehaviour
     public void OnTapDown(int touchId, Vector2 toughPos)
     {
 
-        Boolean boolCheck = RectTransformUtility.RectangleContainsScreenPoint(btnPause.GetComponent<RectTransform>(), Input.mousePosition);
-        if (boolCheck)
+        Boolean onPauseButton = RectTransformUtility.RectangleContainsScreenPoint(btnPause.GetComponent<RectTransform>(), Input.mousePosition);
+        if (onPauseButton)
         {
             return;
         }
@@ -1894,7 +1894,7 @@ public class Gameplay : MonoBehaviour
         {
             return 3;
         }
-        float adp = 3;
+        float speed = 3;
         if (m_realTunnelIdx > 0)
         {
             if (m_activeMaps.Count > 1)
@@ -1902,20 +1902,20 @@ public class Gameplay : MonoBehaviour
                 // Speed rises with each tunnel reached, capped at 3 + 6.5 = 9.5 before any motor
                 // offset. With 4 active maps and tunnel 2, the extra is 4.3 * 0.5 * 2 / 3 ≈ 1.43,
                 // giving about 4.43.
-                adp = 3 + Mathf.Min(MAX_DELTA_SPEED
+                speed = 3 + Mathf.Min(MAX_DELTA_SPEED
                     , DELTA_SPEED * themeFactor * m_realTunnelIdx / (m_activeMaps.Count - 1));
             }
             else
             {
-                adp = 3 + Mathf.Min(MAX_DELTA_SPEED
+                speed = 3 + Mathf.Min(MAX_DELTA_SPEED
                     , DELTA_SPEED * themeFactor * m_realTunnelIdx);
             }
 
             // The motor boost only affects the running speed. Level layout, which uses the next
             // speed, ignores it.
-            adp += increaseSpeedOffset;
+            speed += increaseSpeedOffset;
         }
-        return adp;
+        return speed;
     }
 
     /// <summary>
@@ -1929,21 +1929,21 @@ public class Gameplay : MonoBehaviour
             return 3;
         }
 
-        float adp = 3f;
+        float speed = 3f;
         if (m_tunnelIdx > 0)
         {
             if (m_activeMaps.Count > 1)
             {
-                adp = 3 + Mathf.Min(MAX_DELTA_SPEED
+                speed = 3 + Mathf.Min(MAX_DELTA_SPEED
                 , DELTA_SPEED * themeFactor * m_tunnelIdx / (m_activeMaps.Count - 1));
             }
             else
             {
-                adp = 3 + Mathf.Min(MAX_DELTA_SPEED
+                speed = 3 + Mathf.Min(MAX_DELTA_SPEED
                     , DELTA_SPEED * themeFactor * m_tunnelIdx);
             }
         }
-        return adp;
+        return speed;
     }
 
     public float MaxChop
@@ -2074,18 +2074,18 @@ public class Gameplay : MonoBehaviour
         m_currentController.ChopX(dt);
 
         float toMoveWeight = 0;
-        BasePlayerObject leask = m_currentController.GetHeadZombie();
+        BasePlayerObject leader = m_currentController.GetHeadZombie();
 
         // The world scrolls by the leader's x, which holds the leader near map x 0. With no
         // leader, the UFO drives the scroll, but only once it has moved right of 0.
-        if (leask != null)
+        if (leader != null)
         {
-            toMoveWeight = leask.mapPos.x;
+            toMoveWeight = leader.mapPos.x;
 
-            m_lastLeaderInfo = leask.gameObject.name;
-            m_lastLeaderInfo += string.Format("\nmapPos: {0}", leask.mapPos);
-            m_lastLeaderInfo += string.Format("\nisJumping: {0}", leask.isJumping);
-            m_lastLeaderInfo += string.Format("\nvelocity: {0}", leask.rigidbody2D.velocity);
+            m_lastLeaderInfo = leader.gameObject.name;
+            m_lastLeaderInfo += string.Format("\nmapPos: {0}", leader.mapPos);
+            m_lastLeaderInfo += string.Format("\nisJumping: {0}", leader.isJumping);
+            m_lastLeaderInfo += string.Format("\nvelocity: {0}", leader.rigidbody2D.velocity);
         }
         else if (m_ufoObject.gameObject.activeSelf)
         {
@@ -3157,16 +3157,16 @@ public class Gameplay : MonoBehaviour
         GameObjectPreloader.QueryAllActivated(ref m_activeObjects);
         foreach (BaseObject o in m_activeObjects)
         {
-            Rigidbody2D b2 = o.GetComponent<Rigidbody2D>();
-            if (b2 != null)
+            Rigidbody2D body = o.GetComponent<Rigidbody2D>();
+            if (body != null)
             {
                 if (isPause)
                 {
-                    b2.bodyType = RigidbodyType2D.Static;
+                    body.bodyType = RigidbodyType2D.Static;
                 }
                 else
                 {
-                    b2.bodyType = RigidbodyType2D.Dynamic;
+                    body.bodyType = RigidbodyType2D.Dynamic;
                 }
             }
         }
@@ -3265,27 +3265,27 @@ public class Gameplay : MonoBehaviour
     public void ChangeTheme()
     {
         Debug.Log("Change Theme");
-        bool[] battle_ownThemes = LocalPlayerProfile.Instance.gameData.ownThemes;
+        bool[] ownThemes = LocalPlayerProfile.Instance.gameData.ownThemes;
 
-        int val = currentThemeBackgroundIndex + 1;
-        bool checksum = false;
-        if (val < battle_ownThemes.Length)
+        int themeIdx = currentThemeBackgroundIndex + 1;
+        bool found = false;
+        if (themeIdx < ownThemes.Length)
         {
-            for (int i = val; i < battle_ownThemes.Length; i++)
+            for (int i = themeIdx; i < ownThemes.Length; i++)
             {
-                if (battle_ownThemes[i])
+                if (ownThemes[i])
                 {
-                    val = i;
-                    checksum = true;
+                    themeIdx = i;
+                    found = true;
                     break;
                 }
             }
         }
-        if (!checksum)
+        if (!found)
         {
-            val = 0;
+            themeIdx = 0;
         }
-        currentThemeBackgroundIndex = val;
+        currentThemeBackgroundIndex = themeIdx;
         GetTheme();
     }
 
@@ -3341,27 +3341,27 @@ public class Gameplay : MonoBehaviour
             m_gameStatisticData.m_tunnelShortJump = 0;
             m_gameStatisticData.m_tunnelDustbin = 0;
 
-            bool[] battle_ownThemes = LocalPlayerProfile.Instance.gameData.ownThemes;
+            bool[] ownThemes = LocalPlayerProfile.Instance.gameData.ownThemes;
 
-            int val = currentThemeGroundTileIndex + 1;
-            bool checksum = false;
-            if (val < battle_ownThemes.Length)
+            int themeIdx = currentThemeGroundTileIndex + 1;
+            bool found = false;
+            if (themeIdx < ownThemes.Length)
             {
-                for (int i = val; i < battle_ownThemes.Length; i++)
+                for (int i = themeIdx; i < ownThemes.Length; i++)
                 {
-                    if (battle_ownThemes[i])
+                    if (ownThemes[i])
                     {
-                        val = i;
-                        checksum = true;
+                        themeIdx = i;
+                        found = true;
                         break;
                     }
                 }
             }
-            if (!checksum)
+            if (!found)
             {
-                val = 0;
+                themeIdx = 0;
             }
-            currentThemeGroundTileIndex = val;
+            currentThemeGroundTileIndex = themeIdx;
 
         }
     }
@@ -3497,49 +3497,49 @@ public class Gameplay : MonoBehaviour
             return;
         }
 
-        int zombleCountBonus = 1;
-        zombleCountBonus += m_bonusLevels[(int)(BonusType.None)] + 1;
+        int zombieCount = 1;
+        zombieCount += m_bonusLevels[(int)(BonusType.None)] + 1;
 
 
         // bonus zombie
         int slotBirdLevel = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(4);
         if (slotBirdLevel == 2)
         {
-            zombleCountBonus++;
+            zombieCount++;
         }
 
         int slotBirdLevel2 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(14);
         if (slotBirdLevel2 >= 1)
         {
-            zombleCountBonus += 2 + slotBirdLevel2;
+            zombieCount += 2 + slotBirdLevel2;
         }
 
         int slotBirdLevel5 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(20);
         if (slotBirdLevel5 == 2)
         {
-            zombleCountBonus += 5;
+            zombieCount += 5;
         }
 
         if (m_markStarterItems[1])
         { // bonus zombie
-            zombleCountBonus *= 2;
+            zombieCount *= 2;
         }
         if (m_bTutorialMode)
         {
-            zombleCountBonus = 1;
+            zombieCount = 1;
         }
 
         // debug layer
         if (m_debugLayer != null && m_debugLayer.GetInitZom() != -1)
         {
-            zombleCountBonus = m_debugLayer.GetInitZom();
+            zombieCount = m_debugLayer.GetInitZom();
         }
 
         m_currentController.Clear();
         m_initZombieList.Clear();
-        m_currentController.Setup(zombleCountBonus, Vector2.zero);
+        m_currentController.Setup(zombieCount, Vector2.zero);
         // The starting horde counts toward the collected total.
-        m_brainCollected = zombleCountBonus;
+        m_brainCollected = zombieCount;
         m_brainCollectedText.text = string.Format("{0}", m_brainCollected);
     }
 
@@ -3624,13 +3624,13 @@ public class Gameplay : MonoBehaviour
 
         BoostControl.instance.SetVisiblePanelStatus(true);
 
-        bool checkBoolResultShowed = UIManager.GetUiElements("Result", "MontersRun")[0].isVisible;
+        bool resultShowed = UIManager.GetUiElements("Result", "MontersRun")[0].isVisible;
 
 
         MissionManager.instance.CheckFinishAllMission();
         MissionManager.instance.CheckNotify();
 
-        if (!checkBoolResultShowed)
+        if (!resultShowed)
         {
             UIManager.ShowUiElement("MainMenu", "MontersRun");
         }
