@@ -85,7 +85,6 @@ public class BalloonController : ZombieController
     public override float ChopX(float dtTime)
     {
         int headZombieId = GetHeadZombieIdx();
-        bool isPolicePursue = false;
         //calc X Position from head Zombie
         if (headZombieId != -1)
         {

@@ -1150,7 +1150,6 @@ public class Gameplay : MonoBehaviour
     /// </summary>
     private List<int> GenerateTutorialMap()
     {
-        float ZOZ = 1;
         List<int> heightMap = new List<int>();
         if (m_tutorialStep == 2)
         {
@@ -1453,7 +1452,6 @@ public class Gameplay : MonoBehaviour
         // stand on it.
         m_workingLevelConfig.PlacementObjects = new List<PlacementObjectInfo>();
         int len = heightMap.Count;
-        float unitSize = 1;
         // The height map is walked as runs of equal heights. For example, [0,0,-1,-1,-1,2] gives
         // ground at column 0 with width 2, a hole at column 2 with width 3, and ground at column 5
         // with width 1. At the end of each pass, i jumps to j, the first column of the next run.
@@ -1657,11 +1655,6 @@ public class Gameplay : MonoBehaviour
         // Placement MapX values count from the start of the chunk. Subtracting the columns already
         // streamed makes spawn positions relative to the current view edge.
         initDist -= m_levelSubStep;
-        int moveXTmp = 2;
-        if (!m_bTutorialMode)
-        {
-            moveXTmp = (int)(GetNextMoveXSpeed());
-        }
         List<int> heightMap = m_workingLevelConfig.GetHeightMap();
 
         int remainLen = heightMap.Count - m_levelSubStep;
@@ -1755,7 +1748,6 @@ public class Gameplay : MonoBehaviour
             {
                 int skinId = count;
                 // Vehicle prefabs are keyed from 1, while skin ids start at 0.
-                string assetKey = "VehicleObject_" + (skinId + 1);
                 var vo = SpawnVehicleObject(skinId + 1);
            
                 vo.SetMapPos(objectMapPos);
