@@ -172,7 +172,7 @@ public class BalloonObject : ZombieObject {
     /// <summary>
     /// Probes a tenth of a game unit below for ground or obstacles.
     /// </summary>
-    bool IsHtttedDown() {
+    bool IsBlockedBelow() {
         RaycastHit2D hit2d = Physics2D.Raycast(transform.position, Vector3.down, Gameplay.Instance.GameUnitScaled * 0.1f, LayerMask.GetMask("Ground", "Obstacle"));
         if (hit2d.collider != null)
             return true;
@@ -241,7 +241,7 @@ public class BalloonObject : ZombieObject {
 
         // When something is just below, downward motion is cancelled and prevYPos is frozen so no
         // direction sound fires while resting.
-        if (IsHtttedDown()) {
+        if (IsBlockedBelow()) {
             if (vel.y < 0)
                 vel.y = 0;
             if (m_jumpTime < range)

@@ -5,7 +5,7 @@ public class BonusObject : BaseObject {
     /// <summary>
     /// Random is the default until SetDropBonus sets a specific type.
     /// </summary>
-    BonusType m_randomBonus = BonusType.Random;
+    BonusType m_dropBonus = BonusType.Random;
     void Start() {
         if (skeletonAnimation) {
             skeletonAnimation.enabled = false;
@@ -13,7 +13,7 @@ public class BonusObject : BaseObject {
     }
 
     public void SetDropBonus(BonusType bonusType) {
-        m_randomBonus = bonusType;
+        m_dropBonus = bonusType;
     }
 
     public void OnTriggerEnter2D(Collider2D other) {
@@ -23,8 +23,8 @@ public class BonusObject : BaseObject {
             gameObject.SetActive(false);
             QuestMgr.Instance.SignalAction("collect_bonus");
             Gameplay.Instance.StatisticBonus();
-            Gameplay.Instance.OnGainBonus(m_randomBonus);
-            LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_COLLECT_BONUS, null, m_randomBonus);
+            Gameplay.Instance.OnGainBonus(m_dropBonus);
+            LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_COLLECT_BONUS, null, m_dropBonus);
         }
     }
 

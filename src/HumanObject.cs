@@ -23,7 +23,7 @@ public class HumanObject : BaseObject
 
 	private CircleCollider2D m_circleCollider2D;
 
-	public CircleCollider2D boxCollider2D
+	public CircleCollider2D circleCollider2D
 	{
 		get
 		{
@@ -159,7 +159,7 @@ public class HumanObject : BaseObject
 			m_helpPanel.SetActive(rand < 80);
 			m_helpText.SetActive(rand < 80);
 		}
-		boxCollider2D.enabled = !isVehicleHuman;
+		circleCollider2D.enabled = !isVehicleHuman;
 		
 		currentAvatar = gameObject.GetComponentInChildren<SkeletonAnimation>();
 		if (currentAvatar != null)
@@ -220,7 +220,7 @@ public class HumanObject : BaseObject
 		m_starToFly = false;
 		m_deathFactor = 0f;
 		
-		boxCollider2D.enabled = false;
+		circleCollider2D.enabled = false;
 		m_helpPanel.SetActive(false);
 		m_helpText.SetActive(false);
 		m_collideEffect.SetActive(true);
@@ -267,7 +267,7 @@ public class HumanObject : BaseObject
 		m_bAlive = false;
 		m_starToFly = false;
 		m_deathFactor = 0f;
-		boxCollider2D.enabled = false;
+		circleCollider2D.enabled = false;
 		m_helpPanel.SetActive(false);
 		m_helpText.SetActive(false);
 		m_isKillByTornado = true;
@@ -312,7 +312,7 @@ public class HumanObject : BaseObject
 		m_bHasCarAccident = true;
 		m_starToFly = false;
 		m_deathFactor = 0f;
-		boxCollider2D.enabled = false;
+		circleCollider2D.enabled = false;
 		playerAttacking = attacker;
 		m_helpPanel.SetActive(false);
 		m_helpText.SetActive(false);
@@ -352,7 +352,7 @@ public class HumanObject : BaseObject
 		m_bHasCarAccident = true;
 		m_starToFly = false;
 		m_deathFactor = 0f;
-		boxCollider2D.enabled = false;
+		circleCollider2D.enabled = false;
 		m_helpPanel.SetActive(false);
 		m_helpText.SetActive(false);
 		
@@ -381,7 +381,7 @@ public class HumanObject : BaseObject
 		m_bHasCarAccident = true;
 		m_starToFly = false;
 		m_deathFactor = 0f;
-		boxCollider2D.enabled = false;
+		circleCollider2D.enabled = false;
 		m_helpPanel.SetActive(false);
 		m_helpText.SetActive(false);
 
@@ -412,7 +412,7 @@ public class HumanObject : BaseObject
 		// still spawns at the ghost's position.
 		m_isKillByTornado = true;
 		m_bHasCarAccident = true;
-		boxCollider2D.enabled = false;
+		circleCollider2D.enabled = false;
 		m_helpPanel.SetActive(false);
 		m_helpText.SetActive(false);
 		m_tornadoCauseDeath = ghost;
@@ -442,7 +442,7 @@ public class HumanObject : BaseObject
 		m_bHasCarAccident = true;
 		m_starToFly = false;
 		m_deathFactor = 0f;
-		boxCollider2D.enabled = false;
+		circleCollider2D.enabled = false;
 		m_helpPanel.SetActive(false);
 		m_helpText.SetActive(false);
 		
