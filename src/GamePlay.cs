@@ -640,7 +640,7 @@ public class Gameplay : MonoBehaviour
     /// If no count is given, the bird carries 1 + (horde upgrade level + 1) members. Level -1 gives
     /// 1, level 3 gives 5.
     /// </summary>
-    public bool OnReborn(int birdReborn = -1, bool bInvisible = true)
+    public bool OnReborn(int birdReborn = -1, bool bVisible = true)
     {
 
         if (birdReborn == -1)
@@ -672,7 +672,7 @@ public class Gameplay : MonoBehaviour
         m_objectHolder.anchoredPosition = new Vector2(m_centerX, m_shakeY);
 
         m_bEnded = false;
-        m_ufoObject.Setup(birdReborn, 1, bInvisible);
+        m_ufoObject.Setup(birdReborn, 1, bVisible);
         m_ufoObject.SetMapPos(new Vector2(-3, 2.5f));
 
         // Clears hazards from the next stretch so the reborn horde does not die on landing.

@@ -33,14 +33,14 @@ public class UFOObject : BaseObject
 
     }
 
-	public void Setup(int zomPerSpawn, int spawnCount, bool bInvisible = true)
+	public void Setup(int zomPerSpawn, int spawnCount, bool bVisible = true)
 	{
 		gameObject.SetActive (true);
 		m_zomPerSpawn = zomPerSpawn;
 		m_spawnCount = spawnCount;
 		m_timeFactor = 1;
-		// Despite the name, true enables the graphic; passing false hides the saucer.
-		skeletonGraphic.enabled = bInvisible;
+		// True enables the graphic; passing false hides the saucer.
+		skeletonGraphic.enabled = bVisible;
 	}
 
 	void Move(float dtTime)
