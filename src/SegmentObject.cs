@@ -56,7 +56,7 @@ public class SegmentObject : BaseObject
 
         // Tiles split the width evenly: a 6-unit segment of 3 tiles gives tiles 240 pixels wide at
         // x 0, 240, 480.
-        float w = (float)rectTransform.sizeDelta.x / (float)TileList.Count;
+        float w = rectTransform.sizeDelta.x / TileList.Count;
         for(int i = 0; i < TileList.Count; i++)
         {
             TileList[i].size = new Vector2(w, rectTransform.sizeDelta.y);

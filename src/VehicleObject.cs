@@ -267,7 +267,7 @@ public class VehicleObject : BaseObject
 			hobject.KillByFlipCarAndTornado (tornado);
 		}
 
-        if((int) m_vehicleType == 0)
+        if(m_vehicleType == VehicleType.DUST_BIN)
         {
             SFXManager.instance.PlaySound(TypeSound.Exp_Car_2);
             LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_VEHICLE, null, BonusType.Tsunami);
@@ -309,7 +309,7 @@ public class VehicleObject : BaseObject
 			hobject.KillByGiantzFlame ();
 		}
 
-        if ((int)m_vehicleType == 0)
+        if (m_vehicleType == VehicleType.DUST_BIN)
         {
             SFXManager.instance.PlaySound(TypeSound.Flame_Car_2);
             LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_VEHICLE, null, BonusType.GiantZ);
@@ -336,7 +336,7 @@ public class VehicleObject : BaseObject
 	/// </summary>
 	public void FlipByQuarterback()
 	{
-        if ((int)m_vehicleType == 0)
+        if (m_vehicleType == VehicleType.DUST_BIN)
         {
             SFXManager.instance.PlaySound(TypeSound.Exp_Car_2);
             LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_VEHICLE, null, BonusType.Quarterback);
@@ -371,7 +371,7 @@ public class VehicleObject : BaseObject
             hobject.KillByFlipCar(ninja);
         }
 
-        if ((int)m_vehicleType == 0)
+        if (m_vehicleType == VehicleType.DUST_BIN)
         {
             SFXManager.instance.PlaySound(TypeSound.Slash_Car_2);
             LocalStatisticsTracker.Instance.TriggerAction(LocalStatisticsTracker.COLLECT_ACTION.INGAME_FLIP_VEHICLE, null, BonusType.Ninja);
@@ -407,7 +407,7 @@ public class VehicleObject : BaseObject
 			hobject.KillByGhostAndFlipCar (ghost);
 		}
 
-        if ((int)m_vehicleType == 0)
+        if (m_vehicleType == VehicleType.DUST_BIN)
         {
             Gameplay.Instance.StatisticDustbins();
             SFXManager.instance.PlaySound(TypeSound.Flip_Car_2);
