@@ -121,14 +121,14 @@ public class BalloonController : ZombieController
                 else
                 {
                     //phat hien lao dao thi loi nhu jump
-                    bool isForce = false;
+                    bool isHanging = false;
                     if (m_zombies[i].isJumping)
                     {
                         // Still mid-jump with speed under 0.01 counts as hanging, so the balloon
                         // is pushed down.
-                        isForce = m_zombies[i].rigidbody2D.velocity.sqrMagnitude < 0.0001f;
+                        isHanging = m_zombies[i].rigidbody2D.velocity.sqrMagnitude < 0.0001f;
                     }
-                    if (isForce)
+                    if (isHanging)
                     {
                         //Cam giac la loi an toan hon
                         m_zombies[i].rigidbody2D.velocity = new Vector2(0, -Gameplay.Instance.GameUnitScaled);

@@ -187,12 +187,12 @@ public class DragonController : ZombieController {
 					else
 					{
 						//phat hien lao dao thi loi nhu jump
-						bool isForce = false;
+						bool isHanging = false;
 						if(m_zombies[i].isJumping)
 						{
-							isForce = m_zombies[i].rigidbody2D.velocity.sqrMagnitude < 0.0001f;
+							isHanging = m_zombies[i].rigidbody2D.velocity.sqrMagnitude < 0.0001f;
 						}
-						if(isForce)
+						if(isHanging)
 						{
 							//force go down
 							m_zombies[i].rigidbody2D.velocity = new Vector2(0, -Gameplay.Instance.GameUnitScaled);

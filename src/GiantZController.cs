@@ -95,12 +95,12 @@ public class GiantZController : BaseController {
 		} else {
 			//phat hien lao dao thi loi nhu jump
 
-                bool isForce = false;
+                bool isHanging = false;
                 if (m_giantZObject.isJumping) {
-                    isForce = m_giantZObject.rigidbody2D.velocity.sqrMagnitude < 0.0001f;
+                    isHanging = m_giantZObject.rigidbody2D.velocity.sqrMagnitude < 0.0001f;
                 }
 
-                if (isForce) {
+                if (isHanging) {
                     //force go down
                     m_giantZObject.rigidbody2D.velocity = new Vector2 (0, -Gameplay.Instance.GameUnitScaled);
                 } else {

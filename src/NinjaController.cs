@@ -28,9 +28,9 @@ public class NinjaController : ZombieController {
         }
         
         //-- Get new unitId.
-        bool[] idAvail = new bool[m_zombieAlignX.Length];
+        bool[] idTaken = new bool[m_zombieAlignX.Length];
         for(int i = 0; i < m_zombies.Length; i++) {
-            idAvail[i] = false;
+            idTaken[i] = false;
         }
 
         for(int i = 0; i < m_zombies.Length; i++) {
@@ -38,12 +38,12 @@ public class NinjaController : ZombieController {
                 continue;
             }
 
-            idAvail[m_zombies[i].unitId] = true;
+            idTaken[m_zombies[i].unitId] = true;
         }
 
         int nextUnitId = -1;
-        for(int i = 0; i < idAvail.Length; i++) {
-            if(idAvail[i] == false) {
+        for(int i = 0; i < idTaken.Length; i++) {
+            if(idTaken[i] == false) {
                 nextUnitId = i;
                 break;
             }

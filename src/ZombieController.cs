@@ -101,9 +101,9 @@ public class ZombieController : BaseController {
         }
         
         //-- Get new unitId.
-        bool[] idAvail = new bool[m_zombieAlignX.Length];
+        bool[] idTaken = new bool[m_zombieAlignX.Length];
         for(int i = 0; i < m_zombies.Length; i++) {
-            idAvail[i] = false;
+            idTaken[i] = false;
         }
 
         for(int i = 0; i < m_zombies.Length; i++) {
@@ -111,13 +111,13 @@ public class ZombieController : BaseController {
                 continue;
             }
 
-            // unitId must stay below 100, since idAvail has one entry per alignment slot.
-            idAvail[m_zombies[i].unitId] = true;
+            // unitId must stay below 100, since idTaken has one entry per alignment slot.
+            idTaken[m_zombies[i].unitId] = true;
         }
 
         int nextUnitId = -1;
-        for(int i = 0; i < idAvail.Length; i++) {
-            if(idAvail[i] == false) {
+        for(int i = 0; i < idTaken.Length; i++) {
+            if(idTaken[i] == false) {
                 nextUnitId = i;
                 break;
             }
@@ -348,12 +348,12 @@ public class ZombieController : BaseController {
             // Example: a limit of 10 leaves 8 middle voices; with 40 members the divisor is 40/8 =
             // 5, so every fifth middle member keeps its sound.
             int maxZombieHasSound = SFXManager.instance.maxMultiSoundJump - 2;
-            int valueZombieNeedDeactiveMuti = (Gameplay.Instance.CountZombie() / maxZombieHasSound);
+            int soundStride = (Gameplay.Instance.CountZombie() / maxZombieHasSound);
         
             for(int i = 0; i < listMinusHeaderAndLast.Count; ++i){   
-                if(listMinusHeaderAndLast[i] != null && i % valueZombieNeedDeactiveMuti == 0)
+                if(listMinusHeaderAndLast[i] != null && i % soundStride == 0)
                     listMinusHeaderAndLast[i].isAllowPlaySound = true;
-                else if(listMinusHeaderAndLast[i] != null && i % valueZombieNeedDeactiveMuti != 0)
+                else if(listMinusHeaderAndLast[i] != null && i % soundStride != 0)
                     listMinusHeaderAndLast[i].isAllowPlaySound = false;
 
             }
@@ -434,13 +434,13 @@ public class ZombieController : BaseController {
                 }
                 else {
                     
-                    bool jointZombie = false;
+                    bool isHanging = false;
                     if(m_zombies[i].isJumping) {
                         // A jumping member with almost no velocity gets pushed down instead of
                         // pulled forward.
-                        jointZombie = m_zombies[i].rigidbody2D.velocity.sqrMagnitude < 0.0001f;
+                        isHanging = m_zombies[i].rigidbody2D.velocity.sqrMagnitude < 0.0001f;
                     }
-                    if(jointZombie) {
+                    if(isHanging) {
                         m_zombies[i].rigidbody2D.velocity = new Vector2(0, - Gameplay.Instance.GameUnitScaled);
                     }
                     else {
