@@ -361,10 +361,10 @@ public class Gameplay : MonoBehaviour
             int level = -1;
             for (int j = 0; j < 4; j++)
             {
-                bool is_increase = false;
+                bool bought = false;
                 MarketUpgradeInfo skillInfo = DataConfigMrg.Instance.marketUpgradeInfos[beginIdx + j];
-                is_increase = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[beginIdx + j];
-                if(is_increase)
+                bought = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[beginIdx + j];
+                if(bought)
                 {
                     level = j;
                 }
@@ -2844,9 +2844,9 @@ public class Gameplay : MonoBehaviour
         OnGainBonus(BonusType.None);
     }
 
-    public void GainDiamon(int val, int groupId = -1)
+    public void GainDiamon(int amount, int groupId = -1)
     {
-        m_goldCollected += val;
+        m_goldCollected += amount;
         m_goldCollectedText.text = string.Format("{0}", m_goldCollected);
         QuestMgr.Instance.SignalAction("collect_coin");
     }
@@ -2946,8 +2946,8 @@ public class Gameplay : MonoBehaviour
         {
             return false;
         }
-        int lookVal = GLRandom.Range(0, 101);
-        return lookVal <= probCrash;
+        int roll = GLRandom.Range(0, 101);
+        return roll <= probCrash;
     }
 
     /// <summary>
@@ -3002,8 +3002,8 @@ public class Gameplay : MonoBehaviour
         {
             return false;
         }
-        int lookVal = GLRandom.Range(0, 101);
-        return lookVal <= probCrash;
+        int roll = GLRandom.Range(0, 101);
+        return roll <= probCrash;
         
     }
 
@@ -3102,8 +3102,8 @@ public class Gameplay : MonoBehaviour
                 birdBornPercent = 100;
             }
             {
-                int passVal = GLRandom.Range(0, 101);
-                if (passVal <= birdBornPercent)
+                int roll = GLRandom.Range(0, 101);
+                if (roll <= birdBornPercent)
                 {
                     ret += levelBorn;
                 }
@@ -3128,8 +3128,8 @@ public class Gameplay : MonoBehaviour
                 levelBorn = 3;
             }
             {
-                int passVal = GLRandom.Range(0, 101);
-                if (passVal <= birdBornPercent)
+                int roll = GLRandom.Range(0, 101);
+                if (roll <= birdBornPercent)
                 {
                     ret += levelBorn;
                 }
@@ -3455,9 +3455,9 @@ public class Gameplay : MonoBehaviour
         int level = -1;
         for (int i = 0; i < 4; i++)
         {
-            bool is_increase = false;
-            is_increase = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[beginIdx + i];
-            if (is_increase)
+            bool bought = false;
+            bought = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[beginIdx + i];
+            if (bought)
             {
                 level = i;
             }
