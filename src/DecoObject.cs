@@ -16,7 +16,7 @@ public class DecoObject : MonoBehaviour {
     [SerializeField]
     private LAYER layerType;
 
-    float eslapedTime;
+    float scrolledDistance;
 
     float speedOffset;
 
@@ -41,7 +41,7 @@ public class DecoObject : MonoBehaviour {
     void FixedUpdate() {
         // Stopping play resets the offset, so scenery snaps back to its start.
         if (!Gameplay.Instance.IsPlaying) {
-            eslapedTime = 0;
+            scrolledDistance = 0;
             return;
         }
 
@@ -49,9 +49,9 @@ public class DecoObject : MonoBehaviour {
         // change alters only how fast scenery moves on.
         float moveSpeed = Gameplay.Instance.GetCurrenMoveXSpeed() * speedOffset * 120f;
 
-        eslapedTime += Time.deltaTime * moveSpeed;
+        scrolledDistance += Time.deltaTime * moveSpeed;
 
-        float moveOffset = eslapedTime;
+        float moveOffset = scrolledDistance;
 
         rectTransform.anchoredPosition = startPosition + Vector2.left * moveOffset;
 

@@ -136,7 +136,7 @@ public class DiamondObject : BaseObject
 	/// Absorbed coins always pay 1, and the perfect bonus is not multiplied by a boost, unlike
 	/// collection by touch.
 	/// </summary>
-	public void AbsorbByPlayer(RectTransform playerPos){
+	public void AbsorbByPlayer(RectTransform playerTransform){
 		if(HasGone) {
 			return;
 		}
@@ -156,9 +156,9 @@ public class DiamondObject : BaseObject
 		}
 
 		Vector2 curPos = rectTransform.anchoredPosition;
-		Vector2 destPos = playerPos.anchoredPosition;
+		Vector2 destPos = playerTransform.anchoredPosition;
 
-		Vector3 destPosMap = playerPos.transform.position;
+		Vector3 destPosMap = playerTransform.transform.position;
 	    // The coin flies in world space to the player. The +1 popup appears only after the shrink
 	    // ends, so it spawns at the coin's final position.
 	    transform.DOMove (destPosMap, 0.5f);

@@ -8,12 +8,12 @@ using UnityEngine;
 /// </summary>
 public class GiantZ_Lv1_Flame : MonoBehaviour
 {
-	int dameCount = 0;
+	int hitCount = 0;
 
 	// Use this for initialization
 	void Start ()
 	{
-		dameCount = Random.Range (1, 6); //count = 1 dame, count = 2 : 2dame... etc
+		hitCount = Random.Range (1, 6); //count = 1 dame, count = 2 : 2dame... etc
 	}
 
 	void OnTriggerEnter2D (Collider2D collision)
@@ -23,7 +23,7 @@ public class GiantZ_Lv1_Flame : MonoBehaviour
 
         // Rolled again on every contact. The int Random.Range excludes its upper bound, so a car
         // takes 1 to 5 hits; a roll of 3 means three OnHit calls.
-        dameCount = Random.Range (1, 6);
+        hitCount = Random.Range (1, 6);
 		if (collision.CompareTag ("Human")) {
 			HumanObject humanOb = collision.gameObject.GetComponent<HumanObject> ();
             humanOb.OnFire();
@@ -34,11 +34,11 @@ public class GiantZ_Lv1_Flame : MonoBehaviour
 
             VehicleObject vehicleOb = collision.gameObject.GetComponent<VehicleObject> ();
 			vehicleOb.BurnOnFlame ();
-			for (int i = 0; i < dameCount; i++) {
-				int addDam = Gamelogic.Extensions.GLRandom.Range (1, int.MaxValue);
+			for (int i = 0; i < hitCount; i++) {
+				int hitId = Gamelogic.Extensions.GLRandom.Range (1, int.MaxValue);
 				// OnHit is checked after every single hit, and the car flips whenever it returns
 				// true.
-				if (vehicleOb.OnHit (addDam, null))
+				if (vehicleOb.OnHit (hitId, null))
 					vehicleOb.FlipByGiantZFlame ();
 			}
 

@@ -182,8 +182,8 @@ public class MovingCar : BaseObject
 			{
 				// Starts driving once the head zombie is more than 0.5 units past the car's left
 				// edge; e.g. car at x 10 with size 2 starts when the zombie passes x 8.5.
-				float num = m_mapPos.x - m_mapSize.x - headZombie.mapPos.x;
-				if (num < -0.5f)
+				float gap = m_mapPos.x - m_mapSize.x - headZombie.mapPos.x;
+				if (gap < -0.5f)
 				{
 					// The velocity is set in scaled units here, while the else branch below moves
 					// the car by hand at 0.6 of the run speed from its map position, so the body's
@@ -276,16 +276,16 @@ public class MovingCar : BaseObject
 		// numberOfMovingCarDestroy is not raised.
 		base.gameObject.SetActive(false);
 		AnimationFxManager.Instance.CreateNewAnimationFx("goldenObject", base.transform.position);
-		int num = 0;
+		int goldAmount = 0;
 		if (car_ID < 3)
 		{
 			// Range upper bounds are exclusive as with the other GLRandom calls, so ordinary cars
 			// drop 8 to 10 gold and others 12 to 14.
-			num = GLRandom.Range(8, 11);
+			goldAmount = GLRandom.Range(8, 11);
 		}
 		else
 		{
-			num = GLRandom.Range(12, 15);
+			goldAmount = GLRandom.Range(12, 15);
 		}
 		if (car_ID < 3)
 		{
@@ -306,7 +306,7 @@ public class MovingCar : BaseObject
 		Vector2 pos = mapPos;
 		// The gold group spawns one unit to the right of the car's position.
 		pos.x += 1f;
-		Gameplay.Instance.CreateGoldGroup(3, pos, num);
+		Gameplay.Instance.CreateGoldGroup(3, pos, goldAmount);
 	}
 
 	public void FlipByTornado(RectTransform tornado)

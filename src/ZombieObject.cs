@@ -475,11 +475,11 @@ public class ZombieObject : BasePlayerObject
                 return;
         }
 
-        var ras = currentAvatar.AnimationState.SetAnimation(0, animName, bLoop);
+        var trackEntry = currentAvatar.AnimationState.SetAnimation(0, animName, bLoop);
 
         if (onCompleteCallBack != null)
         {
-            ras.Complete += onCompleteCallBack;
+            trackEntry.Complete += onCompleteCallBack;
         }
 
     }
@@ -521,24 +521,24 @@ public class ZombieObject : BasePlayerObject
     /// </summary>
     public void WearAHat()
     {
-        string idx = Gameplay.Instance.EquippedHatIdx.Find((item) => !Gameplay.Instance.WearingHatId.Contains(item));
-        if (idx != null)
+        string hatId = Gameplay.Instance.EquippedHatIdx.Find((item) => !Gameplay.Instance.WearingHatId.Contains(item));
+        if (hatId != null)
         {
-            Gameplay.Instance.WearingHatId.Add(idx);
+            Gameplay.Instance.WearingHatId.Add(hatId);
 
             string hatSlot = "Hat_" + m_zoombieID;
             Slot slot = currentAvatar.Skeleton.FindSlot(hatSlot) as Slot;
             if (slot != null)
             {
                 slot.A = 1;
-                var attachment = currentAvatar.Skeleton.GetAttachment(hatSlot, idx) as Attachment;
+                var attachment = currentAvatar.Skeleton.GetAttachment(hatSlot, hatId) as Attachment;
                 slot.Attachment = attachment;
 
                 this.wearingHatSlot = slot;
                 this.wearingHatAttachment = attachment;
             }
 
-            this.WearingHatId = idx;
+            this.WearingHatId = hatId;
         }
         else
         {
