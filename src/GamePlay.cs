@@ -2900,110 +2900,110 @@ public class Gameplay : MonoBehaviour
     /// </summary>
     public bool RandomCoinCar()
     {
-        int banPos = 100;
+        int hazardChance = 100;
         if (m_markStarterItems[4])
         {
-            banPos = banPos * 00 / 100;
+            hazardChance = hazardChance * 00 / 100;
         }
         var levelVal = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(3);
         if (levelVal == 1)
         {
-            banPos = banPos * 95 / 100;
+            hazardChance = hazardChance * 95 / 100;
         }
         else if (levelVal == 2)
         {
-            banPos = banPos * 92 / 100;
+            hazardChance = hazardChance * 92 / 100;
         }
         else if (levelVal == 3)
         {
-            banPos = banPos * 90 / 100;
+            hazardChance = hazardChance * 90 / 100;
         }
 
 
         var levelValT2 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(17);
         if (levelValT2 == 1)
         {
-            banPos = banPos * 88 / 100;
+            hazardChance = hazardChance * 88 / 100;
         }
         else if (levelValT2 == 2)
         {
-            banPos = banPos * 84 / 100;
+            hazardChance = hazardChance * 84 / 100;
         }
         else if (levelValT2 == 3)
         {
-            banPos = banPos * 80 / 100;
+            hazardChance = hazardChance * 80 / 100;
         }
 
         var slotBirdLevel5 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(21);
         if (slotBirdLevel5 >= 1)
         {
-            banPos = banPos * 80 / 100;
+            hazardChance = hazardChance * 80 / 100;
         }
 
-        int probCrash = 100 - banPos;
+        int coinChance = 100 - hazardChance;
 
-        if (probCrash <= 0)
+        if (coinChance <= 0)
         {
             return false;
         }
         int roll = GLRandom.Range(0, 101);
-        return roll <= probCrash;
+        return roll <= coinChance;
     }
 
     /// <summary>
-    /// Each modifier shrinks banPos by a percentage, using integer math at each step. The chance is
-    /// then 100 - banPos. Bird 2 at level 2 (92) followed by bird 16 at level 3 gives 92*80/100 =
-    /// 73, so the threshold is 27.
+    /// Each modifier shrinks hazardChance by a percentage, using integer math at each step. The
+    /// chance is then 100 - hazardChance. Bird 2 at level 2 (92) followed by bird 16 at level 3 gives
+    /// 92*80/100 = 73, so the threshold is 27.
     /// </summary>
     public bool RandomCoinBomb()
     {
-        int banPos = 100;
+        int hazardChance = 100;
         if (m_markStarterItems[3])
         {
-            banPos = banPos * 80 / 100;
+            hazardChance = hazardChance * 80 / 100;
         }
         var levelVal = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(2);
         if (levelVal == 1)
         {
-            banPos = banPos * 95 / 100;
+            hazardChance = hazardChance * 95 / 100;
         }
         else if (levelVal == 2)
         {
-            banPos = banPos * 92 / 100;
+            hazardChance = hazardChance * 92 / 100;
         }
         else if (levelVal == 3)
         {
-            banPos = banPos * 90 / 100;
+            hazardChance = hazardChance * 90 / 100;
         }
 
         var levelValT2 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(16);
         if (levelValT2 == 1)
         {
-            banPos = banPos * 88 / 100;
+            hazardChance = hazardChance * 88 / 100;
         }
         else if (levelValT2 == 2)
         {
-            banPos = banPos * 84 / 100;
+            hazardChance = hazardChance * 84 / 100;
         }
         else if (levelValT2 == 3)
         {
-            banPos = banPos * 80 / 100;
+            hazardChance = hazardChance * 80 / 100;
         }
 
         var slotBirdLevel5 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(21);
         if (slotBirdLevel5 >= 1)
         {
-            banPos = banPos * 80 / 100;
+            hazardChance = hazardChance * 80 / 100;
         }
 
-        int probCrash = 100 - banPos;
+        int coinChance = 100 - hazardChance;
 
-        if (probCrash <= 0)
+        if (coinChance <= 0)
         {
             return false;
         }
         int roll = GLRandom.Range(0, 101);
-        return roll <= probCrash;
+        return roll <= coinChance;
         
     }
 
