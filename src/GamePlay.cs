@@ -1326,24 +1326,24 @@ public class Gameplay : MonoBehaviour
                 // zone's table is used instead. A key that fails to parse counts as 0.
                 if (!tunnelConfig.ContainsKey(key))
                 {
-                    var _setCount = tunnelConfig.Count;
-                    var _setMaxKey = int.MinValue;
+                    var keyCount = tunnelConfig.Count;
+                    var maxKey = int.MinValue;
                     var parsedResult = 0;
 
-                    for (int i = 0; i < _setCount; i++)
+                    for (int i = 0; i < keyCount; i++)
                     {
                         Int32.TryParse(tunnelConfig.ElementAt(i).Key, out parsedResult);
-                        if (parsedResult > _setMaxKey)
+                        if (parsedResult > maxKey)
                         {
-                            _setMaxKey = parsedResult;
+                            maxKey = parsedResult;
                         }
                     }
-                    key = _setMaxKey.ToString();
+                    key = maxKey.ToString();
                 }
 
                 var listPostfix = tunnelConfig[key].ToList();
-                var _index = GLRandom.Range(0, listPostfix.Count);
-                postFix = listPostfix[_index];
+                var postfixIdx = GLRandom.Range(0, listPostfix.Count);
+                postFix = listPostfix[postfixIdx];
             }
         }
         catch
@@ -2399,12 +2399,12 @@ public class Gameplay : MonoBehaviour
     /// This lifts an object that has sunk into ground up toward the roof at 8 units per second. The
     /// side padding is 85% of half its width, held between 12 and 54 px.
     /// </summary>
-    public void FixObjectInGround(BasePlayerObject obj)
+    public void FixObjectInGround(BasePlayerObject player)
     {
         bool fixPos = false;
         float mag = m_dtGameTime * 8 * 120f;
-        Vector2 pos = obj.rectTransform.anchoredPosition;
-        float pad = 0.85f * obj.rectTransform.rect.width / 2;
+        Vector2 pos = player.rectTransform.anchoredPosition;
+        float pad = 0.85f * player.rectTransform.rect.width / 2;
         pad = Mathf.Min(Mathf.Max(12f, pad), 54f);
         foreach (BaseObject o in m_activeObjects)
         {
@@ -2418,7 +2418,7 @@ public class Gameplay : MonoBehaviour
                 if (IsObjectBelowGround(pos, pad, collRect))
                 {
                     pos.y = Mathf.MoveTowards(pos.y, roofY, mag);
-                    obj.SetMapPos(pos / 120f);
+                    player.SetMapPos(pos / 120f);
                     fixPos = true;
                     // Pooled ground stops at the first hit. First-ground tiles and the transition
                     // strip are still checked afterward.
@@ -2441,7 +2441,7 @@ public class Gameplay : MonoBehaviour
                 if (IsObjectBelowFirstGround(pos, pad, collRect))
                 {
                     pos.y = Mathf.MoveTowards(pos.y, roofY, mag);
-                    obj.SetMapPos(pos / 120f);
+                    player.SetMapPos(pos / 120f);
                     fixPos = true;
                 }
             }
@@ -2456,21 +2456,21 @@ public class Gameplay : MonoBehaviour
             if (IsObjectBelowGround(pos, pad, collRect))
             {
                 pos.y = Mathf.MoveTowards(pos.y, roofY, mag);
-                obj.SetMapPos(pos / 120f);
+                player.SetMapPos(pos / 120f);
                 fixPos = true;
             }
         }
 
         if (fixPos)
         {
-            obj.SolveInGround();
+            player.SolveInGround();
         }
-        else if (this.isInRebornBuff || !obj.isSpawnDone)
+        else if (this.isInRebornBuff || !player.isSpawnDone)
         {
             if (pos.y < 0)
             {
                 pos.y = Mathf.MoveTowards(pos.y, 0, mag);
-                obj.SetMapPos(pos / 120f);
+                player.SetMapPos(pos / 120f);
             }
         }
 
