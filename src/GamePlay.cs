@@ -361,10 +361,10 @@ public class Gameplay : MonoBehaviour
             int level = -1;
             for (int j = 0; j < 4; j++)
             {
-                bool is_increase = false;
+                bool bought = false;
                 MarketUpgradeInfo skillInfo = DataConfigMrg.Instance.marketUpgradeInfos[beginIdx + j];
-                is_increase = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[beginIdx + j];
-                if(is_increase)
+                bought = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[beginIdx + j];
+                if(bought)
                 {
                     level = j;
                 }
@@ -640,7 +640,7 @@ public class Gameplay : MonoBehaviour
     /// If no count is given, the bird carries 1 + (horde upgrade level + 1) members. Level -1 gives
     /// 1, level 3 gives 5.
     /// </summary>
-    public bool OnReborn(int birdReborn = -1, bool bInvisible = true)
+    public bool OnReborn(int birdReborn = -1, bool bVisible = true)
     {
 
         if (birdReborn == -1)
@@ -672,7 +672,7 @@ public class Gameplay : MonoBehaviour
         m_objectHolder.anchoredPosition = new Vector2(m_centerX, m_shakeY);
 
         m_bEnded = false;
-        m_ufoObject.Setup(birdReborn, 1, bInvisible);
+        m_ufoObject.Setup(birdReborn, 1, bVisible);
         m_ufoObject.SetMapPos(new Vector2(-3, 2.5f));
 
         // Clears hazards from the next stretch so the reborn horde does not die on landing.
@@ -1150,7 +1150,6 @@ public class Gameplay : MonoBehaviour
     /// </summary>
     private List<int> GenerateTutorialMap()
     {
-        float ZOZ = 1;
         List<int> heightMap = new List<int>();
         if (m_tutorialStep == 2)
         {
@@ -1321,30 +1320,30 @@ public class Gameplay : MonoBehaviour
             {
                 UIZoneData targetZoneData = zoneDataConfig[m_zoneIdx];
 
-                UIZoneData.Tunnel_Config convert = targetZoneData.tunnelConfig;
+                UIZoneData.Tunnel_Config tunnelConfig = targetZoneData.tunnelConfig;
 
                 // If no level set matches the computed tunnel key, the largest numeric key in the
                 // zone's table is used instead. A key that fails to parse counts as 0.
-                if (!convert.ContainsKey(key))
+                if (!tunnelConfig.ContainsKey(key))
                 {
-                    var _setCount = convert.Count;
-                    var _setMaxKey = int.MinValue;
+                    var keyCount = tunnelConfig.Count;
+                    var maxKey = int.MinValue;
                     var parsedResult = 0;
 
-                    for (int i = 0; i < _setCount; i++)
+                    for (int i = 0; i < keyCount; i++)
                     {
-                        Int32.TryParse(convert.ElementAt(i).Key, out parsedResult);
-                        if (parsedResult > _setMaxKey)
+                        Int32.TryParse(tunnelConfig.ElementAt(i).Key, out parsedResult);
+                        if (parsedResult > maxKey)
                         {
-                            _setMaxKey = parsedResult;
+                            maxKey = parsedResult;
                         }
                     }
-                    key = _setMaxKey.ToString();
+                    key = maxKey.ToString();
                 }
 
-                var listPostfix = convert[key].ToList();
-                var _index = GLRandom.Range(0, listPostfix.Count);
-                postFix = listPostfix[_index];
+                var listPostfix = tunnelConfig[key].ToList();
+                var postfixIdx = GLRandom.Range(0, listPostfix.Count);
+                postFix = listPostfix[postfixIdx];
             }
         }
         catch
@@ -1453,7 +1452,6 @@ public class Gameplay : MonoBehaviour
         // stand on it.
         m_workingLevelConfig.PlacementObjects = new List<PlacementObjectInfo>();
         int len = heightMap.Count;
-        float unitSize = 1;
         // The height map is walked as runs of equal heights. For example, [0,0,-1,-1,-1,2] gives
         // ground at column 0 with width 2, a hole at column 2 with width 3, and ground at column 5
         // with width 1. At the end of each pass, i jumps to j, the first column of the next run.
@@ -1485,10 +1483,10 @@ public class Gameplay : MonoBehaviour
                 // up again inside the same gap.
                 if (sizeX > nextMoveX)
                 {
-                    int holl = 1;
+                    int platformWidth = 1;
                     if (nextMoveX > sizeX + 1)
                     {
-                        holl = GLRandom.Range(1, 3);
+                        platformWidth = GLRandom.Range(1, 3);
                     }
                     var last = 0;
                     if (i > 0)
@@ -1497,14 +1495,14 @@ public class Gameplay : MonoBehaviour
                     }
                     PlacementObjectInfo info = new PlacementObjectInfo();
                     info.ObjectType = ObjectType.Ground;
-                    info.SizeX = holl;
+                    info.SizeX = platformWidth;
                     info.SizeY = 2.2f;
                     info.Count = 1;
                     info.MapX = (int)(i + nextMoveX);
                     info.MapY = -4 + last;
                     m_workingLevelConfig.PlacementObjects.Add(info);
 
-                    j = (int)(i + nextMoveX + holl);
+                    j = (int)(i + nextMoveX + platformWidth);
                 }
             }
             // Only the first column of a gap starts a hole. When scanning resumes mid-gap after a
@@ -1657,11 +1655,6 @@ public class Gameplay : MonoBehaviour
         // Placement MapX values count from the start of the chunk. Subtracting the columns already
         // streamed makes spawn positions relative to the current view edge.
         initDist -= m_levelSubStep;
-        int moveXTmp = 2;
-        if (!m_bTutorialMode)
-        {
-            moveXTmp = (int)(GetNextMoveXSpeed());
-        }
         List<int> heightMap = m_workingLevelConfig.GetHeightMap();
 
         int remainLen = heightMap.Count - m_levelSubStep;
@@ -1673,7 +1666,7 @@ public class Gameplay : MonoBehaviour
         List<PlacementObjectInfo> placementObjectLayer = m_workingLevelConfig.PlacementObjects;
         // While only the UFO is on screen with no horde, bombs and racing vehicles in this slice
         // are skipped and marked placed, so they never appear.
-        bool hasBonusObject = m_ufoObject.gameObject.activeSelf && GetHeadZombie() == null;
+        bool ufoWithoutHorde = m_ufoObject.gameObject.activeSelf && GetHeadZombie() == null;
         for (int i = 0; i < placementObjectLayer.Count; ++i)
         {
             if (placementObjectLayer[i].MapX < m_levelSubStep || placementObjectLayer[i].MapX > (m_levelSubStep + subStepLen))
@@ -1755,7 +1748,6 @@ public class Gameplay : MonoBehaviour
             {
                 int skinId = count;
                 // Vehicle prefabs are keyed from 1, while skin ids start at 0.
-                string assetKey = "VehicleObject_" + (skinId + 1);
                 var vo = SpawnVehicleObject(skinId + 1);
            
                 vo.SetMapPos(objectMapPos);
@@ -1772,7 +1764,7 @@ public class Gameplay : MonoBehaviour
             }
             else if (objectType == ObjectType.Bomb)
             {
-                if (hasBonusObject)
+                if (ufoWithoutHorde)
                 {
                     continue;
                 }
@@ -1793,7 +1785,7 @@ public class Gameplay : MonoBehaviour
             }
             else if (objectType == ObjectType.CarRace)
             {
-                if (hasBonusObject)
+                if (ufoWithoutHorde)
                 {
                     continue;
                 }
@@ -1805,7 +1797,7 @@ public class Gameplay : MonoBehaviour
             }
             else if (objectType == ObjectType.PlaneRace)
             {
-                if (hasBonusObject)
+                if (ufoWithoutHorde)
                 {
                     continue;
                 }
@@ -1863,8 +1855,8 @@ public class Gameplay : MonoBehaviour
     public void OnTapDown(int touchId, Vector2 toughPos)
     {
 
-        Boolean boolCheck = RectTransformUtility.RectangleContainsScreenPoint(btnPause.GetComponent<RectTransform>(), Input.mousePosition);
-        if (boolCheck)
+        Boolean onPauseButton = RectTransformUtility.RectangleContainsScreenPoint(btnPause.GetComponent<RectTransform>(), Input.mousePosition);
+        if (onPauseButton)
         {
             return;
         }
@@ -1894,7 +1886,7 @@ public class Gameplay : MonoBehaviour
         {
             return 3;
         }
-        float adp = 3;
+        float speed = 3;
         if (m_realTunnelIdx > 0)
         {
             if (m_activeMaps.Count > 1)
@@ -1902,20 +1894,20 @@ public class Gameplay : MonoBehaviour
                 // Speed rises with each tunnel reached, capped at 3 + 6.5 = 9.5 before any motor
                 // offset. With 4 active maps and tunnel 2, the extra is 4.3 * 0.5 * 2 / 3 ≈ 1.43,
                 // giving about 4.43.
-                adp = 3 + Mathf.Min(MAX_DELTA_SPEED
+                speed = 3 + Mathf.Min(MAX_DELTA_SPEED
                     , DELTA_SPEED * themeFactor * m_realTunnelIdx / (m_activeMaps.Count - 1));
             }
             else
             {
-                adp = 3 + Mathf.Min(MAX_DELTA_SPEED
+                speed = 3 + Mathf.Min(MAX_DELTA_SPEED
                     , DELTA_SPEED * themeFactor * m_realTunnelIdx);
             }
 
             // The motor boost only affects the running speed. Level layout, which uses the next
             // speed, ignores it.
-            adp += increaseSpeedOffset;
+            speed += increaseSpeedOffset;
         }
-        return adp;
+        return speed;
     }
 
     /// <summary>
@@ -1929,21 +1921,21 @@ public class Gameplay : MonoBehaviour
             return 3;
         }
 
-        float adp = 3f;
+        float speed = 3f;
         if (m_tunnelIdx > 0)
         {
             if (m_activeMaps.Count > 1)
             {
-                adp = 3 + Mathf.Min(MAX_DELTA_SPEED
+                speed = 3 + Mathf.Min(MAX_DELTA_SPEED
                 , DELTA_SPEED * themeFactor * m_tunnelIdx / (m_activeMaps.Count - 1));
             }
             else
             {
-                adp = 3 + Mathf.Min(MAX_DELTA_SPEED
+                speed = 3 + Mathf.Min(MAX_DELTA_SPEED
                     , DELTA_SPEED * themeFactor * m_tunnelIdx);
             }
         }
-        return adp;
+        return speed;
     }
 
     public float MaxChop
@@ -2074,18 +2066,18 @@ public class Gameplay : MonoBehaviour
         m_currentController.ChopX(dt);
 
         float toMoveWeight = 0;
-        BasePlayerObject leask = m_currentController.GetHeadZombie();
+        BasePlayerObject leader = m_currentController.GetHeadZombie();
 
         // The world scrolls by the leader's x, which holds the leader near map x 0. With no
         // leader, the UFO drives the scroll, but only once it has moved right of 0.
-        if (leask != null)
+        if (leader != null)
         {
-            toMoveWeight = leask.mapPos.x;
+            toMoveWeight = leader.mapPos.x;
 
-            m_lastLeaderInfo = leask.gameObject.name;
-            m_lastLeaderInfo += string.Format("\nmapPos: {0}", leask.mapPos);
-            m_lastLeaderInfo += string.Format("\nisJumping: {0}", leask.isJumping);
-            m_lastLeaderInfo += string.Format("\nvelocity: {0}", leask.rigidbody2D.velocity);
+            m_lastLeaderInfo = leader.gameObject.name;
+            m_lastLeaderInfo += string.Format("\nmapPos: {0}", leader.mapPos);
+            m_lastLeaderInfo += string.Format("\nisJumping: {0}", leader.isJumping);
+            m_lastLeaderInfo += string.Format("\nvelocity: {0}", leader.rigidbody2D.velocity);
         }
         else if (m_ufoObject.gameObject.activeSelf)
         {
@@ -2407,12 +2399,12 @@ public class Gameplay : MonoBehaviour
     /// This lifts an object that has sunk into ground up toward the roof at 8 units per second. The
     /// side padding is 85% of half its width, held between 12 and 54 px.
     /// </summary>
-    public void FixObjectInGround(BasePlayerObject obj)
+    public void FixObjectInGround(BasePlayerObject player)
     {
         bool fixPos = false;
         float mag = m_dtGameTime * 8 * 120f;
-        Vector2 pos = obj.rectTransform.anchoredPosition;
-        float pad = 0.85f * obj.rectTransform.rect.width / 2;
+        Vector2 pos = player.rectTransform.anchoredPosition;
+        float pad = 0.85f * player.rectTransform.rect.width / 2;
         pad = Mathf.Min(Mathf.Max(12f, pad), 54f);
         foreach (BaseObject o in m_activeObjects)
         {
@@ -2426,7 +2418,7 @@ public class Gameplay : MonoBehaviour
                 if (IsObjectBelowGround(pos, pad, collRect))
                 {
                     pos.y = Mathf.MoveTowards(pos.y, roofY, mag);
-                    obj.SetMapPos(pos / 120f);
+                    player.SetMapPos(pos / 120f);
                     fixPos = true;
                     // Pooled ground stops at the first hit. First-ground tiles and the transition
                     // strip are still checked afterward.
@@ -2449,7 +2441,7 @@ public class Gameplay : MonoBehaviour
                 if (IsObjectBelowFirstGround(pos, pad, collRect))
                 {
                     pos.y = Mathf.MoveTowards(pos.y, roofY, mag);
-                    obj.SetMapPos(pos / 120f);
+                    player.SetMapPos(pos / 120f);
                     fixPos = true;
                 }
             }
@@ -2464,21 +2456,21 @@ public class Gameplay : MonoBehaviour
             if (IsObjectBelowGround(pos, pad, collRect))
             {
                 pos.y = Mathf.MoveTowards(pos.y, roofY, mag);
-                obj.SetMapPos(pos / 120f);
+                player.SetMapPos(pos / 120f);
                 fixPos = true;
             }
         }
 
         if (fixPos)
         {
-            obj.SolveInGround();
+            player.SolveInGround();
         }
-        else if (this.isInRebornBuff || !obj.isSpawnDone)
+        else if (this.isInRebornBuff || !player.isSpawnDone)
         {
             if (pos.y < 0)
             {
                 pos.y = Mathf.MoveTowards(pos.y, 0, mag);
-                obj.SetMapPos(pos / 120f);
+                player.SetMapPos(pos / 120f);
             }
         }
 
@@ -2852,9 +2844,9 @@ public class Gameplay : MonoBehaviour
         OnGainBonus(BonusType.None);
     }
 
-    public void GainDiamon(int val, int groupId = -1)
+    public void GainDiamon(int amount, int groupId = -1)
     {
-        m_goldCollected += val;
+        m_goldCollected += amount;
         m_goldCollectedText.text = string.Format("{0}", m_goldCollected);
         QuestMgr.Instance.SignalAction("collect_coin");
     }
@@ -2908,110 +2900,110 @@ public class Gameplay : MonoBehaviour
     /// </summary>
     public bool RandomCoinCar()
     {
-        int banPos = 100;
+        int hazardChance = 100;
         if (m_markStarterItems[4])
         {
-            banPos = banPos * 00 / 100;
+            hazardChance = hazardChance * 00 / 100;
         }
         var levelVal = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(3);
         if (levelVal == 1)
         {
-            banPos = banPos * 95 / 100;
+            hazardChance = hazardChance * 95 / 100;
         }
         else if (levelVal == 2)
         {
-            banPos = banPos * 92 / 100;
+            hazardChance = hazardChance * 92 / 100;
         }
         else if (levelVal == 3)
         {
-            banPos = banPos * 90 / 100;
+            hazardChance = hazardChance * 90 / 100;
         }
 
 
         var levelValT2 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(17);
         if (levelValT2 == 1)
         {
-            banPos = banPos * 88 / 100;
+            hazardChance = hazardChance * 88 / 100;
         }
         else if (levelValT2 == 2)
         {
-            banPos = banPos * 84 / 100;
+            hazardChance = hazardChance * 84 / 100;
         }
         else if (levelValT2 == 3)
         {
-            banPos = banPos * 80 / 100;
+            hazardChance = hazardChance * 80 / 100;
         }
 
         var slotBirdLevel5 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(21);
         if (slotBirdLevel5 >= 1)
         {
-            banPos = banPos * 80 / 100;
+            hazardChance = hazardChance * 80 / 100;
         }
 
-        int probCrash = 100 - banPos;
+        int coinChance = 100 - hazardChance;
 
-        if (probCrash <= 0)
+        if (coinChance <= 0)
         {
             return false;
         }
-        int lookVal = GLRandom.Range(0, 101);
-        return lookVal <= probCrash;
+        int roll = GLRandom.Range(0, 101);
+        return roll <= coinChance;
     }
 
     /// <summary>
-    /// Each modifier shrinks banPos by a percentage, using integer math at each step. The chance is
-    /// then 100 - banPos. Bird 2 at level 2 (92) followed by bird 16 at level 3 gives 92*80/100 =
-    /// 73, so the threshold is 27.
+    /// Each modifier shrinks hazardChance by a percentage, using integer math at each step. The
+    /// chance is then 100 - hazardChance. Bird 2 at level 2 (92) followed by bird 16 at level 3 gives
+    /// 92*80/100 = 73, so the threshold is 27.
     /// </summary>
     public bool RandomCoinBomb()
     {
-        int banPos = 100;
+        int hazardChance = 100;
         if (m_markStarterItems[3])
         {
-            banPos = banPos * 80 / 100;
+            hazardChance = hazardChance * 80 / 100;
         }
         var levelVal = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(2);
         if (levelVal == 1)
         {
-            banPos = banPos * 95 / 100;
+            hazardChance = hazardChance * 95 / 100;
         }
         else if (levelVal == 2)
         {
-            banPos = banPos * 92 / 100;
+            hazardChance = hazardChance * 92 / 100;
         }
         else if (levelVal == 3)
         {
-            banPos = banPos * 90 / 100;
+            hazardChance = hazardChance * 90 / 100;
         }
 
         var levelValT2 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(16);
         if (levelValT2 == 1)
         {
-            banPos = banPos * 88 / 100;
+            hazardChance = hazardChance * 88 / 100;
         }
         else if (levelValT2 == 2)
         {
-            banPos = banPos * 84 / 100;
+            hazardChance = hazardChance * 84 / 100;
         }
         else if (levelValT2 == 3)
         {
-            banPos = banPos * 80 / 100;
+            hazardChance = hazardChance * 80 / 100;
         }
 
         var slotBirdLevel5 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(21);
         if (slotBirdLevel5 >= 1)
         {
-            banPos = banPos * 80 / 100;
+            hazardChance = hazardChance * 80 / 100;
         }
 
-        int probCrash = 100 - banPos;
+        int coinChance = 100 - hazardChance;
 
-        if (probCrash <= 0)
+        if (coinChance <= 0)
         {
             return false;
         }
-        int lookVal = GLRandom.Range(0, 101);
-        return lookVal <= probCrash;
+        int roll = GLRandom.Range(0, 101);
+        return roll <= coinChance;
         
     }
 
@@ -3110,8 +3102,8 @@ public class Gameplay : MonoBehaviour
                 birdBornPercent = 100;
             }
             {
-                int passVal = GLRandom.Range(0, 101);
-                if (passVal <= birdBornPercent)
+                int roll = GLRandom.Range(0, 101);
+                if (roll <= birdBornPercent)
                 {
                     ret += levelBorn;
                 }
@@ -3136,8 +3128,8 @@ public class Gameplay : MonoBehaviour
                 levelBorn = 3;
             }
             {
-                int passVal = GLRandom.Range(0, 101);
-                if (passVal <= birdBornPercent)
+                int roll = GLRandom.Range(0, 101);
+                if (roll <= birdBornPercent)
                 {
                     ret += levelBorn;
                 }
@@ -3157,16 +3149,16 @@ public class Gameplay : MonoBehaviour
         GameObjectPreloader.QueryAllActivated(ref m_activeObjects);
         foreach (BaseObject o in m_activeObjects)
         {
-            Rigidbody2D b2 = o.GetComponent<Rigidbody2D>();
-            if (b2 != null)
+            Rigidbody2D body = o.GetComponent<Rigidbody2D>();
+            if (body != null)
             {
                 if (isPause)
                 {
-                    b2.bodyType = RigidbodyType2D.Static;
+                    body.bodyType = RigidbodyType2D.Static;
                 }
                 else
                 {
-                    b2.bodyType = RigidbodyType2D.Dynamic;
+                    body.bodyType = RigidbodyType2D.Dynamic;
                 }
             }
         }
@@ -3265,27 +3257,27 @@ public class Gameplay : MonoBehaviour
     public void ChangeTheme()
     {
         Debug.Log("Change Theme");
-        bool[] battle_ownThemes = LocalPlayerProfile.Instance.gameData.ownThemes;
+        bool[] ownThemes = LocalPlayerProfile.Instance.gameData.ownThemes;
 
-        int val = currentThemeBackgroundIndex + 1;
-        bool checksum = false;
-        if (val < battle_ownThemes.Length)
+        int themeIdx = currentThemeBackgroundIndex + 1;
+        bool found = false;
+        if (themeIdx < ownThemes.Length)
         {
-            for (int i = val; i < battle_ownThemes.Length; i++)
+            for (int i = themeIdx; i < ownThemes.Length; i++)
             {
-                if (battle_ownThemes[i])
+                if (ownThemes[i])
                 {
-                    val = i;
-                    checksum = true;
+                    themeIdx = i;
+                    found = true;
                     break;
                 }
             }
         }
-        if (!checksum)
+        if (!found)
         {
-            val = 0;
+            themeIdx = 0;
         }
-        currentThemeBackgroundIndex = val;
+        currentThemeBackgroundIndex = themeIdx;
         GetTheme();
     }
 
@@ -3341,27 +3333,27 @@ public class Gameplay : MonoBehaviour
             m_gameStatisticData.m_tunnelShortJump = 0;
             m_gameStatisticData.m_tunnelDustbin = 0;
 
-            bool[] battle_ownThemes = LocalPlayerProfile.Instance.gameData.ownThemes;
+            bool[] ownThemes = LocalPlayerProfile.Instance.gameData.ownThemes;
 
-            int val = currentThemeGroundTileIndex + 1;
-            bool checksum = false;
-            if (val < battle_ownThemes.Length)
+            int themeIdx = currentThemeGroundTileIndex + 1;
+            bool found = false;
+            if (themeIdx < ownThemes.Length)
             {
-                for (int i = val; i < battle_ownThemes.Length; i++)
+                for (int i = themeIdx; i < ownThemes.Length; i++)
                 {
-                    if (battle_ownThemes[i])
+                    if (ownThemes[i])
                     {
-                        val = i;
-                        checksum = true;
+                        themeIdx = i;
+                        found = true;
                         break;
                     }
                 }
             }
-            if (!checksum)
+            if (!found)
             {
-                val = 0;
+                themeIdx = 0;
             }
-            currentThemeGroundTileIndex = val;
+            currentThemeGroundTileIndex = themeIdx;
 
         }
     }
@@ -3463,9 +3455,9 @@ public class Gameplay : MonoBehaviour
         int level = -1;
         for (int i = 0; i < 4; i++)
         {
-            bool is_increase = false;
-            is_increase = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[beginIdx + i];
-            if (is_increase)
+            bool bought = false;
+            bought = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[beginIdx + i];
+            if (bought)
             {
                 level = i;
             }
@@ -3497,49 +3489,49 @@ public class Gameplay : MonoBehaviour
             return;
         }
 
-        int zombleCountBonus = 1;
-        zombleCountBonus += m_bonusLevels[(int)(BonusType.None)] + 1;
+        int zombieCount = 1;
+        zombieCount += m_bonusLevels[(int)(BonusType.None)] + 1;
 
 
         // bonus zombie
         int slotBirdLevel = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(4);
         if (slotBirdLevel == 2)
         {
-            zombleCountBonus++;
+            zombieCount++;
         }
 
         int slotBirdLevel2 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(14);
         if (slotBirdLevel2 >= 1)
         {
-            zombleCountBonus += 2 + slotBirdLevel2;
+            zombieCount += 2 + slotBirdLevel2;
         }
 
         int slotBirdLevel5 = LocalPlayerProfile.Instance.gameData.FilterEquipedBirdLevel(20);
         if (slotBirdLevel5 == 2)
         {
-            zombleCountBonus += 5;
+            zombieCount += 5;
         }
 
         if (m_markStarterItems[1])
         { // bonus zombie
-            zombleCountBonus *= 2;
+            zombieCount *= 2;
         }
         if (m_bTutorialMode)
         {
-            zombleCountBonus = 1;
+            zombieCount = 1;
         }
 
         // debug layer
         if (m_debugLayer != null && m_debugLayer.GetInitZom() != -1)
         {
-            zombleCountBonus = m_debugLayer.GetInitZom();
+            zombieCount = m_debugLayer.GetInitZom();
         }
 
         m_currentController.Clear();
         m_initZombieList.Clear();
-        m_currentController.Setup(zombleCountBonus, Vector2.zero);
+        m_currentController.Setup(zombieCount, Vector2.zero);
         // The starting horde counts toward the collected total.
-        m_brainCollected = zombleCountBonus;
+        m_brainCollected = zombieCount;
         m_brainCollectedText.text = string.Format("{0}", m_brainCollected);
     }
 
@@ -3624,13 +3616,13 @@ public class Gameplay : MonoBehaviour
 
         BoostControl.instance.SetVisiblePanelStatus(true);
 
-        bool checkBoolResultShowed = UIManager.GetUiElements("Result", "MontersRun")[0].isVisible;
+        bool resultShowed = UIManager.GetUiElements("Result", "MontersRun")[0].isVisible;
 
 
         MissionManager.instance.CheckFinishAllMission();
         MissionManager.instance.CheckNotify();
 
-        if (!checkBoolResultShowed)
+        if (!resultShowed)
         {
             UIManager.ShowUiElement("MainMenu", "MontersRun");
         }
