@@ -75,7 +75,7 @@ public class QuestMgr : MonoBehaviour
     /// only when it passes the comparison against maxProcess. Other types add one per call and
     /// ignore nb01. The defaults are nb01 -1 and GreatOrEqual.
     /// </summary>
-    void Trigger(int questId, int nb01 = -1, int nb01Operator = 2)
+    void Trigger(int questId, int nb01 = -1, int nb01Operator = (int)Operator.GreatOrEqual)
     {
         // Assumes activeQuests holds at least three entries. Empty slots are null and skipped.
         for (int i = 0; i < 3; i++)
@@ -89,22 +89,22 @@ public class QuestMgr : MonoBehaviour
             {
                 if (LocalPlayerProfile.Instance.gameData.activeQuests[i].setTypeValue == (int)QuestSetType.Set)
                 {
-                    bool b = false;
+                    bool passed = false;
                     // Only Equal, Great and GreatOrEqual are handled here, so any other operator
                     // leaves progress unchanged.
                     switch (nb01Operator)
                     {
                         case (int) Operator.Equal:
-                            b = nb01 == qd.maxProcess;
+                            passed = nb01 == qd.maxProcess;
                             break;
                         case (int) Operator.Great:
-                            b = nb01 > qd.maxProcess;
+                            passed = nb01 > qd.maxProcess;
                             break;
                         case (int) Operator.GreatOrEqual:
-                            b = nb01 >= qd.maxProcess;
+                            passed = nb01 >= qd.maxProcess;
                             break;
                     }
-                    if (b)
+                    if (passed)
                     {
                         LocalPlayerProfile.Instance.gameData.activeQuests[i].process = nb01;
                         // Saved on every change, so each progress step is persisted straight away.
@@ -125,7 +125,7 @@ public class QuestMgr : MonoBehaviour
     /// rolled nb02, with the event value on the left. For example, SmallOrEqual with event 500 and
     /// quest nb02 800 passes.
     /// </summary>
-    void Trigger2NB(int questId, int nb02, int nb02Operator, int nb01 = -1, int nb01Operator = 2)
+    void Trigger2NB(int questId, int nb02, int nb02Operator, int nb01 = -1, int nb01Operator = (int)Operator.GreatOrEqual)
     {
         for (int i = 0; i < 3; i++)
         {
@@ -136,26 +136,26 @@ public class QuestMgr : MonoBehaviour
             QuestDetail qd = LocalPlayerProfile.Instance.gameData.activeQuests[i];
             if (qd.id == questId)
             {
-                bool b = false;
+                bool passed = false;
                 switch (nb02Operator)
                 {
                     case (int) Operator.SmallOrEqual:
-                        b = nb02 <= qd.nb02;
+                        passed = nb02 <= qd.nb02;
                         break;
                     case (int) Operator.Small:
-                        b = nb02 < qd.nb02;
+                        passed = nb02 < qd.nb02;
                         break;
                     case (int) Operator.Equal:
-                        b = nb02 == qd.nb02;
+                        passed = nb02 == qd.nb02;
                         break;
                     case (int) Operator.Great:
-                        b = nb02 > qd.nb02;
+                        passed = nb02 > qd.nb02;
                         break;
                     case (int) Operator.GreatOrEqual:
-                        b = nb02 >= qd.nb02;
+                        passed = nb02 >= qd.nb02;
                         break;
                 }
-                if (!b)
+                if (!passed)
                 {
                     continue;
                 }
@@ -169,7 +169,7 @@ public class QuestMgr : MonoBehaviour
     /// <summary>
     /// Like Trigger, but only when a slot with this id was rolled for scene bgId.
     /// </summary>
-    void TriggerAtScene(int questId, int bgId, int nb01 = -1, int nb01Operator = 2)
+    void TriggerAtScene(int questId, int bgId, int nb01 = -1, int nb01Operator = (int)Operator.GreatOrEqual)
     {
         for (int i = 0; i < 3; i++)
         {
