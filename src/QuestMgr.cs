@@ -226,17 +226,17 @@ public class QuestMgr : MonoBehaviour
                 }
                 break;
             case "skip_pedestrian":
-                int left = (int) list[0];
-                int mapLength = (int) list[1];
+                int spawnId = (int) list[0];
+                int zombieCount = (int) list[1];
                 int bgId1 = (int) list[2];
 
                 Trigger(198);
-                if (left == 0)
+                if (spawnId == 0)
                 {
                     Trigger(12);
                 }
 
-                Trigger(81, mapLength);
+                Trigger(81, zombieCount);
                 TriggerAtScene(69, bgId1);
                 break;
             case "end_game":
@@ -320,12 +320,12 @@ public class QuestMgr : MonoBehaviour
                 Trigger(149);
                 break;
             case "tunnel_short_jump":
-                int nb011 = (int) list[0];
-                Trigger(74, nb011);
+                int tunnelShortJumps = (int) list[0];
+                Trigger(74, tunnelShortJumps);
                 break;
             case "game_jump":
-                int nb012 = (int) list[0];
-                Trigger(84, nb012);
+                int totalJumps = (int) list[0];
+                Trigger(84, totalJumps);
                 break;
             case "market_buy":
                 Trigger(9);
@@ -358,13 +358,13 @@ public class QuestMgr : MonoBehaviour
                 }
                 break;
             case "game_bonus":
-                int nb013 = (int) list[0];
-                Trigger(17, nb013);
+                int totalBonuses = (int) list[0];
+                Trigger(17, totalBonuses);
                 break;
 
             case "game_coin":
-                int nb014 = (int) list[0];
-                Trigger(47, nb014);
+                int goldCollected = (int) list[0];
+                Trigger(47, goldCollected);
                 break;
 
             case "use_consume":
@@ -404,13 +404,13 @@ public class QuestMgr : MonoBehaviour
                 break;
 
             case "own_pack_civilians":
-                int nb145 = (int) list[0];
-                Trigger(171, nb145, (int)Operator.Equal);
+                int civilianPacks = (int) list[0];
+                Trigger(171, civilianPacks, (int)Operator.Equal);
                 break;
 
             case "game_brain":
-                int nb015 = (int) list[0];
-                Trigger(31, nb015);
+                int brainsCollected = (int) list[0];
+                Trigger(31, brainsCollected);
                 break;
 
             case "laze_destroy":
@@ -445,8 +445,8 @@ public class QuestMgr : MonoBehaviour
                 Trigger(46);
                 break;
             case "flip_first_car":
-                int nb015a = (int) list[0];
-                Trigger(57, nb015a);
+                int firstCarStrike = (int) list[0];
+                Trigger(57, firstCarStrike);
                 break;
 
             case "skip_mission":
@@ -456,20 +456,20 @@ public class QuestMgr : MonoBehaviour
                 Trigger(68);
                 break;
             case "reach_tunnel":
-                int nb015d = (int) list[0];
-                int nb015e = (int) list[1];
-                int nb015g = (int) list[2];
+                int tunnelIdx = (int) list[0];
+                int maxZombies = (int) list[1];
+                int zombiesAtTunnel = (int) list[2];
                 // The tunnel count in list[0] must equal maxProcess exactly for quests 70, 91, 120
                 // and 159. list[1] and list[2] are the second numbers that the last three are
                 // gated on.
-                Trigger(70, nb015d, (int)Operator.Equal);
-                Trigger2NB(91, nb015e, (int) Operator.SmallOrEqual, nb015d, (int) Operator.Equal);
-                Trigger2NB(120, nb015g, (int) Operator.Equal, nb015d, (int) Operator.Equal);
-                Trigger2NB(159, nb015g, (int) Operator.GreatOrEqual, nb015d, (int) Operator.Equal);
+                Trigger(70, tunnelIdx, (int)Operator.Equal);
+                Trigger2NB(91, maxZombies, (int) Operator.SmallOrEqual, tunnelIdx, (int) Operator.Equal);
+                Trigger2NB(120, zombiesAtTunnel, (int) Operator.Equal, tunnelIdx, (int) Operator.Equal);
+                Trigger2NB(159, zombiesAtTunnel, (int) Operator.GreatOrEqual, tunnelIdx, (int) Operator.Equal);
                 break;
             case "through_tunnel":
-                int nb015f = (int)list[0];
-                Trigger(199, nb015f);
+                int passedTunnelIdx = (int)list[0];
+                Trigger(199, passedTunnelIdx);
                 break;
 
             case "cut_object":
@@ -478,10 +478,10 @@ public class QuestMgr : MonoBehaviour
 
             case "all_death":
                 DeathReason reason = (DeathReason) list[0];
-                int nb017 = (int) list[1];
+                int deathTunnelIdx = (int) list[1];
                 bool isUseConsume1 = (bool) list[2];
 
-                Trigger(101, nb017, (int)Operator.Equal);
+                Trigger(101, deathTunnelIdx, (int)Operator.Equal);
               
                 if (isUseConsume1)
                 {
@@ -504,8 +504,8 @@ public class QuestMgr : MonoBehaviour
                 break;
 
             case "all_in_hole":
-                int nb019 = (int)list[0];
-                Trigger(90, nb019, (int)Operator.Equal);
+                int holeNumber = (int)list[0];
+                Trigger(90, holeNumber, (int)Operator.Equal);
                 break;
             case "goldz_tough":
                 string type = (string) list[0];
@@ -521,16 +521,16 @@ public class QuestMgr : MonoBehaviour
                 break;
 
             case "none_zombie_die":
-                int ninjaCoin = (int) list[0];
-                Trigger(78, ninjaCoin, (int)Operator.Equal);
+                int reachedTunnelIdx = (int) list[0];
+                Trigger(78, reachedTunnelIdx, (int)Operator.Equal);
                 break;
 
             case "dragon_strike":
                 Trigger(82);
                 break;
             case "explore_bomb":
-                int nb0114 = (int) list[0];
-                TriggerAtScene(88, nb0114);
+                int bombBgId = (int) list[0];
+                TriggerAtScene(88, bombBgId);
                 break;
             case "upgrade_giantz_n_play":
                 Trigger(96);
@@ -539,16 +539,16 @@ public class QuestMgr : MonoBehaviour
                 Trigger(136);
                 break;
             case "jump_in_hole":
-                int state = (int)list[0];
-                int nb0115 = (int)list[1];
+                int holeId = (int)list[0];
+                int holeBgId = (int)list[1];
                 // list[1] is the scene id and list[0] is the value compared for progress.
-                TriggerAtScene(103, nb0115, state);
-                TriggerAtScene(201, nb0115);
+                TriggerAtScene(103, holeBgId, holeId);
+                TriggerAtScene(201, holeBgId);
                 break;
 
             case "dragon_length":
-                int nb0117 = (int) list[0];
-                Trigger(115, nb0117, (int)Operator.GreatOrEqual);
+                int dragonLength = (int) list[0];
+                Trigger(115, dragonLength, (int)Operator.GreatOrEqual);
                 break;
             case "tank_coin":
                 Trigger(119);
@@ -576,12 +576,12 @@ public class QuestMgr : MonoBehaviour
                 Trigger(188);
                 break;
             case "tunnel_dustbin":
-                int nb0119 = (int)list[0];
-                Trigger(194, nb0119);
+                int tunnelDustbins = (int)list[0];
+                Trigger(194, tunnelDustbins);
                 break;
             case "game_dustbin":
-                int nb0118 = (int) list[0];
-                Trigger(193, nb0118);
+                int totalDustbins = (int) list[0];
+                Trigger(193, totalDustbins);
                 break;
 
             default:
