@@ -98,31 +98,31 @@ public class SlotMission : MonoBehaviour
     /// </summary>
     bool CheckMission(Mission mission) {
         switch (mission.Id) {
-            case 369:
+            case (int)idQuest.Buy_Hat:
                 if (countAllOwnHat < countAllHat) {
                     return true;
                 }
                 return false;
 
-            case 370:
+            case (int)idQuest.Buy_Hat_Coin:
                 if (countOwnCoinHat < coinHat.Count) {
                     return true;
                 }
                 return false;
 
-            case 371:
+            case (int)idQuest.Buy_Hat_Token:
                 if (countOwnTokenHat < tokenHat.Count) {
                     return true;
                 }
                 return false;
 
-            case 372:
+            case (int)idQuest.Buy_Hat_Video:
                 if (countOwnVideoHat < videoHat.Count) {
                     return true;
                 }
                 return false;
 
-            case 373:
+            case (int)idQuest.Upgrade_Transform:
                 if (countOwnUpgrade < countAllUpgrade) {
                     return true;
                 }
