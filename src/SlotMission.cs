@@ -71,7 +71,7 @@ public class SlotMission : MonoBehaviour
 
     /// <summary>
     /// A mission is a candidate if it sits in this slot and either its bonus upgrade is bought, it
-    /// has no bonus and is not type 2, or it is type 2 and still has something left to own.
+    /// has no bonus and is not LIMIT, or it is LIMIT and still has something left to own.
     /// </summary>
     public void ReloadMissionInSlot(int slot) {
         // Counts must be fresh before the filter, since CheckMission reads them.
@@ -83,8 +83,8 @@ public class SlotMission : MonoBehaviour
             List<Mission> missionLst = MissionDataManager.instance.missions;
             for (int i = 0; i < missionLst.Count; ++i) {
                 if ((missionLst[i].slot == slot && CheckUpgrade((BonusType)missionLst[i].bonus))
-                    || ((missionLst[i].slot == slot && missionLst[i].bonus == 0 && missionLst[i].typeMission != 2)
-                    || (missionLst[i].slot == slot && missionLst[i].typeMission == 2 && CheckMission(missionLst[i])))
+                    || ((missionLst[i].slot == slot && missionLst[i].bonus == 0 && missionLst[i].typeMission != (int)MissionType.LIMIT)
+                    || (missionLst[i].slot == slot && missionLst[i].typeMission == (int)MissionType.LIMIT && CheckMission(missionLst[i])))
                 ) {
                     missions.Add(missionLst[i]);
                 }
@@ -93,7 +93,7 @@ public class SlotMission : MonoBehaviour
     }
 
     /// <summary>
-    /// Type 2 missions are offered only while the player still lacks some of the matching hats or
+    /// LIMIT missions are offered only while the player still lacks some of the matching hats or
     /// upgrades; unknown Ids are never offered.
     /// </summary>
     bool CheckMission(Mission mission) {
