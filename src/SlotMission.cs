@@ -230,10 +230,10 @@ public class SlotMission : MonoBehaviour
                 StatusSlotMission(true);
 
                 int idMission = data.CurrentMission[slot];
-                int tmpProgress = data.CurrentProcess[slot];
-                int tmpMaxProgress = data.MaxProcess[slot];
+                int savedProgress = data.CurrentProcess[slot];
+                int savedMaxProgress = data.MaxProcess[slot];
                 #region Temp UI Update Text Progress
-                if (tmpProgress < tmpMaxProgress) {
+                if (savedProgress < savedMaxProgress) {
                     StatusClaimPanel(false);
                 } else {
                     StatusClaimPanel(true);
@@ -242,10 +242,10 @@ public class SlotMission : MonoBehaviour
 
                 // A saved Id missing from the loaded list makes FindMission return null and the
                 // next line throw.
-                Mission tmpMis = MissionDataManager.instance.FindMission(idMission);
-                tmpMis.progress = tmpProgress;
-                tmpMis.maxProgress = tmpMaxProgress;
-                curMissionInSlot = tmpMis;
+                Mission savedMission = MissionDataManager.instance.FindMission(idMission);
+                savedMission.progress = savedProgress;
+                savedMission.maxProgress = savedMaxProgress;
+                curMissionInSlot = savedMission;
 
             }
             this.slot = slot;
