@@ -86,16 +86,16 @@ public class MissionManager : MonoBehaviour {
     /// only portrait slots are checked since both lists mirror each other.
     /// </summary>
     public void CheckNotify() {
-        bool isClaim = true;
+        bool nothingToClaim = true;
         for (int i = 0; i < slot_Mission_Portrail.Count; ++i) {
             if (slot_Mission_Portrail[i].CheckClaimMission()) {
-                isClaim = false;
+                nothingToClaim = false;
             }
         }
 
-        if (!isClaim || bigRewardAvailable) {
+        if (!nothingToClaim || bigRewardAvailable) {
             iconNotify.SetActive(true);
-        } else if (isClaim || !bigRewardAvailable) {
+        } else if (nothingToClaim || !bigRewardAvailable) {
             iconNotify.SetActive(false);
         }
     }
