@@ -162,14 +162,14 @@ public class MissionManager : MonoBehaviour {
         StatusClaim(false);
     }
 
-    private void StatusProgress(bool isStatus) {
-        bigReward_Progress_Landscape.SetActive(isStatus);
-        bigReward_Progress_Portrail.SetActive(isStatus);
+    private void StatusProgress(bool isActive) {
+        bigReward_Progress_Landscape.SetActive(isActive);
+        bigReward_Progress_Portrail.SetActive(isActive);
     }
 
-    private void StatusClaim(bool isStatus) {
-        bigReward_Claim_Landscape.SetActive(isStatus);
-        bigReward_Claim_Portrail.SetActive(isStatus);
+    private void StatusClaim(bool isActive) {
+        bigReward_Claim_Landscape.SetActive(isActive);
+        bigReward_Claim_Portrail.SetActive(isActive);
     }
 
     /// <summary>
