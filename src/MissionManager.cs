@@ -203,12 +203,12 @@ public class MissionManager : MonoBehaviour {
         while (true) {
             // Seconds since midnight; at 23:59:59 this is 86399, leaving 1 to go.
             int curTime = (DateTime.Now.Hour * 3600) + (DateTime.Now.Minute * 60) + DateTime.Now.Second;
-            int timeCount = 86400 - curTime;
+            int secondsLeft = 86400 - curTime;
             // Reset fires on the first tick of a new day.
             if (IsChangeDay) {
                 ResetDay();
             }
-            string countDown = FormatTime(timeCount);
+            string countDown = FormatTime(secondsLeft);
 
             for (int i = 0; i < slot_Mission_Portrail.Count; ++i) {
                 slot_Mission_Landscape[i].UpdateCountDown(countDown);
@@ -244,13 +244,13 @@ public class MissionManager : MonoBehaviour {
     /// Splits seconds into hh:mm:ss, e.g. 3725 becomes "01:02:05".
     /// </summary>
     public string FormatTime(int time) {
-        float tmpTime;
+        float totalMinutes;
 
-        tmpTime = Mathf.Floor((float)(time / 60));
-        float hour = Mathf.Floor(tmpTime / 60);
+        totalMinutes = Mathf.Floor(time / 60);
+        float hour = Mathf.Floor(totalMinutes / 60);
         string hourFormat = hour.ToString("00");
 
-        float min = tmpTime - (hour * 60);
+        float min = totalMinutes - (hour * 60);
         string minFormat = min.ToString("00");
 
         string secFormat = (time % 60).ToString("00");
