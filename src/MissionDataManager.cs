@@ -44,11 +44,11 @@ public class MissionDataManager : Singleton_Template<MissionDataManager> {
     }
 
     public void SetMission(Mission mission) {
-        Mission tmp = FindMission(mission.Id);
-        tmp.progress = mission.progress;
-        tmp.maxProgress = mission.maxProgress;
+        Mission savedMission = FindMission(mission.Id);
+        savedMission.progress = mission.progress;
+        savedMission.maxProgress = mission.maxProgress;
 
-        Debug.LogError("Set: " + mission.Id + " " + tmp.progress + " " + tmp.maxProgress);
+        Debug.LogError("Set: " + mission.Id + " " + savedMission.progress + " " + savedMission.maxProgress);
     }
 
     /// <summary>
@@ -69,13 +69,13 @@ public class MissionDataManager : Singleton_Template<MissionDataManager> {
     /// the platform's own save.
     /// </summary>
     public void SaveMissionData() {
-        string Json = JsonUtility.ToJson(missionData);
-        string test = string.Empty;
+        string json = JsonUtility.ToJson(missionData);
+        string missionsLog = string.Empty;
         for (int i = 0; i < missionData.missionLst.mis.Count; ++i) {
-            test += JsonUtility.ToJson(missionData.missionLst.mis[i]) + ",";
+            missionsLog += JsonUtility.ToJson(missionData.missionLst.mis[i]) + ",";
         }
-        Debug.LogError(test);
+        Debug.LogError(missionsLog);
 
-        PlayerPrefs.SetString(KEY_MS, Json);
+        PlayerPrefs.SetString(KEY_MS, json);
     }
 }
