@@ -130,16 +130,16 @@ public class MissionScreen : Singleton_Template<MissionScreen>
     /// </summary>
     public bool DoneGroupQuest()
     {
-        int iCheck = 0;
+        int doneCount = 0;
 
         QuestDetail[] quests = LocalPlayerProfile.Instance.gameData.activeQuests;
         for (int i = 0; i < quests.Length; i++)
         {
             if (quests[i] == null || quests[i].IsDone())
-                iCheck++;
+                doneCount++;
         }
 
-        if (iCheck == quests.Length)
+        if (doneCount == quests.Length)
             return true;
 
         return false;
@@ -151,7 +151,7 @@ public class MissionScreen : Singleton_Template<MissionScreen>
     /// </summary>
     public bool DoneGroupQuestById(int idGroup)
     {
-        int iCheck = 0;
+        int doneCount = 0;
 
         List<QuestDetail> quests = new List<QuestDetail>();
         List<QuestInfo> listQuests = MissionScreen.Instance.GroupQuestByID(idGroup);
@@ -165,10 +165,10 @@ public class MissionScreen : Singleton_Template<MissionScreen>
         for (int i = 0; i < quests.Count; i++)
         {
             if (quests[i] == null || quests[i].IsDone())
-                iCheck++;
+                doneCount++;
         }
 
-        if (iCheck == quests.Count)
+        if (doneCount == quests.Count)
             return true;
 
         return false;
@@ -177,32 +177,32 @@ public class MissionScreen : Singleton_Template<MissionScreen>
     //몇개의 Quest가 완료했는가    
     public int CountQuestDone()
     {
-        int iCheck = 0;
+        int doneCount = 0;
 
         QuestDetail[] quests = LocalPlayerProfile.Instance.gameData.activeQuests;
 
         for (int i = 0; i < quests.Length; i++)
         {
             if (quests[i] != null && quests[i].IsDone())
-                iCheck++;
+                doneCount++;
         }
 
-        return iCheck;
+        return doneCount;
     }
 
     public int CountQuestMax()
     {
-        int iCheck = 0;
+        int questCount = 0;
 
         QuestDetail[] quests = LocalPlayerProfile.Instance.gameData.activeQuests;
 
         for (int i = 0; i < quests.Length; i++)
         {
             if (quests[i] != null)
-                iCheck++;
+                questCount++;
         }
 
-        return iCheck;
+        return questCount;
     }
 
     public List<QuestInfo> GroupQuestByID(int idGroupQuest)
