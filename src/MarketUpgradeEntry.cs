@@ -36,12 +36,12 @@ public class MarketUpgradeEntry : MonoBehaviour
         MarketUpgradeInfo marketUpgradeInfo = DataConfigMrg.Instance.marketUpgradeInfos[slot];
         m_nameText.text = marketUpgradeInfo.Name;
         bool bought;
-        bool prevBought = true;
+        bool lockedByPrev = true;
         // Index % 4 == 0 starts a group; that tile counts as owned once the potion requirement is
         // met, without a purchase.
         if (slot % 4 == 0)
         {
-            prevBought = false;
+            lockedByPrev = false;
             bought = LocalPlayerProfile.Instance.gameData.potion >= marketUpgradeInfo.PotionRequire;
         }
         else
@@ -52,13 +52,11 @@ public class MarketUpgradeEntry : MonoBehaviour
             // requirement is met.
             if (LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[slot-1] || (LocalPlayerProfile.Instance.gameData.potion >= prevMarketUpgradeInfo.PotionRequire && prevMarketUpgradeInfo.Price==0))
             {
-                prevBought = false;
+                lockedByPrev = false;
             }
         }
         m_lockLayer.SetActive(!bought);
-        // prevBought really means "locked by previous tier"; it is true when the previous tier is
-        // not unlocked.
-        if (prevBought)
+        if (lockedByPrev)
         {
             m_potionRequiteText.text = "LockByPrev";
         }

@@ -68,28 +68,28 @@ public class MarketUpgradePanel : BaseMarketPanel
         MarketUpgradeInfo focusingUpgradeInfo = DataConfigMrg.Instance.marketUpgradeInfos[idx];
         m_fullDetailLayer.SetActive(true);
 
-        bool bough;
-        bool prevBought = true;
+        bool bought;
+        bool lockedByPrev = true;
         // Repeats the unlock rules of MarketUpgradeEntry.SetInfo; the two must change together.
         if (idx % 4 == 0)
         {
-            prevBought = false;
-            bough = LocalPlayerProfile.Instance.gameData.potion >= focusingUpgradeInfo.PotionRequire;
+            lockedByPrev = false;
+            bought = LocalPlayerProfile.Instance.gameData.potion >= focusingUpgradeInfo.PotionRequire;
         }
         else
         {
-            bough = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[idx];
+            bought = LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[idx];
             MarketUpgradeInfo prevMarketUpgradeInfo = DataConfigMrg.Instance.marketUpgradeInfos[idx - 1];
             if (LocalPlayerProfile.Instance.gameData.boughtSkillUpgrades[idx - 1] || (LocalPlayerProfile.Instance.gameData.potion >= prevMarketUpgradeInfo.PotionRequire && prevMarketUpgradeInfo.Price == 0))
             {
-                prevBought = false;
+                lockedByPrev = false;
             }
         }
 
 
         // The buy layer shows only when the tile is not owned, the previous tier is unlocked and
         // the potion requirement is met.
-        if (bough || prevBought || LocalPlayerProfile.Instance.gameData.potion < focusingUpgradeInfo.PotionRequire)
+        if (bought || lockedByPrev || LocalPlayerProfile.Instance.gameData.potion < focusingUpgradeInfo.PotionRequire)
         {
             m_fullDetailSmallLayer.SetActive(true);
             m_fullDetailBigLayer.SetActive(false);
