@@ -112,8 +112,8 @@ public class MarketCoinEntry : MonoBehaviour
 			m_rectTransform.sizeDelta = new Vector2( m_rectTransform.sizeDelta.x, height);
 
 			// The name box shrinks from 160 to 100 while the row grows from 160 to 260.
-			float height2 = 160 - (m_bCollaped? (1 - v) : v)*60;
-			m_nameText.rectTransform.sizeDelta = new Vector2( m_nameText.rectTransform.sizeDelta.x, height2);
+			float nameHeight = 160 - (m_bCollaped? (1 - v) : v)*60;
+			m_nameText.rectTransform.sizeDelta = new Vector2( m_nameText.rectTransform.sizeDelta.x, nameHeight);
 		}).setOnComplete( () =>
 		{
 			m_bBusy = false;
