@@ -75,7 +75,7 @@ public class MarketObjectEntry : MonoBehaviour
             m_priceBigText.text = "BUY\n" + (m_marketObjectInfo.Price * m_multipack).ToString();
         }
 
-        string descFormat = m_marketObjectInfo.Desc;
+        string descText = m_marketObjectInfo.Desc;
         // Only consumables show an owned count; their Slot indexes consumeObjects, so it must be
         // in range. A skip-mission row's Slot is its quest slot.
         if (m_marketObjectInfo.Slot!=-1 && m_marketObjectInfo.ObjectType == MarketObjectType.Consume)
@@ -83,11 +83,11 @@ public class MarketObjectEntry : MonoBehaviour
             int leftCount = LocalPlayerProfile.Instance.gameData.consumeObjects[m_marketObjectInfo.Slot];
             if (leftCount>0)
             {
-                descFormat += string.Format(" ({0} left)", leftCount);
+                descText += string.Format(" ({0} left)", leftCount);
             }
         }
         
-        m_descText.text = descFormat;
+        m_descText.text = descText;
     }
     public void OnBuyItem()
     {
