@@ -158,9 +158,9 @@ public class MainMenu : MonoBehaviour
 
     public void OnBuyConsumeObject(MarketObjectInfo marketObjectInfo, int multipack)
     {
-        // Total cost is the unit price, truncated to int, times the pack size. For example, price
+        // Total cost is the unit price times the pack size. For example, price
         // 150 with multipack 3 costs 450.
-        int priceTotal = (int)marketObjectInfo.Price * multipack;
+        int priceTotal = marketObjectInfo.Price * multipack;
         if (LocalPlayerProfile.Instance.gameData.gold < priceTotal)
         {
             ShowNotEnoughGoldPopup();
@@ -216,7 +216,7 @@ public class MainMenu : MonoBehaviour
 
     public bool OnBuySkipMission(MarketObjectInfo marketObjectInfo)
     {
-        int priceTotal = (int)marketObjectInfo.Price;
+        int priceTotal = marketObjectInfo.Price;
         if (LocalPlayerProfile.Instance.gameData.gold < priceTotal)
         {
             ShowNotEnoughGoldPopup();
