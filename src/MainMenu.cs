@@ -295,7 +295,7 @@ public class MainMenu : MonoBehaviour
 
         // The int overload of Random.Range excludes its max, so the result spans 0 to sum
         // inclusive.
-        int total = UnityEngine.Random.Range(0, sum + 1); // [0, sum]
+        int roll = UnityEngine.Random.Range(0, sum + 1); // [0, sum]
         int kindToRoll = 0;
         // Weights are subtracted from the rarest allowed kind down. With weights 100, 5, 2, 1 (sum
         // 108): 0 to 1 picks kind 3, 2 to 3 picks kind 2, 4 to 8 picks kind 1, and 9 to 108 picks
@@ -305,8 +305,8 @@ public class MainMenu : MonoBehaviour
             if (arrProb[kind] == 0) // Zero probability
                 continue;
 
-            total -= arrProb[kind];
-            if (total <= 0)
+            roll -= arrProb[kind];
+            if (roll <= 0)
             {
                 kindToRoll = kind;
                 break;
@@ -341,7 +341,7 @@ public class MainMenu : MonoBehaviour
         }
 
         // Picks uniformly among the contiguous eggs of the rolled kind.
-        int finalEggIndexToGain = firstEggIndexToRoll + UnityEngine.Random.Range(0, numEggToRoll); // [startEggIndexToRoll, startEggIndexToRoll + numEggToRoll - 1]
+        int finalEggIndexToGain = firstEggIndexToRoll + UnityEngine.Random.Range(0, numEggToRoll); // [firstEggIndexToRoll, firstEggIndexToRoll + numEggToRoll - 1]
 
         LocalPlayerProfile.Instance.gameData.ownedEggs[finalEggIndexToGain] += 1;
         LocalPlayerProfile.Instance.gameData.gem -= priceTotal;
