@@ -71,7 +71,7 @@ public class SlotMission : MonoBehaviour
 
     /// <summary>
     /// A mission is a candidate if it sits in this slot and either its bonus upgrade is bought, it
-    /// has no bonus and is not type 2, or it is type 2 and still has something left to own.
+    /// has no bonus and is not LIMIT, or it is LIMIT and still has something left to own.
     /// </summary>
     public void ReloadMissionInSlot(int slot) {
         // Counts must be fresh before the filter, since CheckMission reads them.
@@ -83,8 +83,8 @@ public class SlotMission : MonoBehaviour
             List<Mission> missionLst = MissionDataManager.instance.missions;
             for (int i = 0; i < missionLst.Count; ++i) {
                 if ((missionLst[i].slot == slot && CheckUpgrade((BonusType)missionLst[i].bonus))
-                    || ((missionLst[i].slot == slot && missionLst[i].bonus == 0 && missionLst[i].typeMission != 2)
-                    || (missionLst[i].slot == slot && missionLst[i].typeMission == 2 && CheckMission(missionLst[i])))
+                    || ((missionLst[i].slot == slot && missionLst[i].bonus == 0 && missionLst[i].typeMission != (int)MissionType.LIMIT)
+                    || (missionLst[i].slot == slot && missionLst[i].typeMission == (int)MissionType.LIMIT && CheckMission(missionLst[i])))
                 ) {
                     missions.Add(missionLst[i]);
                 }
@@ -93,36 +93,36 @@ public class SlotMission : MonoBehaviour
     }
 
     /// <summary>
-    /// Type 2 missions are offered only while the player still lacks some of the matching hats or
+    /// LIMIT missions are offered only while the player still lacks some of the matching hats or
     /// upgrades; unknown Ids are never offered.
     /// </summary>
     bool CheckMission(Mission mission) {
         switch (mission.Id) {
-            case 369:
+            case (int)idQuest.Buy_Hat:
                 if (countAllOwnHat < countAllHat) {
                     return true;
                 }
                 return false;
 
-            case 370:
+            case (int)idQuest.Buy_Hat_Coin:
                 if (countOwnCoinHat < coinHat.Count) {
                     return true;
                 }
                 return false;
 
-            case 371:
+            case (int)idQuest.Buy_Hat_Token:
                 if (countOwnTokenHat < tokenHat.Count) {
                     return true;
                 }
                 return false;
 
-            case 372:
+            case (int)idQuest.Buy_Hat_Video:
                 if (countOwnVideoHat < videoHat.Count) {
                     return true;
                 }
                 return false;
 
-            case 373:
+            case (int)idQuest.Upgrade_Transform:
                 if (countOwnUpgrade < countAllUpgrade) {
                     return true;
                 }
@@ -230,10 +230,10 @@ public class SlotMission : MonoBehaviour
                 StatusSlotMission(true);
 
                 int idMission = data.CurrentMission[slot];
-                int tmpProgress = data.CurrentProcess[slot];
-                int tmpMaxProgress = data.MaxProcess[slot];
+                int savedProgress = data.CurrentProcess[slot];
+                int savedMaxProgress = data.MaxProcess[slot];
                 #region Temp UI Update Text Progress
-                if (tmpProgress < tmpMaxProgress) {
+                if (savedProgress < savedMaxProgress) {
                     StatusClaimPanel(false);
                 } else {
                     StatusClaimPanel(true);
@@ -242,10 +242,10 @@ public class SlotMission : MonoBehaviour
 
                 // A saved Id missing from the loaded list makes FindMission return null and the
                 // next line throw.
-                Mission tmpMis = MissionDataManager.instance.FindMission(idMission);
-                tmpMis.progress = tmpProgress;
-                tmpMis.maxProgress = tmpMaxProgress;
-                curMissionInSlot = tmpMis;
+                Mission savedMission = MissionDataManager.instance.FindMission(idMission);
+                savedMission.progress = savedProgress;
+                savedMission.maxProgress = savedMaxProgress;
+                curMissionInSlot = savedMission;
 
             }
             this.slot = slot;
