@@ -92,13 +92,13 @@ public class DragonController : ZombieController {
 		}
 		if( unitId == -1 ) return null;
 
-		DragonObject zomboOb = Gameplay.Instance.SpawnGameObject<DragonObject>();
-		zomboOb.SetMapPos(mapPos);
-		zomboOb.Setup(align, unitId);
-		m_zombies[align] = zomboOb;
+		DragonObject dragon = Gameplay.Instance.SpawnGameObject<DragonObject>();
+		dragon.SetMapPos(mapPos);
+		dragon.Setup(align, unitId);
+		m_zombies[align] = dragon;
 		// Counted after the slot is filled, so the reported length includes the new segment.
 		QuestMgr.Instance.SignalAction("dragon_length", CountZombie());
-		return zomboOb;
+		return dragon;
 	}
 
 	protected override

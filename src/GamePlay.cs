@@ -1130,11 +1130,11 @@ public class Gameplay : MonoBehaviour
         }
         for (int i = 0; i < posInGroup.Count; ++i)
         {
-            DiamondObject diao = this.SpawnGameObject<DiamondObject>();
-            diao.InitAnim();
-            diao.groupId = m_objectsGroupId;
-            diao.HasGone = false;
-            diao.SetMapPos(mapPos + posInGroup[i]);
+            DiamondObject diamond = this.SpawnGameObject<DiamondObject>();
+            diamond.InitAnim();
+            diamond.groupId = m_objectsGroupId;
+            diamond.HasGone = false;
+            diamond.SetMapPos(mapPos + posInGroup[i]);
         }
         m_objectsGroupId++;
         m_processGroups.Add(0);
@@ -1707,10 +1707,10 @@ public class Gameplay : MonoBehaviour
             }
             else if (objectType == ObjectType.Hole)
             {
-                HoleObject holo = this.SpawnGameObject<HoleObject>();
-                holo.SetMapPos(objectMapPos);
-                holo.SetSize(objectSize);
-                holo.Setup();
+                HoleObject hole = this.SpawnGameObject<HoleObject>();
+                hole.SetMapPos(objectMapPos);
+                hole.SetSize(objectSize);
+                hole.Setup();
             }
             else if (objectType == ObjectType.Human)
             {

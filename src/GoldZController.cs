@@ -61,12 +61,12 @@ public class GoldZController : ZombieController {
 		}
 		if( unitId == -1 ) return null;
 
-		GoldZObject zomboOb = Gameplay.Instance.SpawnGameObject<GoldZObject>();
-		zomboOb.SetMapPos(mapPos);
-		zomboOb.Setup(align, unitId);
+		GoldZObject goldZ = Gameplay.Instance.SpawnGameObject<GoldZObject>();
+		goldZ.SetMapPos(mapPos);
+		goldZ.Setup(align, unitId);
 		// Stored by slot index, not unit id.
-		m_zombies[align] = zomboOb;
+		m_zombies[align] = goldZ;
 
-		return zomboOb;
+		return goldZ;
 	}
 }

@@ -216,11 +216,11 @@ public class QuarterbackObject : ZombieObject {
             // MAX_HEIGHT/4 halfway. With m_releaseJumpTime 0.5, fTimeJump=1 and MAX_HEIGHT=5, so
             // the peak is 1.25 map units at 0.5s.
             float newY = m_beginJumpY + MAX_HEIGHT * (0.25f - ((fT / fTimeJump) - 0.5f) * ((fT / fTimeJump) - 0.5f));
-            Vector2 vv = rigidbody2D.velocity;
+            Vector2 velocity = rigidbody2D.velocity;
             // Velocity is solved so the shared position step below lands exactly on newY; the 0.01
             // guard above keeps this division from blowing up on tiny frames.
-            vv.y = (newY - m_mapPos.y) / dtTime * Gameplay.Instance.GameUnitScaled;
-            rigidbody2D.velocity = vv;
+            velocity.y = (newY - m_mapPos.y) / dtTime * Gameplay.Instance.GameUnitScaled;
+            rigidbody2D.velocity = velocity;
         }
         // Velocity is in scaled units, so it is divided back to map units before moving.
         Vector2 newMapPos = mapPos + (rigidbody2D.velocity) * dtTime / Gameplay.Instance.GameUnitScaled;

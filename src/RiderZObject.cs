@@ -74,9 +74,9 @@ public class RiderZObject : ZombieObject
 			{
 				// The hit object's bottom-left corner is taken in pixels; subtracting half the
 				// rider width centers it on that edge, and 120 pixels make one map unit.
-				Vector2 vv = baseObj.rectTransform.anchoredPosition + new Vector2(baseObj.rectTransform.rect.xMin, baseObj.rectTransform.rect.yMin);
-				vv.x -= rectTransform.sizeDelta.x / 2;
-				SetMapPos(vv / 120.0f);
+				Vector2 cornerPos = baseObj.rectTransform.anchoredPosition + new Vector2(baseObj.rectTransform.rect.xMin, baseObj.rectTransform.rect.yMin);
+				cornerPos.x -= rectTransform.sizeDelta.x / 2;
+				SetMapPos(cornerPos / 120.0f);
 			}
 			SFXManager.instance.PlaySound(TypeSound.Rider_ThowUp);
 		}
@@ -270,10 +270,10 @@ public class RiderZObject : ZombieObject
 				rigidbody2D.gravityScale = 0;
 				rigidbody2D.velocity = new Vector2(0, Gameplay.Instance.GameUnitScaled * 2.0f * Gameplay.Instance.GetCurrenMoveXSpeed());
 
-				Vector2 vv = baseObj.rectTransform.anchoredPosition + new Vector2(baseObj.rectTransform.rect.xMin, baseObj.rectTransform.rect.yMin);
-				vv.x -= rectTransform.sizeDelta.x / 2;
+				Vector2 cornerPos = baseObj.rectTransform.anchoredPosition + new Vector2(baseObj.rectTransform.rect.xMin, baseObj.rectTransform.rect.yMin);
+				cornerPos.x -= rectTransform.sizeDelta.x / 2;
 				Vector2 newMapPos1 = mapPos;
-				newMapPos1.x = vv.x / 120.0f;
+				newMapPos1.x = cornerPos.x / 120.0f;
 				newMapPos1.y += dtTime * 3.0f * Gameplay.Instance.GetCurrenMoveXSpeed();
 
 				SetMapPos(newMapPos1);
@@ -306,9 +306,9 @@ public class RiderZObject : ZombieObject
 			float fTimeJump = 0.6f + m_releaseJumpTime;
 			float MAX_HEIGHT = 5.0f * fTimeJump;
 			float newY = m_beginJumpY + MAX_HEIGHT * (0.25f - ((fT / fTimeJump) - 0.5f) * ((fT / fTimeJump) - 0.5f));
-			Vector2 vv = rigidbody2D.velocity;
-			vv.y = (newY - m_mapPos.y) / dtTime * Gameplay.Instance.GameUnitScaled;
-			rigidbody2D.velocity = vv;
+			Vector2 velocity = rigidbody2D.velocity;
+			velocity.y = (newY - m_mapPos.y) / dtTime * Gameplay.Instance.GameUnitScaled;
+			rigidbody2D.velocity = velocity;
 		}
 		Vector2 newMapPos2 = mapPos + (rigidbody2D.velocity) * dtTime / Gameplay.Instance.GameUnitScaled;
 		SetMapPos(newMapPos2);
